@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FuelForMission : MonoBehaviour
+{
+	public void OnEnable()
+	{
+		GetComponent<TextMesh>().text = ""+Player.GetFuelAmountForPlanes();
+	}
+}

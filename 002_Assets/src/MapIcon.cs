@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MapIcon : MonoBehaviour
+{
+	public void Awake()
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+public class PlaneColorSetupGO : MonoBehaviour {
+    public PlaneColorSetup cSetup;
+}
