@@ -1,0 +1,45 @@
+// Stand-in for Unity's audio: AudioSource records what it plays (Play sets isPlaying); nothing is heard.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length = 1f;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		public float spatialBlend;
+		public float time;
+		public AudioClip lastOneShot;
+
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = clip != null; time = 0f; }
+
+		public void Play(ulong delay) { Play(); }
+
+		public void PlayDelayed(float delay) { Play(); }
+
+		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
+
+		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
+
+		public void Stop() { isPlaying = false; }
+
+		public void Pause() { isPlaying = false; }
+
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+}

@@ -1,0 +1,141 @@
+// Stand-in for Unity's Color and Color32: RGBA floats (and bytes) with Unity's constants, Lerp and arithmetic
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Color : IEquatable<Color>
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		// Unity's yellow is not pure (1, 1, 0).
+		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			if (t < 0f)
+				t = 0f;
+			else if (t > 1f)
+				t = 1f;
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		public static Color operator +(Color a, Color b)
+		{
+			return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+		}
+
+		public static Color operator -(Color a, Color b)
+		{
+			return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+		}
+
+		public static Color operator *(Color a, Color b)
+		{
+			return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+		}
+
+		public static Color operator *(Color a, float f)
+		{
+			return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
+		}
+
+		public static Color operator *(float f, Color a)
+		{
+			return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
+		}
+
+		public static Color operator /(Color a, float f)
+		{
+			return new Color(a.r / f, a.g / f, a.b / f, a.a / f);
+		}
+
+		// Unity compares colors as Vector4s, with a tolerance of 1e-5.
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			float dr = lhs.r - rhs.r;
+			float dg = lhs.g - rhs.g;
+			float db = lhs.b - rhs.b;
+			float da = lhs.a - rhs.a;
+			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+		}
+
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public bool Equals(Color other)
+		{
+			return r == other.r && g == other.g && b == other.b && a == other.a;
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color && Equals((Color)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+		}
+	}
+
+	// Four bytes per color; converts to and from Color as Unity does (rounded, clamped to 0..255).
+	[Serializable]
+	public struct Color32
+	{
+		public byte r;
+		public byte g;
+		public byte b;
+		public byte a;
+
+		public Color32(byte r, byte g, byte b, byte a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public static implicit operator Color32(Color c)
+		{
+			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+		}
+
+		public static implicit operator Color(Color32 c)
+		{
+			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+		}
+
+		static byte ToByte(float f)
+		{
+			if (f <= 0f)
+				return 0;
+			if (f >= 1f)
+				return 255;
+			return (byte)Math.Round(f * 255f);
+		}
+	}
+}

@@ -1,0 +1,493 @@
+// Stand-in for Unity's rendering types: Mesh and Texture2D hold their arrays, Material holds its properties,
+// TextMesh holds its text, Renderer bounds come from the mesh or the text size; nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+		public static int globalMaximumLOD = int.MaxValue;
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+
+		public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
+
+		public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
+
+		public static void SetGlobalColor(string name, Color value) { globals[name] = value; }
+
+		public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
+
+		public static float GetGlobalFloat(string name) { object v; return globals.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+
+		public static Vector4 GetGlobalVector(string name) { object v; return globals.TryGetValue(name, out v) && v is Vector4 ? (Vector4)v : Vector4.zero; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+		public Shader shader;
+		public int renderQueue = 2000;
+
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source)
+		{
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			foreach (KeyValuePair<string, object> p in source.properties) properties[p.Key] = p.Value;
+			name = source.name;
+		}
+
+		internal Material CopyOf() { return new Material(this); }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { object v; return properties.TryGetValue("_MainTex_ST", out v) ? (Vector2)v : Vector2.one; } set { properties["_MainTex_ST"] = value; } }
+
+		public bool HasProperty(string name) { return properties.ContainsKey(name); }
+
+		public void SetColor(string name, Color value) { properties[name] = value; }
+		public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
+		public void SetFloat(string name, float value) { properties[name] = value; }
+		public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+		public void SetInt(string name, int value) { properties[name] = (float)value; }
+		public void SetVector(string name, Vector4 value) { properties[name] = value; }
+		public Vector4 GetVector(string name) { object v; return properties.TryGetValue(name, out v) && v is Vector4 ? (Vector4)v : Vector4.zero; }
+		public void SetTexture(string name, Texture value) { properties[name] = value; }
+		public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
+		public void SetTextureOffset(string name, Vector2 value) { properties[name + "_Offset"] = value; }
+		public Vector2 GetTextureOffset(string name) { object v; return properties.TryGetValue(name + "_Offset", out v) ? (Vector2)v : Vector2.zero; }
+	}
+
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+
+	public class Texture : Object
+	{
+		public FilterMode filterMode = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode;
+		public int anisoLevel = 1;
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+
+		public Texture2D() : this(4, 4) { }
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
+		{
+			Resize(width, height);
+		}
+
+		public override int width { get; set; }
+		public override int height { get; set; }
+
+		public bool Resize(int w, int h)
+		{
+			width = w;
+			height = h;
+			pixels = new Color[w * h];
+			for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
+			return true;
+		}
+
+		public Color GetPixel(int x, int y)
+		{
+			x = Mathf.Clamp(x, 0, width - 1);
+			y = Mathf.Clamp(y, 0, height - 1);
+			return pixels[y * width + x];
+		}
+
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (x < 0 || y < 0 || x >= width || y >= height) return;
+			pixels[y * width + x] = color;
+		}
+
+		public Color GetPixelBilinear(float u, float v)
+		{
+			float x = u * width - 0.5f, y = v * height - 0.5f;
+			int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
+			float fx = x - x0, fy = y - y0;
+			Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
+			Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
+			return Color.Lerp(a, b, fy);
+		}
+
+		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+
+		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+
+		public void Apply() { }
+
+		public void Apply(bool updateMipmaps) { }
+	}
+
+	public enum CubemapFace { Unknown = -1, PositiveX = 0, NegativeX = 1, PositiveY = 2, NegativeY = 3, PositiveZ = 4, NegativeZ = 5 }
+
+	public class Cubemap : Texture
+	{
+		readonly Texture2D[] faces = new Texture2D[6];
+
+		public Cubemap(int size, TextureFormat format, bool mipChain)
+		{
+			width = height = size;
+			for (int i = 0; i < 6; i++) faces[i] = new Texture2D(size, size);
+		}
+
+		public void SetPixel(CubemapFace face, int x, int y, Color color) { faces[(int)face].SetPixel(x, y, color); }
+
+		public Color GetPixel(CubemapFace face, int x, int y) { return faces[(int)face].GetPixel(x, y); }
+
+		public void Apply() { }
+	}
+
+	public class Sprite : Object { }
+
+	public class Mesh : Object
+	{
+		Vector3[] vertexArray = new Vector3[0];
+		List<int[]> submeshes = new List<int[]> { new int[0] };
+		public Vector3[] normals = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public Vector2[] uv2 = new Vector2[0];
+		public Color[] colors = new Color[0];
+		public Color32[] colors32 = new Color32[0];
+		public Vector4[] tangents = new Vector4[0];
+		public Bounds bounds;
+
+		public Vector3[] vertices { get { return (Vector3[])vertexArray.Clone(); } set { vertexArray = (Vector3[])value.Clone(); } }
+
+		public int vertexCount { get { return vertexArray.Length; } }
+
+		public int[] triangles
+		{
+			get
+			{
+				List<int> all = new List<int>();
+				foreach (int[] s in submeshes) all.AddRange(s);
+				return all.ToArray();
+			}
+			set { submeshes = new List<int[]> { (int[])value.Clone() }; }
+		}
+
+		public int subMeshCount
+		{
+			get { return submeshes.Count; }
+			set
+			{
+				while (submeshes.Count < value) submeshes.Add(new int[0]);
+				while (submeshes.Count > value) submeshes.RemoveAt(submeshes.Count - 1);
+			}
+		}
+
+		public void SetTriangles(int[] triangles, int submesh)
+		{
+			if (submesh >= submeshes.Count) subMeshCount = submesh + 1;
+			submeshes[submesh] = (int[])triangles.Clone();
+		}
+
+		public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh); }
+
+		public int[] GetTriangles(int submesh) { return (int[])submeshes[submesh].Clone(); }
+
+		public void Clear()
+		{
+			vertexArray = new Vector3[0];
+			submeshes = new List<int[]> { new int[0] };
+			normals = new Vector3[0];
+			uv = new Vector2[0];
+			uv2 = new Vector2[0];
+			colors = new Color[0];
+			colors32 = new Color32[0];
+			tangents = new Vector4[0];
+		}
+
+		public void RecalculateBounds()
+		{
+			if (vertexArray.Length == 0) { bounds = new Bounds(); return; }
+			Bounds b = new Bounds(vertexArray[0], Vector3.zero);
+			foreach (Vector3 v in vertexArray) b.Encapsulate(v);
+			bounds = b;
+		}
+
+		public void RecalculateNormals()
+		{
+			Vector3[] n = new Vector3[vertexArray.Length];
+			foreach (int[] s in submeshes)
+				for (int i = 0; i + 2 < s.Length; i += 3)
+				{
+					Vector3 face = Vector3.Cross(vertexArray[s[i + 1]] - vertexArray[s[i]], vertexArray[s[i + 2]] - vertexArray[s[i]]);
+					n[s[i]] += face;
+					n[s[i + 1]] += face;
+					n[s[i + 2]] += face;
+				}
+			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+			normals = n;
+		}
+
+		public void Optimize() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh
+		{
+			get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; }
+			set { sharedMesh = value; }
+		}
+	}
+
+	public class Renderer : Component
+	{
+		Material[] shared = new Material[] { new Material() };
+		bool instanced;
+		public bool enabled = true;
+		public bool isVisible = true;
+		public int sortingOrder;
+		public bool receiveShadows = true;
+
+		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; instanced = false; } }
+
+		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); instanced = false; } }
+
+		public Material material
+		{
+			get { Instance(); return shared.Length > 0 ? shared[0] : null; }
+			set { shared = new Material[] { value }; instanced = true; }
+		}
+
+		public Material[] materials
+		{
+			get { Instance(); return (Material[])shared.Clone(); }
+			set { shared = (Material[])value.Clone(); instanced = true; }
+		}
+
+		void Instance()
+		{
+			if (instanced) return;
+			instanced = true;
+			for (int i = 0; i < shared.Length; i++)
+				if (shared[i] != null) shared[i] = shared[i].CopyOf();
+		}
+
+		public virtual Bounds bounds
+		{
+			get
+			{
+				TextMesh text = GetComponent<TextMesh>();
+				if (text != null) return text.TextBounds();
+				MeshFilter f = GetComponent<MeshFilter>();
+				if (f == null || f.sharedMesh == null) return new Bounds(transform.position, Vector3.zero);
+				return WorldBounds(transform, f.sharedMesh.bounds);
+			}
+		}
+
+		internal static Bounds WorldBounds(Transform t, Bounds local)
+		{
+			Vector3 c = local.center, e = local.extents;
+			Bounds b = new Bounds(t.TransformPoint(c), Vector3.zero);
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(t.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+			return b;
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class TrailRenderer : Renderer
+	{
+		public float time = 5f;
+		public float startWidth = 1f;
+		public float endWidth = 1f;
+		public bool emitting = true;
+		public void Clear() { }
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public int positionCount;
+		public void SetPosition(int index, Vector3 position) { }
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public enum TextAlignment { Left, Center, Right }
+
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	public class Font : Object { }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+		public float characterSize = 1f;
+		public int fontSize;
+		public float lineSpacing = 1f;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+		public FontStyle fontStyle;
+		public Font font;
+		public float offsetZ;
+		public bool richText = true;
+		public float tabSize = 4f;
+
+		internal Bounds TextBounds()
+		{
+			string[] lines = (text ?? "").Split('\n');
+			int longest = 0;
+			foreach (string l in lines) longest = Math.Max(longest, l.Length);
+			float size = characterSize * 0.1f * (fontSize > 0 ? fontSize : 13);
+			Vector3 extent = new Vector3(longest * size * 0.5f, lines.Length * size * lineSpacing, 0f);
+			return Renderer.WorldBounds(transform, new Bounds(Vector3.zero, extent));
+		}
+	}
+
+	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
+
+	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+
+	public class Light : Behaviour
+	{
+		public LightType type = LightType.Directional;
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public float range = 10f;
+		public LightShadows shadows;
+	}
+
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float depth;
+		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = transform.InverseTransformPoint(position);
+			if (orthographic)
+				return new Vector3(0.5f + local.x / (2f * orthographicSize * aspect), 0.5f + local.y / (2f * orthographicSize), local.z);
+			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (local.z == 0f ? 0.0001f : local.z);
+			return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * position.z;
+			Vector3 local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
+			return transform.TransformPoint(local);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z)); }
+
+		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
+			Vector3 origin = orthographic ? ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)) : transform.position;
+			return new Ray(origin, (far - origin).normalized);
+		}
+
+		public bool RenderToCubemap(Cubemap cubemap) { return true; }
+
+		public bool RenderToCubemap(Cubemap cubemap, int faceMask) { return true; }
+
+		public void Render() { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] names = new string[32];
+		public int value;
+
+		static LayerMask()
+		{
+			names[0] = "Default";
+			names[1] = "TransparentFX";
+			names[2] = "Ignore Raycast";
+			names[4] = "Water";
+			names[5] = "UI";
+		}
+
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+
+		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+
+		public static int NameToLayer(string layerName)
+		{
+			for (int i = 0; i < 32; i++)
+				if (names[i] == layerName) return i;
+			for (int i = 10; i < 32; i++)
+				if (names[i] == null) { names[i] = layerName; return i; }
+			return -1;
+		}
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
+
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string n in layerNames)
+			{
+				int layer = NameToLayer(n);
+				if (layer >= 0) mask |= 1 << layer;
+			}
+			return mask;
+		}
+	}
+}

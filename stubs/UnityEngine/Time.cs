@@ -1,0 +1,35 @@
+// Stand-in for Unity's Time: advanced by the host a frame at a time, scaled by timeScale.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float time { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		public static int frameCount { get; private set; }
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+		static float levelLoadTime;
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			deltaTime = dt * timeScale;
+			time += deltaTime;
+		}
+
+		internal static void SceneLoaded() { levelLoadTime = time; }
+
+		internal static void Reset()
+		{
+			deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f;
+			frameCount = 0;
+			timeScale = 1f;
+		}
+	}
+}

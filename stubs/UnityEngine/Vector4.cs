@@ -1,0 +1,72 @@
+// Stand-in for Unity's Vector4: four floats (shader vectors, mesh tangents), as Unity holds them
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector4 : IEquatable<Vector4>
+	{
+		public const float kEpsilon = 1E-05f;
+
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+
+		public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
+
+		public static implicit operator Vector4(Vector3 v)
+		{
+			return new Vector4(v.x, v.y, v.z, 0f);
+		}
+
+		public static implicit operator Vector3(Vector4 v)
+		{
+			return new Vector3(v.x, v.y, v.z);
+		}
+
+		// Unity compares with a tolerance: equal when the difference is shorter than 1e-5.
+		public static bool operator ==(Vector4 lhs, Vector4 rhs)
+		{
+			float dx = lhs.x - rhs.x;
+			float dy = lhs.y - rhs.y;
+			float dz = lhs.z - rhs.z;
+			float dw = lhs.w - rhs.w;
+			return dx * dx + dy * dy + dz * dz + dw * dw < kEpsilon * kEpsilon;
+		}
+
+		public static bool operator !=(Vector4 lhs, Vector4 rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public bool Equals(Vector4 other)
+		{
+			return x == other.x && y == other.y && z == other.z && w == other.w;
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Vector4 && Equals((Vector4)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
+		}
+	}
+}
