@@ -124,6 +124,13 @@ namespace UnityEngine
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CopyTree(sourceGo, map);
+			foreach (object copy in map.Values)
+			{
+				GameObject go = copy as GameObject;
+				if (go == null) continue;
+				go.isAsset = false;
+				PlayerLoop.Register(go);
+			}
 			clone.name = sourceGo.name + "(Clone)";
 			foreach (KeyValuePair<object, object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);

@@ -426,11 +426,13 @@ public class GameConfig : MonoBehaviour
 		        line.Length == 2 && line[0] == '\r' && line[1] == '\n')
 		        continue;
 
-		    int i = IndexOf( line, "//"[0] );
+		    int i = line.IndexOf( "//" );
 		    // do not cut the line at the slash that belongs to a protocol prefix of a web address
-		    if (i >= 0 && !((i >= 5 && String.Equals(line.Substring(i-5, 5), "http:",StringComparison.OrdinalIgnoreCase)) || 
+		    while (i >= 0 && ((i >= 5 && String.Equals(line.Substring(i-5, 5), "http:",StringComparison.OrdinalIgnoreCase)) || 
 						    (i >= 6 && String.Equals(line.Substring(i-6, 6), "https:",StringComparison.OrdinalIgnoreCase)) ||
 						    (i >= 4 && String.Equals(line.Substring(i-4, 4), "ftp:",StringComparison.OrdinalIgnoreCase))))
+		        i = line.IndexOf( "//", i + 2 );
+		    if (i >= 0)
 		        line = line.Substring( 0, i ).Trim();
 
 		    i = IndexOf( line, '=' );

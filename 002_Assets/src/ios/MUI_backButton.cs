@@ -41,7 +41,7 @@ public class MUI_backButton : MonoBehaviour {
 				// send the Click message to the back button
 				if (bbActive != null)
 				{
-					if (soundNum>-1) MUI_Sound.Play(soundNum);
+					if (bbActive.soundNum>-1) MUI_Sound.Play(bbActive.soundNum);
 					
 					bbActive.gameObject.SendMessage("Click");
 				}

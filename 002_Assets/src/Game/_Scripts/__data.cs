@@ -572,3 +572,39 @@ public enum ServerWWWErrorCode {
 	CloudSaveNotLoggedIn,
 	ErrorConnectingServer
 }
+
+#region Settings
+// Checkboxes of the settings screens (values are serialized in scenes: append only)
+public enum eCheck {
+	aircraftSimulatorMode,
+	autoShootWhenAiming,
+	highSensitivityModeOnPC,
+	invertPitch,
+	citizensMutePCDead,
+	dangerMode,
+	forceNationVoiceActingMode,
+	showRadioSubtitles,
+	invertJoystick,
+	mui_joystick,
+	resolution,
+	showFriendlyIcons,
+	switchInterfaceSides,
+	TouchControls,
+	TouchLeft,
+	VibrationFeedback,
+	num
+}
+
+// Sliders of the settings screens, 0..1
+public enum eSlider {
+	masterVolume,
+	audio_register_2,
+	voiceVolume,
+	sound,
+	soundFX,
+	touchSensitivity,
+	joystickScale,
+	menucamera,
+	num
+}
+#endregion

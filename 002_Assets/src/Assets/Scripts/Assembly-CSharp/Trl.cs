@@ -624,10 +624,6 @@ public class Trl : MonoBehaviour
 		}
 		if (param6.Length > 0 && param6[0] == 't')
 		{
-			param5 = Get(param5);
-		}
-		if (param6.Length > 0 && param6[0] == 't')
-		{
 			param6 = Get(param6);
 		}
 		if (param7.Length > 0 && param7[0] == 't')
@@ -658,10 +654,6 @@ public class Trl : MonoBehaviour
 			param4 = Get(param4);
 		}
 		if (param5.Length > 0 && param5[0] == 't')
-		{
-			param5 = Get(param5);
-		}
-		if (param6.Length > 0 && param6[0] == 't')
 		{
 			param5 = Get(param5);
 		}
@@ -701,10 +693,6 @@ public class Trl : MonoBehaviour
 			param4 = Get(param4);
 		}
 		if (param5.Length > 0 && param5[0] == 't')
-		{
-			param5 = Get(param5);
-		}
-		if (param6.Length > 0 && param6[0] == 't')
 		{
 			param5 = Get(param5);
 		}
