@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 
+		public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
+
 		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
 
 		public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }

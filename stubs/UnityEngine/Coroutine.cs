@@ -29,6 +29,7 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation = true;
+		public int priority;
 	}
 
 	public sealed class Coroutine : YieldInstruction

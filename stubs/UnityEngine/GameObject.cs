@@ -87,6 +87,13 @@ namespace UnityEngine
 			return null;
 		}
 
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components)
+				if (c.GetType().Name == type || c.GetType().FullName == type) return c;
+			return null;
+		}
+
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();

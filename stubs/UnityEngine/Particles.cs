@@ -25,12 +25,14 @@ namespace UnityEngine
 			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
 		}
 
+		[System.Serializable]
 		public class Settings
 		{
 			public int maxParticles = 1000;
 			public MinMaxCurve startSize = 1f;
 			public MinMaxCurve startSpeed = 5f;
 			public MinMaxCurve startLifetime = 5f;
+			public MinMaxCurve startRotation = 0f;
 			public MinMaxGradient startColor = Color.white;
 			public float simulationSpeed = 1f;
 			public bool loop = true;
@@ -45,7 +47,9 @@ namespace UnityEngine
 			public int maxParticles { get { return s.maxParticles; } set { s.maxParticles = value; } }
 			public MinMaxCurve startSize { get { return s.startSize; } set { s.startSize = value; } }
 			public MinMaxCurve startSpeed { get { return s.startSpeed; } set { s.startSpeed = value; } }
+			public float startSpeedMultiplier { get { return s.startSpeed.constant; } set { s.startSpeed = value; } }
 			public MinMaxCurve startLifetime { get { return s.startLifetime; } set { s.startLifetime = value; } }
+			public MinMaxCurve startRotation { get { return s.startRotation; } set { s.startRotation = value; } }
 			public MinMaxGradient startColor { get { return s.startColor; } set { s.startColor = value; } }
 			public float simulationSpeed { get { return s.simulationSpeed; } set { s.simulationSpeed = value; } }
 			public bool loop { get { return s.loop; } set { s.loop = value; } }

@@ -19,6 +19,8 @@ public class Weather : MonoBehaviour
 		Vector3 f = transform.forward;
 		float len = 1f / Mathf.Max(0.2f, -f.y);
 		lightmapSunDir = new Vector2(f.x, f.z) * len;
+		bool cloudy = MissionGenerator.weather == eWeather.morningCloudy || MissionGenerator.weather == eWeather.noonCloudy || MissionGenerator.weather == eWeather.sunSetCloudy;
+		clouds = cloudy ? 60 : 10;
 	}
 
 	public static void SetDesert()

@@ -29,6 +29,10 @@ public class IAPShopWindow : MonoBehaviour
         goldAndPremium,
         planes,
         boostersAndTokens,
+        premiumAds,
+        other,
+        gold = goldAndPremium,
+        plane = planes,
     }
 
     void Awake()

@@ -83,6 +83,8 @@ public enum eWeather {
 	morningCloudy,
 	noon,
 	noonCloudy,
+	midRain = noon,			// Mission: weathers below midRain (morning) start heading -50
+	storm = noonCloudy,		// Mission: weathers above storm (sunset) start heading 50
 	sunSet,
 	sunSetCloudy,
 	num
@@ -142,7 +144,8 @@ public enum eNation {
 	rus,
 	ger,
 	jap,
-	num
+	num,
+	ita		// enemy only (not playable)
 }
 
 public enum eParty {
@@ -213,6 +216,7 @@ public enum eqType {
 #region Effects & Sound
 public enum eFX {
 	none,
+	NULL = none,
 	planeExplosion,
 	planeGroundExplosion,
 	bulletExplosion,
@@ -407,6 +411,7 @@ public enum eRadio {
 	missionCompleteAttack,
 	missionFailedProtect,
 	missionFailedBaseDestroyed,
+	mission_failed,
 	friendlyPlaneAttacked = 850,
 	playerAttacked,
 	protectTargetAttacked,
@@ -470,6 +475,45 @@ public enum eTutorial {
 	learnSkillsDone,
 	trainPilotsDone,
 	upgradePlanesDone,
+	// Steps of this version's Tutorial.cs, on the numbers of the steps above that they stand for.
+	// SetNextStep/SetPrevStep move by 1, so each chain below is consecutive.
+	startMission1 = -1,			// -> activateSteering
+	tiltMe = 1,					// mission 1: activateSteering -> tiltMe -> attackFirst -> attackSecond <-> attackSecondDone1 -> attackThird <-> attackThirdDone1 -> destroyAllFighters
+	attackFirst = 2,
+	attackSecond = 3,
+	attackSecondDone1 = 4,
+	attackThird = 5,
+	attackThirdDone1 = 6,
+	activateSteering5 = 8,		// (reached only by goto in Tutorial.TutorialMission)
+	missionIsWon_02 = 10,		// base 1 (firstBase): missionIsWon_02 -> messageBox1 -> messageBox1Done -> startMission2
+	messageBox1 = 11,
+	messageBox1Done = 12,
+	tiltMe2 = 20,				// mission 2: activateSteering2 -> tiltMe2 -> activateSteering4 -> bombing <-> bombingDone
+	activateSteering4 = 21,
+	bombing = 22,
+	releaseBombAbove = 23,		// = bombingDone
+	missionIsWon_03 = 30,		// base 2 (secondBase): missionIsWon_03 -> askRepair -> messageBox2 -> messageBox2Done <-> messageBox2DoneDone (= startMission3)
+	askRepair = 31,
+	messageBox2 = 32,
+	messageBox2Done = 33,
+	messageBox2DoneDone = 34,
+	startMission3Done = 35,
+	fighterButton = 30,			// Tutorial.ShowPilots: pilots are shown from the second base on
+	dodgeAtWill = 40,			// mission 3: activateSteering3 -> dodgeAtWill -> passTwoFightersDone1 -(plane switched, +2)-> dodgeCapturePoint -> launchAirAttack5
+	passTwoFightersDone1 = 41,
+	dodgeCapturePoint = 43,
+	launchAirAttack5 = 44,
+	askFunds = 50,				// base 3 (thirdBase): askFunds -> askFundsDone -> tmpResourcesStep -> raiseStructures -> tmpRaiseStructures -> learnSkills -> learnSkillsDone -> startMission4
+	askFundsDone = 51,
+	pilotSkills2 = 54,			// = trainPilots (TrainButton: training paid for when silver is short)
+	buyPlanesDone = 57,			// base 5: buyPlanesLabel -> buyPlanes -> buyPlanesDone (waits for a recruited pilot)
+	switchPlaneTab = 61,		// base 3 restarts below it, continues at startMission4 above it
+	buyPlanesLabel = 63,		// = startMission5: base 4 restarts below it; base 5 starts buyPlanes from it
+	startMission4Done = 67,
+	startMission5Done = 68,
+	selectF40 = 69,				// Tutorial.ShowPlanesShop: steps (set by the scenes) that show only the first two shop planes
+	tapBuyF40 = 70,
+	tutorialFinished = 100,		// = endTutorialBase
 	endTutorialMission = 60,
 	endTutorialBase = 100,
 	num
@@ -530,7 +574,9 @@ public enum eBooster {
     builder,      // Means, repair costs 50% less
     officer,      // Means, structures raise cost 50% less
     econom,       // Means, skills now cost 2 times less
-    num
+    skillDiscount = econom,
+    num,
+    SpecialOffer  // Means, planes cost 50% less (no booster grants it yet)
 }
 
 public enum eRewardType {

@@ -27,6 +27,7 @@ static public eTerrainH hType = eTerrainH.mountains;
 static public eCondition areaType;
 static public eNation enemyNation;
 static public bool train = false;
+static public bool townBridge = false; // true once the town/bridge is built: TownVehicle waits for it
 static public Country country;
 static public GameObject missionData;
 static public eWeather weather = eWeather.morning;

@@ -1,4 +1,226 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class Hull : MonoBehaviour
+{
+	public eHull type;
+	public eParty party;
+	public eRadarType radarType;
+	public bool isObjective;
+	public int maxHP = 100;
+	public int armor;
+	public int flakAdd;
+	public bool immune;
+	public eFX explosion; // effect when a hull that is not a plane is destroyed
+
+	float hp;
+	bool dead;
+	bool smoking;
+	GameObject destroyCallback;
+	List<AIPilot> attackers = new List<AIPilot>();
+	PlaneBody plane;
+	AIPilot aiPilot;
+
+	public static Hull Get(Transform t)
+	{
+		while(t != null)
+		{
+			Hull h = t.GetComponent<Hull>();
+			if(h != null)return h;
+			t = t.parent;
+		}
+		return null;
+	}
+
+	void Awake()
+	{
+		hp = maxHP;
+		plane = GetComponent<PlaneBody>();
+		aiPilot = GetComponent<AIPilot>();
+		HullManager.Add(this);
+	}
+
+	IEnumerator Start()
+	{
+		yield return null; // parties and objectives are sent right after spawning
+		if(Mission.on)AddToRadar();
+	}
+
+	void OnDestroy()
+	{
+		HullManager.Remove(this);
+		attackers.Clear();
+	}
+
+	public void SetParty(eParty p)
+	{
+		party = p;
+	}
+
+	public void SetObjective(bool b)
+	{
+		isObjective = b;
+	}
+
+	public void ResetPartyIfEnemy()
+	{
+		if(party == eParty.enemy)party = eParty.friend;
+	}
+
+	public void SetDestroyCallback(GameObject go)
+	{
+		destroyCallback = go;
+	}
+
+	public void AddToRadar()
+	{
+		if(dead || radarType == eRadarType.none)return;
+		if(GetComponentInChildren<RadarSymbol>() != null)return; // already shown
+		Radar.Add(transform, party, radarType, isObjective);
+	}
+
+	public bool IsAlive()
+	{
+		return !dead;
+	}
+
+	public int GetHP()
+	{
+		int v = (int)hp;
+		if(v < hp)v++;
+		return v;
+	}
+
+	public void SetHP(int newHP)
+	{
+		hp = Mathf.Clamp(newHP, 0, maxHP);
+	}
+
+	public float GetDamage()
+	{
+		if(maxHP <= 0)return 0;
+		return Mathf.Clamp01(1 - hp / maxHP);
+	}
+
+	public void RepairHull()
+	{
+		hp = maxHP;
+		smoking = false;
+	}
+
+	public void Hit(int damage)
+	{
+		Hit((float)damage);
+	}
+
+	public void Hit(float damage)
+	{
+		Damage(damage - armor);
+	}
+
+	public void HitNoArmor(int damage)
+	{
+		Damage(damage);
+	}
+
+	void Damage(float damage)
+	{
+		if(dead || immune || damage <= 0)return;
+		if(TestingHelper.instance != null && TestingHelper.instance.immortal && PlaneSteering.IsPlayer(this))return;
+
+		hp -= damage;
+		if(PlaneSteering.GetHull() == this)ControllerInput.OnPlaneHit();
+		if(hp <= 0)
+		{
+			hp = 0;
+			Die();
+			return;
+		}
+		if(aiPilot != null)aiPilot.WasHit();
+		if(plane != null && !smoking && GetDamage() > 0.5f)
+		{
+			smoking = true;
+			plane.Smoke();
+		}
+	}
+
+	void Die()
+	{
+		dead = true;
+		HullManager.Remove(this);
+		attackers.Clear();
+		if(party == eParty.enemy)
+		{
+			Premium.HullDestroyed(this);
+			if(type == eHull.plane)Tutorial.destroyedEnemyPlanesCount++;
+		}
+		if(destroyCallback != null)destroyCallback.SendMessage("Destroyed", SendMessageOptions.DontRequireReceiver);
+
+		if(plane != null)
+		{
+			plane.StartCoroutine(plane.Dead());
+			return;
+		}
+		FX_Manager.Get(explosion, transform.position);
+		if(type == eHull.ship)
+		{
+			gameObject.AddComponent<SinkingShip>();
+			return;
+		}
+		Destroy(gameObject);
+	}
+
+	public bool IsPlane()
+	{
+		return type == eHull.plane;
+	}
+
+	public bool IsVehicle()
+	{
+		return type == eHull.vehicle;
+	}
+
+	public bool IsShip()
+	{
+		return type == eHull.ship;
+	}
+
+	public bool IsBuilding()
+	{
+		return type == eHull.building || type == eHull.bridge;
+	}
+
+	public bool IsBuildingOrShip()
+	{
+		return IsBuilding() || IsShip();
+	}
+
+	public bool IsOnGround()
+	{
+		return type != eHull.plane && type != eHull.baloon;
+	}
+
+	public void AddAttacker(AIPilot p)
+	{
+		if(p != null && !attackers.Contains(p))attackers.Add(p);
+	}
+
+	public void RemoveAttacker(AIPilot p)
+	{
+		attackers.Remove(p);
+	}
+
+	public int GetAttackersCnt()
+	{
+		int n = 0;
+		for(int i = 0; i < attackers.Count; i++)
+		{
+			if(attackers[i] != null)n++;
+		}
+		return n;
+	}
+}
 
 public class HullManager : MonoBehaviour
 {

@@ -6,7 +6,8 @@ public class AdVedioCallBack : MonoBehaviour
 {
 	private Action callback;
 	public enum IconType{doubleReward, quintupleReward, premiumMode, getPlanePop,
-		silverCoins, levelUp,allLevelUp, bombersAndfighters, goldCoins, getPlaneIcon, repairPlane}
+		silverCoins, levelUp,allLevelUp, bombersAndfighters, goldCoins, getPlaneIcon, repairPlane,
+		bothAdds = levelUp, SmallIcon = doubleReward, BigIcon = quintupleReward, Train = allLevelUp, Plane = getPlaneIcon}
 
 	private static AdVedioCallBack mInstance;
 	public static AdVedioCallBack Instance { get{ return mInstance;} }

@@ -31,7 +31,7 @@ public class ControllerInput : MonoBehaviour
 	
 	private static ControllerInput instance = null;
 	
-	private Player rplayer = null;
+	private Rewired.Player rplayer = null;
 	private ControlMapper controlMapper = null;
 	private LanguageData langDataOrg = null;
 	

@@ -353,6 +353,10 @@ public class Premium : UnityEngine.MonoBehaviour {
 	{
 		return GetBooster((eBooster)t) != null;
 	}
+	public static bool HasBooster(eBooster t)
+	{
+		return GetBooster(t) != null;
+	}
 	public static Booster AddBooster(eBooster type, int timeMin)
 	{
 		Booster existing = GetBooster(type);

@@ -1,0 +1,5 @@
+// answer of a Condition_* method: whether the object that asked is shown
+public class ShowWhenScriptConditionResult
+{
+	public bool ret;
+}

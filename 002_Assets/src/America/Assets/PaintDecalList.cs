@@ -1,0 +1,76 @@
+using UnityEngine;
+
+// Parent of the colour editor's ColorButtons: a click paints the selected slot (eColorSetup, chosen with
+// ColorTypePick) of the current plane's own PlaneColorSetup, shows it on the hangar plane and saves.
+public class PaintDecalList : MonoBehaviour
+{
+	static int id = 0;
+
+	public static void SetID(int i)
+	{
+		id = i;
+	}
+
+	public void SetDecal(int decal)
+	{
+		PlaneColorSetup s = GetPlaneSetup();
+		if (s == null) return;
+
+		if (id == (int)eColorSetup.shapeA) s.texAid = decal;
+		else if (id == (int)eColorSetup.shapeB) s.texBid = decal;
+		else if (id >= (int)eColorSetup.decal1)
+		{
+			int d = id - (int)eColorSetup.decal1;
+			if (s.decals == null || d >= s.decals.Length) return;
+			if (s.decals[d] == null) s.decals[d] = new Decal();
+			s.decals[d].id = decal;
+		}
+		else return;
+
+		Apply(s);
+	}
+
+	public void PaintColor(Color c)
+	{
+		if (id >= (int)eColorSetup.shapeA) return;
+		PlaneColorSetup s = GetPlaneSetup();
+		if (s == null || s.colors == null || id >= s.colors.Length) return;
+
+		s.colors[id] = c;
+		Apply(s);
+	}
+
+	// the plane's own setup; the first time, a copy of its colour scheme
+	PlaneColorSetup GetPlaneSetup()
+	{
+		PlayerPlane pp = PlayerPlanes.playerPlane;
+		if (pp == null) return null;
+		if (pp.colorSetup != null) return pp.colorSetup;
+
+		PlaneColorSetup s = new PlaneColorSetup();
+		PlaneColorSetup scheme = AirplaneMaterialManager.GetSetupByID(pp.colorID);
+		if (scheme != null && scheme.decals != null && scheme.colors != null)
+		{
+			s.CopyFrom(scheme);
+		}
+		else
+		{
+			int i = 6;
+			s.decals = new Decal[i];
+			while (i-- > 0) s.decals[i] = new Decal();
+			i = 6;
+			s.colors = new Color[i];
+			while (i-- > 0) s.colors[i] = Color.white;
+		}
+		pp.colorSetup = s;
+		return s;
+	}
+
+	void Apply(PlaneColorSetup s)
+	{
+		PlayerPlanes.playerPlane.colorID = -1;
+		if (PlayerPlanes.currentPlane != null)
+			PlayerPlanes.currentPlane.SendMessage("SetColorSetup", s);
+		Player.Save();
+	}
+}

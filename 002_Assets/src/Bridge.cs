@@ -1,0 +1,26 @@
+using UnityEngine;
+
+// On the bridge prefabs (BRIDGES/Bridge_*). Mission sets party and isObjective from the mission's bridge task
+// before the bridge is built; each bridge takes them on. count = bridges standing (Task's bridge tasks).
+public class Bridge : MonoBehaviour
+{
+	public static eParty party = eParty.none;
+	public static bool isObjective = false;
+	public static int count = 0;
+
+	public void Awake()
+	{
+		count++;
+	}
+
+	public void Start()
+	{
+		gameObject.SendMessage("SetParty", party, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage("SetObjective", isObjective, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void OnDestroy()
+	{
+		count--;
+	}
+}
