@@ -1,7 +1,8 @@
 // The start: does the Unity player's part for the first scene. It creates the first scene's objects, then runs
 // frames on the Unity stand-in until Application.Quit or the frame limit; the log (scene loads included) is printed.
-// Usage: dotnet run --project examples/Start [-- --frames N] [--server URL]
+// Usage: dotnet run --project examples/Start [-- --frames N] [--server URL] [--cloud URL]
 // --server: the config server the GameConfig object downloads from (default: this machine, port 8085).
+// --cloud: the cloud-save server ServerWWW posts to (CloudSave_Config.URLtoServer; default: none).
 using System;
 using UnityEngine;
 
@@ -15,6 +16,7 @@ static class Program
 		{
 			if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 			if (args[i] == "--server") server = args[i + 1];
+			if (args[i] == "--cloud") CloudSave_Config.URLtoServer = args[i + 1];
 		}
 
 		GameObject start = new GameObject("StartApplication");
