@@ -54,6 +54,9 @@ namespace UnityEngine
 			Time.Reset();
 			Application.Reset(persistentDataPath);
 			PlayerPrefs.Reload();
+			// the player starts with the screen and quality the game saved
+			Screen.SetResolution(PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920), PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080), PlayerPrefs.GetInt("Screenmanager Fullscreen mode", 1) != 3);
+			QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("UnityGraphicsQuality", 3));
 			Input.Reset();
 			SceneManager.Reset();
 			log.Clear();
