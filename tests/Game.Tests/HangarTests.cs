@@ -189,6 +189,7 @@ public class HangarTests : GameTest
 		BombBay bay = PlayerPlanes.currentPlane.GetComponent<BombBay>();
 		Assert.Equal(4, bay.bombs);
 		Assert.Equal(2000, bay.kg);
+		Assert.Equal("4x 500 lbs", hangar.bombButtons[1].GetComponent<TextMesh>().text);
 	}
 
 	[Fact]
@@ -237,9 +238,9 @@ public class HangarTests : GameTest
 		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Mosquito");
 		hangar.StartPlaneShop(hangar.planeEN[1]);
 		hangar.TryPurchasePlane();
-		UnityPlayerBridge.UnitySendMessage("PayCallback", "handleResult", "0,10," + IAPSku.sku_warplanes_plane_en_01);
+		UnityPlayerBridge.UnitySendMessage("PayCallback", "handleResult", "0,0," + IAPSku.sku_warplanes_plane_en_01);
 		Assert.Null(Player.GetPlayerPlane("Eb__Mosquito"));
-		UnityPlayerBridge.UnitySendMessage("PayCallback", "handleResult", "1,10," + IAPSku.sku_warplanes_plane_en_01);
+		UnityPlayerBridge.UnitySendMessage("PayCallback", "handleResult", "1,0," + IAPSku.sku_warplanes_plane_en_01);
 		Assert.True(Player.GetPlayerPlane("Eb__Mosquito").fromIAP);
 		Assert.Same(Player.GetPlayerPlane("Eb__Mosquito"), PlayerPlanes.playerPlane);
 		Assert.Equal(300 + IAPSku.inAppPlanesAddSilver, Player.GetSilver());
