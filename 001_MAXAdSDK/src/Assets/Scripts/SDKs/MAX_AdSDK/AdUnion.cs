@@ -88,6 +88,7 @@ public class Adunion4Unity
     public void ShowVideoAd(string type)
     {
         Debug.Log("+++ ShowVideoAd: " + type);
+        GameAnalitycs.OnStartedRewardedVideo(eRewardType.selectDefault);
         mAndroidAdClass.CallStatic("showVideo", mActivity, type);
     }
 
@@ -113,6 +114,12 @@ public class Adunion4Unity
     //---------------------------------------------------------------------
     public void ShowVideoIcon(string imgName, string position, int x, int y, int w, int h, bool animation)
     {
+		Debug.Log ("+++ ShowVideoIcon: " + imgName + " position: " + position);
+		curIconName = imgName;
+		curAdPosition = position;
+		isShowVideoIcon = true;
+		mAndroidAdClass.CallStatic ("showVideoIcon", imgName, position, x, y, w, h, animation);
+		GameAnalitycs.OnDisplayedRewardedVideoButton (eRewardType.selectDefault);
 	}
 	
 	public void HiddenVideoIcon()

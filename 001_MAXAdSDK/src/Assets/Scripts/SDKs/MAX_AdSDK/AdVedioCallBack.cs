@@ -26,10 +26,15 @@ public class AdVedioCallBack : MonoBehaviour
         if (!string.IsNullOrEmpty (result) && int.Parse(result) == 1) 
 		{
             Debug.Log("+++AdVedioCallBack");
+            GameAnalitycs.OnCompletedRewardedVideo(eRewardType.selectDefault);
             if (callback!= null) 
 		    {
 				callback ();
 		    }
+	    }
+	    else
+	    {
+            GameAnalitycs.OnSkippedRewardedVideo(eRewardType.selectDefault);
 	    }
 	}
 
@@ -66,6 +71,7 @@ public class AdVedioCallBack : MonoBehaviour
 		//check the video ad click
 		if(Adunion4Unity.Instance.CheckInVideoIconArea())
 		{
+            GameAnalitycs.OnClickedRewardedVideoButton(eRewardType.selectDefault);
             Adunion4Unity.Instance.ShowVideoAd(Adunion4Unity.Instance.curAdPosition);
         }
 
@@ -155,29 +161,101 @@ public class AdVedioCallBack : MonoBehaviour
 
     public void ShowFreePlane0()
     {
+        if (plane00 < 1)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane00" + plane00 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane01 < 3)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane01" + plane01 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane02 < 5)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane02" + plane02 + "_pop", "23", 50, 50, 958, 525, false);
+        SetCallback(VideoReward_plane0);
     }
 
     public void ShowFreePlane1()
     {
+        if (plane10 < 1)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane10" + plane10 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane11 < 3)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane11" + plane11 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane12 < 5)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane12" + plane12 + "_pop", "23", 50, 50, 958, 525, false);
+        SetCallback(VideoReward_plane1);
     }
 
     public void ShowFreePlane2()
     {
+        if (plane20 < 1)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane20" + plane20 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane21 < 3)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane21" + plane21 + "_pop", "23", 50, 50, 958, 525, false);
+        else if (plane22 < 5)
+            Adunion4Unity.Instance.ShowVideoIcon("freePlane22" + plane22 + "_pop", "23", 50, 50, 958, 525, false);
+        SetCallback(VideoReward_plane2);
     }
 
     // spitfire V
     public void VideoReward_plane0()
     {
+        Adunion4Unity.Instance.HiddenVideoIcon();
+        if (plane00 < 1)
+        {
+            if (++plane00 == 1)
+                AddPlane("Ef__Spitfire_V", 100);
+        }
+        else if (plane01 < 3)
+        {
+            if (++plane01 == 3)
+                AddPlane("Ef__Meteor", 100);
+        }
+        else if (plane02 < 5)
+        {
+            if (++plane02 == 5)
+                AddPlane("Eb__Beaufighter", 100);
+        }
+        Player.Save();
     }
 
     // LA-5FN
     public void VideoReward_plane1()
     {
+        Adunion4Unity.Instance.HiddenVideoIcon();
+        if (plane10 < 1)
+        {
+            if (++plane10 == 1)
+                AddPlane("Rs__La_5FN", 230);
+        }
+        else if (plane11 < 3)
+        {
+            if (++plane11 == 3)
+                AddPlane("Rs__IL2M", 230);
+        }
+        else if (plane12 < 5)
+        {
+            if (++plane12 == 5)
+                AddPlane("Rb__IL4", 230);
+        }
+        Player.Save();
     }
 
     // Stuka
     public void VideoReward_plane2()
     {
+        Adunion4Unity.Instance.HiddenVideoIcon();
+        if (plane20 < 1)
+        {
+            if (++plane20 == 1)
+                AddPlane("Gb__Stuka", 300);
+        }
+        else if (plane21 < 3)
+        {
+            if (++plane21 == 3)
+                AddPlane("Gf__BF109_G6", 300);
+        }
+        else if (plane22 < 5)
+        {
+            if (++plane22 == 5)
+                AddPlane("Gb__He111", 300);
+        }
+        Player.Save();
     }
 
     public void ShowGetPlaneIcon()
