@@ -216,7 +216,7 @@ public class HangarTests : GameTest
 		Assert.Equal(3, PlayerPrefs.GetInt("Nation1_PlanesCount"));
 	}
 
-	[Fact(Skip = "needs stubs/AndroidSdk")]
+	[Fact]
 	public void PremiumPlaneGoesThroughTheStoreAndStaysUnboughtUnpaid()
 	{
 		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Mosquito");
