@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application, Screen, Display, Cursor, QualitySettings and RenderSettings: recorded values.
-// The platform is Android (this is the Android build); Quit asks the host to stop and saves PlayerPrefs.
+// The platform is Android (this is the Android build); Quit asks the host to stop and saves PlayerPrefs; OpenURL is logged.
 using System;
 using System.IO;
 
@@ -38,6 +38,8 @@ namespace UnityEngine
 			quitRequested = true;
 			PlayerPrefs.Save();
 		}
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
 		internal static void Reset(string persistentDataPath)
 		{

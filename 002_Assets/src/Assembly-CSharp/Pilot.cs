@@ -38,7 +38,7 @@ public class Pilot  {
 			}
 		}
 		planeBeforeHurtIdx = -1;
-		planeBeforeHurtIdx = -1;
+		pilotBeforeHurtIdx = -1;
 	}
 
 	int planeBeforeHurtIdx = -1;

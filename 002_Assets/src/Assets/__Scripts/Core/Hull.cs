@@ -335,7 +335,7 @@ public class HullManager : MonoBehaviour
 	{
 		if(data == null || myHull == null)return 0;
 		int res = 0;
-		for(int i = 1; i < num; i++)
+		for(int i = 0; i < num; i++)
 		{
 			Hull h = data[i];
 			if(h != null && h.party != myHull.party && h.type == eHull.baloon)
