@@ -24,14 +24,14 @@ public abstract class ScreenTest : GameTest
 	}
 
 	// a component with its fields set before it wakes, as a scene loads it
-	protected static T Make<T>(string name, Action<T> set, Transform parent = null) where T : Component
+	protected static T Make<T>(string name, Action<T> set, Transform parent = null, bool active = true) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		go.transform.SetParent(parent, false);
 		T c = go.AddComponent<T>();
 		set(c);
-		go.SetActive(true);
+		go.SetActive(active);
 		return c;
 	}
 
