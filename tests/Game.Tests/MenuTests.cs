@@ -81,8 +81,7 @@ public class MenuTests : ScreenTest
 			m.communityScreen = Obj("community", scene, false);
 			m.newLanguageChangeScreen = Obj("new language", scene, false);
 			m.langButtonArea = Quad("language area", scene, new Vector3(6, 6, 1)).gameObject;
-			m.langButtonPrefab = Make<MUI_click_CallFunction_String>("language button", b => b.functionName = "SetLanguage", scene).gameObject;
-			m.langButtonPrefab.GetComponent<MUI_click_CallFunction_String>().target = m.gameObject;
+			m.langButtonPrefab = Make<MUI_click_CallFunction_String>("language button", b => { b.target = m.gameObject; b.functionName = "SetLanguage"; }, scene).gameObject;
 			Obj("name", m.langButtonPrefab.transform).AddComponent<TextMesh>();
 			m.langButtonBack = Obj("back", scene);
 			m.messageBoxWindow = Obj("message box", scene, false);
