@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
 		Host.echoLog = Environment.GetEnvironmentVariable("GAME_TEST_LOG") == "1";
 		Host.Reset(dataPath);
 		UnityEngine.Random.InitState(1234);
+		// the chosen language, the config and the settings are the program's, not a test's
+		Restart(typeof(Trl), typeof(GameConfig), typeof(MUI_data));
 	}
 
 	protected static void Frames(int n) { Host.Step(n, 1f / 30f); }

@@ -26,6 +26,13 @@ public class ShopTests : GameTest
 		Frames(1);
 	}
 
+	// the pay stand-in answers "not paid" again for the next test
+	public override void Dispose()
+	{
+		UnityPayAbsorb.answerPaid = false;
+		base.Dispose();
+	}
+
 	// The premium shop as its prefab holds it: item templates (one with two more purchases for x12/x20) and a
 	// template of the pack preview rows
 	static IAPShopWindow Shop()
