@@ -421,6 +421,7 @@ public class TerrainGen4 : MonoBehaviour {
         if (iterations > 20) {
             Debug.Log("Iterations>20 at " + t + " / " + tIndex);
             BreakTriangle(t, vIndex);
+            vIndex++;
             return;
         }
         int t2;

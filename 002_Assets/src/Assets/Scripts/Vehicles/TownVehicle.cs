@@ -47,7 +47,8 @@ public class TownVehicle : MonoBehaviour
 				newGO.SendMessage("SetObjective", true );  
 				newGO.AddComponent<Factory>();
 			}
-			newGO.SendMessage("SetObjective", false );  
+			else
+				newGO.SendMessage("SetObjective", false );  
 			newGO.SendMessage("DestroyRoadVechicle", SendMessageOptions.DontRequireReceiver );  
 			newGO.SendMessage("RestorePositionOnMission", SendMessageOptions.DontRequireReceiver );  
 			if( track != null )
