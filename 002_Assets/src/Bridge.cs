@@ -2,6 +2,8 @@ using UnityEngine;
 
 // On the bridge prefabs (BRIDGES/Bridge_*). Mission sets party and isObjective from the mission's bridge task
 // before the bridge is built; each bridge takes them on. count = bridges standing (Task's bridge tasks).
+// In a mission without a town the bridge standing lets the TownVehicles spawn their units (MissionGenerator.townBridge;
+// a town's MergeMesh sets it once the town is built).
 public class Bridge : MonoBehaviour
 {
 	public static eParty party = eParty.none;
@@ -17,10 +19,13 @@ public class Bridge : MonoBehaviour
 	{
 		gameObject.SendMessage("SetParty", party, SendMessageOptions.DontRequireReceiver);
 		gameObject.SendMessage("SetObjective", isObjective, SendMessageOptions.DontRequireReceiver);
+		if (MissionGenerator.GetTownParty() == eParty.none)
+			MissionGenerator.townBridge = true;
 	}
 
 	public void OnDestroy()
 	{
 		count--;
+		MissionGenerator.townBridge = false;
 	}
 }

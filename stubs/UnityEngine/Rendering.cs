@@ -239,6 +239,46 @@ namespace UnityEngine
 		}
 
 		public void Optimize() { }
+
+		// vertices moved by each instance's matrix; one submesh for all (merged) or one for each instance
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		{
+			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
+			List<Vector2> t = new List<Vector2>();
+			List<Color> c = new List<Color>();
+			List<int[]> subs = new List<int[]>();
+			List<int> merged = new List<int>();
+			foreach (CombineInstance ci in combine)
+			{
+				Matrix4x4 m = useMatrices ? ci.transform : Matrix4x4.identity;
+				Mesh mesh = ci.mesh;
+				int offset = v.Count;
+				for (int i = 0; i < mesh.vertexCount; i++)
+				{
+					v.Add(m.MultiplyPoint3x4(mesh.vertexArray[i]));
+					n.Add(i < mesh.normals.Length ? m.MultiplyVector(mesh.normals[i]).normalized : Vector3.zero);
+					t.Add(i < mesh.uv.Length ? mesh.uv[i] : Vector2.zero);
+					c.Add(i < mesh.colors.Length ? mesh.colors[i] : Color.white);
+				}
+				int[] tris = mesh.GetTriangles(ci.subMeshIndex);
+				for (int i = 0; i < tris.Length; i++) tris[i] += offset;
+				if (mergeSubMeshes) merged.AddRange(tris); else subs.Add(tris);
+			}
+			if (mergeSubMeshes) subs.Add(merged.ToArray());
+			vertexArray = v.ToArray();
+			normals = n.ToArray();
+			uv = t.ToArray();
+			colors = c.ToArray();
+			submeshes = subs;
+			RecalculateBounds();
+		}
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh;
+		public int subMeshIndex;
+		public Matrix4x4 transform;
 	}
 
 	public class MeshFilter : Component
