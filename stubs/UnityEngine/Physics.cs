@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics: colliders with world bounds (box, sphere, mesh bounds), Physics.Raycast and
-// SphereCast against those bounds, Rigidbody as recorded state. There is no physics simulation.
+// SphereCast against those bounds (a cast does not hit a collider it starts inside, as in Unity), Rigidbody as
+// recorded state. There is no physics simulation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -125,7 +126,7 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				b.extents += Vector3.one * radius;
 				float distance;
-				if (!Intersect(b, origin, direction, out distance) || distance > maxDistance) continue;
+				if (!Intersect(b, origin, direction, out distance) || distance <= 0f || distance > maxDistance) continue;
 				if (found && distance >= hitInfo.distance) continue;
 				found = true;
 				Vector3 point = origin + direction * distance;

@@ -22,7 +22,8 @@ public class Cannon: MonoBehaviour {
 
 		if (barrel.Length < 1) {
 			barrel = new Transform[1];
-			barrel[0] = transform;
+			barrel[0] = new GameObject("barrel").transform;
+			barrel[0].SetParent(transform, false);
 		}
 
 		foreach(Transform b in barrel) { // add FireRotator on barrel

@@ -1,0 +1,239 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class FlightTests : GameTest
+{
+	static readonly int hullLayer = LayerMask.NameToLayer("Hull"), groundLayer = LayerMask.NameToLayer("Ground");
+	PlaneSteering steering;
+
+	public FlightTests()
+	{
+		Restart(typeof(PlaneSteering), typeof(PlaneManager), typeof(HullManager), typeof(MUI_data), typeof(CannonAI), typeof(Radar), typeof(RadarSymbol), typeof(VirtualJoystick), typeof(AIPilot), typeof(Radio), typeof(Rewired.ReInput));
+		Player.finishedMissions = 5;
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		Mission.on = true;
+		Add<InitiateLayerMasks>("layers");
+		for (int i = 1; i < 43; i++)
+		{
+			GameObject fx = Host.NewPrefab("FX_" + i);
+			fx.AddComponent<FX_Effect>().particle = new ParticleSystem[0];
+			Host.RegisterAsset("FX/FX_" + i, fx);
+		}
+		for (int n = 0; n < 22; n++)
+		{
+			GameObject m = Host.NewPrefab("Missile_" + (n + 1));
+			Missile missile = m.AddComponent<Missile>();
+			missile.bomb = n == 2 || n >= 12 && n <= 15;
+			missile.torpedo = n == 4;
+			missile.smoke = Host.NewPrefabChild(m, "smoke");
+			missile.damage = 10;
+			if (n == 3) missile.dummy = Host.NewPrefabChild(m, "dummy");
+			Host.RegisterAsset("MISSILES/Missile_" + (n + 1), m);
+		}
+		Prefab("INPUT/ControllerInput", typeof(ControllerInput));
+		Prefab("Crosshair", typeof(MeshRenderer), typeof(Crosshair)).GetComponent<Crosshair>().mat = new Material[3];
+		Prefab("_PARAMETERS/RadioMission", typeof(AudioSource), typeof(Radio)).GetComponent<Radio>().subtitles = new TextMesh[0];
+		Prefab("RadarSymbol", typeof(MeshRenderer), typeof(MeshFilter), typeof(RadarSymbol));
+	}
+
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		GameObject go = Host.NewPrefab(path);
+		foreach (Type t in components) go.AddComponent(t);
+		Host.RegisterAsset(path, go);
+		return go;
+	}
+
+	// A scene object as the scene holds it: its GameObject, TextMesh and Renderer fields filled, each on an object of its own
+	static T Scene<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			if (f.FieldType != typeof(GameObject) && f.FieldType != typeof(TextMesh) && f.FieldType != typeof(Renderer)) continue;
+			GameObject holder = new GameObject(f.Name + "Holder");
+			holder.transform.SetParent(go.transform, false);
+			GameObject item = new GameObject(f.Name);
+			item.transform.SetParent(holder.transform, false);
+			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)item : f.FieldType == typeof(TextMesh) ? item.AddComponent<TextMesh>() : item.AddComponent<MeshRenderer>());
+		}
+		go.SetActive(true);
+		return c;
+	}
+
+	// The plane prefab under PLANES/<id>: hull and collider, body, guns, bays and its AI pilot
+	static GameObject PlanePrefab(string id)
+	{
+		GameObject go = Host.NewPrefab(id);
+		go.layer = hullLayer;
+		go.AddComponent<BoxCollider>().size = new Vector3(10, 3, 8);
+		Hull hull = go.AddComponent<Hull>();
+		hull.type = eHull.plane;
+		hull.radarType = eRadarType.triangle;
+		PlaneBody body = go.AddComponent<PlaneBody>();
+		body.rotorFast = new Transform[0];
+		body.wheels = body.flyWare = new GameObject[0];
+		body.cannon = go.AddComponent<Cannon>();
+		body.cannon.barrel = new Transform[0];
+		body.cannon.missileType = eMissile.gun_single;
+		Cannon20mm c20 = go.AddComponent<Cannon20mm>();
+		c20.barrel = Host.NewPrefabChild(go, "barrel20mm").transform;
+		c20.missileType = eMissile.cannon20mm_single;
+		go.AddComponent<BombBay>().slots = new Transform[0];
+		go.AddComponent<RocketBay>().slots = new Transform[0];
+		go.AddComponent<TorpedoBay>().slots = new Transform[] { Host.NewPrefabChild(go, "torpedo1").transform, Host.NewPrefabChild(go, "torpedo2").transform };
+		go.AddComponent<AIPilot>();
+		go.AddComponent<L_O_D>().warningOnMissingLOD = false;
+		Host.RegisterAsset("PLANES/" + id, go);
+		return go;
+	}
+
+	static PlaneBody Spawn(string id, Vector3 pos, eParty party)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("PLANES/" + id), pos, Quaternion.identity);
+		go.GetComponent<Hull>().party = party;
+		return go.GetComponent<PlaneBody>();
+	}
+
+	// The mission's player side: the plane camera, the in-game UI with PlaneSteering, the player's plane spawned and taken
+	PlaneBody Fly(GameObject prefab, Vector3 pos)
+	{
+		Scene<PlaneCamera>("camera").gameObject.AddComponent<Camera>();
+		steering = Scene<PlaneSteering>("ingame ui");
+		PlaneBody plane = Spawn(prefab.name, pos, eParty.friend);
+		PlaneSteering.AddPlane(plane);
+		Frames(3);
+		steering.NextPlane(false);
+		return plane;
+	}
+
+	static void Press(KeyCode key, int frames)
+	{
+		Host.SetKey(key, true);
+		Frames(frames);
+		Host.SetKey(key, false);
+	}
+
+	[Theory]
+	[InlineData("keyboard")]
+	[InlineData("touch")]
+	[InlineData("tilt")]
+	public void PlaneTurnsAndSpeedsUpFromSteeringInput(string input)
+	{
+		if (input != "keyboard") Application.platform = RuntimePlatform.Android;
+		MUI_data.Set(eCheck.highSensitivityModeOnPC, input == "touch");
+		VirtualJoystick stick = Scene<VirtualJoystick>("joystick");
+		stick.pivot = new GameObject("pivot").transform;
+		stick.bkg = stick.stick = stick.pivot;
+		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
+		Frames(70);
+		Host.SetKey(KeyCode.D, true);
+		Host.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(960, 540) });
+		Host.SetAcceleration(new Vector3(0.4f, -0.7f, 0));
+		float speed = plane.speed;
+		for (int i = 0; i < 30; i++)
+		{
+			if (input == "keyboard") Host.SetKey(KeyCode.LeftShift, true);
+			else steering.Accelerate();
+			Frames(1);
+			Host.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(1200, 540) });
+		}
+		Assert.True(PlaneSteering.steeringEnabled);
+		Assert.InRange(plane.heading, 5f, 90f);
+		Assert.True(plane.transform.position.x > 1f);
+		Assert.True(plane.speed > speed + 10);
+	}
+
+	[Fact]
+	public void GunsHitAnEnemyHullAndTheCannonOverheats()
+	{
+		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
+		Hull enemy = Spawn("spitfire", new Vector3(0, 300, 200), eParty.enemy).GetComponent<Hull>();
+		Frames(1);
+		Host.SetKey(KeyCode.Space, true);
+		Frames(20);
+		Assert.Equal(1f, plane.cannon.GetTemperature());
+		Assert.True(steering.gunTemp.gameObject.activeSelf);
+		Frames(50);
+		Assert.InRange(enemy.GetHP(), 1, 99);
+		Cannon20mm c20 = plane.GetComponent<Cannon20mm>();
+		Host.SetKey(KeyCode.F, true);
+		Frames(10);
+		Assert.InRange(c20.ammo, 490, 499);
+		Assert.Equal(c20.ammo.ToString(), steering.cannon20mmText.text);
+	}
+
+	[Fact]
+	public void DiveBomberDropsInADiveThenBombsUntilTheyRunOut()
+	{
+		GameObject prefab = PlanePrefab("stuka");
+		prefab.GetComponent<BombBay>().diveBomber = true;
+		prefab.GetComponent<BombBay>().bombs = 3;
+		PlaneBody plane = Fly(prefab, new Vector3(0, 600, 0));
+		BombBay bay = plane.GetComponent<BombBay>();
+		Frames(40);
+		Host.SetKey(KeyCode.S, true);
+		Frames(80);
+		Assert.True(PlaneSteering.diveMode);
+		Press(KeyCode.Space, 1);
+		Host.SetKey(KeyCode.S, false);
+		Assert.Equal(2, bay.bombs);
+		Missile bomb = PlaneCamera.missile;
+		Frames(5);
+		Assert.True(Vector3.Dot(bomb.transform.position - plane.transform.position, plane.transform.forward) > 0);
+		Press(KeyCode.W, 40);
+		Assert.False(PlaneSteering.diveMode);
+		Press(KeyCode.Tab, 1);
+		Assert.True(PlaneSteering.bomb);
+		Press(KeyCode.Space, 20);
+		Assert.Equal(0, bay.bombs);
+		Assert.False(steering.bombText.gameObject.activeSelf);
+		Press(KeyCode.Tab, 1);
+		Assert.False(PlaneSteering.bomb);
+		Assert.False(steering.bombModeButton.activeSelf);
+	}
+
+	[Fact]
+	public void RocketsLaunchFromTheirSlots()
+	{
+		GameObject prefab = PlanePrefab("typhoon");
+		prefab.GetComponent<RocketBay>().slots = new Transform[] { Host.NewPrefabChild(prefab, "rail1").transform, Host.NewPrefabChild(prefab, "rail2").transform };
+		prefab.GetComponent<RocketBay>().rockets = 2;
+		PlaneBody plane = Fly(prefab, new Vector3(0, 300, 0));
+		RocketBay bay = plane.GetComponent<RocketBay>();
+		Frames(40);
+		Assert.Equal(1, bay.slots[1].childCount);
+		Press(KeyCode.R, 1);
+		Assert.Equal(1, bay.rockets);
+		Assert.Equal("1", steering.rocketText.text);
+		Assert.Equal(0, bay.slots[1].childCount);
+		Frames(10);
+		Press(KeyCode.R, 1);
+		Assert.Equal(0, bay.rockets);
+		Assert.False(steering.rocketText.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TorpedoDropsOnlyBelowItsHeight()
+	{
+		GameObject prefab = PlanePrefab("swordfish");
+		prefab.GetComponent<TorpedoBay>().torpedos = 2;
+		PlaneBody plane = Fly(prefab, new Vector3(0, 30, 0));
+		TorpedoBay bay = plane.GetComponent<TorpedoBay>();
+		Press(KeyCode.T, 1);
+		Assert.Equal(1, bay.torpedos);
+		Missile torpedo = PlaneCamera.missile;
+		Frames(40);
+		Assert.True(torpedo.smoke.activeSelf);
+		plane.transform.position = new Vector3(0, 100, 0);
+		Frames(1);
+		Press(KeyCode.T, 1);
+		Assert.Equal(1, bay.torpedos);
+		Assert.Equal(new Color(1, 0.6f, 0.5f, 0.6f), steering.torpedoText.color);
+	}
+}
