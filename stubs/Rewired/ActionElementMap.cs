@@ -1,5 +1,5 @@
 // Replacement for Rewired's ControllerType, ControllerMap and ActionElementMap: a controller's map and the binding
-// of one of its elements (here a keyboard key) to an action, read from the UnityEngine.Input stand-in.
+// of one of its elements (a key, a mouse button or a mouse axis) to an action, read from the UnityEngine.Input stand-in.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +32,7 @@ namespace Rewired
 		internal readonly string actionName;
 		internal readonly KeyCode key;
 		internal readonly int axisContribution;
+		readonly bool axis;
 
 		internal ActionElementMap(ControllerMap map, string actionName, KeyCode key, string identifierName, int axisContribution)
 		{
@@ -42,15 +43,24 @@ namespace Rewired
 			this.axisContribution = axisContribution;
 		}
 
+		// a mouse axis: Rewired reads its movement, which the stand-in's mouse (a position only) does not report;
+		// ControllerInput steers from the mouse position when this element is mapped
+		internal ActionElementMap(ControllerMap map, string actionName, string identifierName)
+		{
+			this.map = map;
+			this.actionName = actionName;
+			this.identifierName = identifierName;
+			axis = true;
+		}
+
 		public ControllerMap controllerMap { get { return map; } }
 
 		public string elementIdentifierName { get { return identifierName; } }
 
-		// a key is a button element: it never maps to an axis element
-		internal bool isAxisElement { get { return false; } }
+		internal bool isAxisElement { get { return axis; } }
 
-		internal bool IsActive() { return Input.GetKey(key); }
+		internal bool IsActive() { return !axis && Input.GetKey(key); }
 
-		internal bool WentDown() { return Input.GetKeyDown(key); }
+		internal bool WentDown() { return !axis && Input.GetKeyDown(key); }
 	}
 }

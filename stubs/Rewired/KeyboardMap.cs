@@ -1,5 +1,5 @@
 // Replacement for Rewired's Input Manager data: the game's actions (ControllerInput.eAction names) and the one
-// keyboard map they are read from. No mouse element and no joystick is mapped.
+// keyboard and mouse maps they are read from. No joystick is mapped.
 using UnityEngine;
 
 namespace Rewired
@@ -54,6 +54,17 @@ namespace Rewired
 				new ActionElementMap(map, "NextPlane", KeyCode.N, "N", 1),
 				new ActionElementMap(map, "Pause", KeyCode.P, "P", 1),
 				new ActionElementMap(map, "Menu", KeyCode.Escape, "Escape", 1)
+			};
+		}
+
+		internal static ActionElementMap[] NewMouseElements(ControllerMap map)
+		{
+			return new ActionElementMap[]
+			{
+				new ActionElementMap(map, "FlyHorizontal", "Mouse Horizontal"),
+				new ActionElementMap(map, "FlyVertical", "Mouse Vertical"),
+				new ActionElementMap(map, "ShootPrimary", KeyCode.Mouse0, "Left Mouse Button", 1),
+				new ActionElementMap(map, "Aim", KeyCode.Mouse1, "Right Mouse Button", 1)
 			};
 		}
 	}

@@ -1,6 +1,6 @@
 // Replacement for Rewired's Player: reads the game's actions from the keyboard map (KeyboardMap) through the
-// UnityEngine.Input stand-in. The keyboard and the mouse are assigned unless the game unassigns them; the mouse
-// has no mapped element and no joystick is attached.
+// UnityEngine.Input stand-in. The keyboard and the mouse are assigned unless the game unassigns them; no joystick
+// is attached.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,6 +48,7 @@ namespace Rewired
 			internal ControllerHelper()
 			{
 				keyboardMap.elementMaps.AddRange(KeyboardMap.NewKeyboardElements(keyboardMap));
+				mouseMap.elementMaps.AddRange(KeyboardMap.NewMouseElements(mouseMap));
 				mapHelper = new MapHelper(this);
 				hasKeyboard = true;
 				hasMouse = true;

@@ -13,6 +13,7 @@ public class FlightTests : GameTest
 		Restart(typeof(PlaneSteering), typeof(PlaneManager), typeof(HullManager), typeof(MUI_data), typeof(CannonAI), typeof(Radar), typeof(RadarSymbol), typeof(VirtualJoystick), typeof(AIPilot), typeof(Radio), typeof(Rewired.ReInput));
 		Player.finishedMissions = 5;
 		Application.platform = RuntimePlatform.WindowsPlayer;
+		Host.SetMouse(new Vector3(960, 540, 0));
 		Mission.on = true;
 		Add<InitiateLayerMasks>("layers");
 		for (int i = 1; i < 43; i++)
@@ -29,6 +30,7 @@ public class FlightTests : GameTest
 			missile.torpedo = n == 4;
 			missile.smoke = Host.NewPrefabChild(m, "smoke");
 			missile.damage = 10;
+			missile.speed = 1300;
 			if (n == 3) missile.dummy = Host.NewPrefabChild(m, "dummy");
 			Host.RegisterAsset("MISSILES/Missile_" + (n + 1), m);
 		}
@@ -121,24 +123,26 @@ public class FlightTests : GameTest
 
 	[Theory]
 	[InlineData("keyboard")]
+	[InlineData("mouse")]
 	[InlineData("touch")]
 	[InlineData("tilt")]
 	public void PlaneTurnsAndSpeedsUpFromSteeringInput(string input)
 	{
-		if (input != "keyboard") Application.platform = RuntimePlatform.Android;
+		if (input == "touch" || input == "tilt") Application.platform = RuntimePlatform.Android;
 		MUI_data.Set(eCheck.highSensitivityModeOnPC, input == "touch");
 		VirtualJoystick stick = Scene<VirtualJoystick>("joystick");
 		stick.pivot = new GameObject("pivot").transform;
 		stick.bkg = stick.stick = stick.pivot;
 		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
 		Frames(70);
-		Host.SetKey(KeyCode.D, true);
+		Host.SetKey(KeyCode.D, input == "keyboard");
+		Host.SetMouse(new Vector3(input == "mouse" ? 1400 : 960, 540, 0));
 		Host.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(960, 540) });
 		Host.SetAcceleration(new Vector3(0.4f, -0.7f, 0));
 		float speed = plane.speed;
 		for (int i = 0; i < 30; i++)
 		{
-			if (input == "keyboard") Host.SetKey(KeyCode.LeftShift, true);
+			if (input == "keyboard" || input == "mouse") Host.SetKey(KeyCode.LeftShift, true);
 			else steering.Accelerate();
 			Frames(1);
 			Host.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(1200, 540) });
@@ -156,7 +160,9 @@ public class FlightTests : GameTest
 		Hull enemy = Spawn("spitfire", new Vector3(0, 300, 200), eParty.enemy).GetComponent<Hull>();
 		Frames(1);
 		Host.SetKey(KeyCode.Space, true);
+		Host.SetKey(KeyCode.E, true);
 		Frames(20);
+		Assert.Same(enemy, PlaneSteering.aimTarget);
 		Assert.Equal(1f, plane.cannon.GetTemperature());
 		Assert.True(steering.gunTemp.gameObject.activeSelf);
 		Frames(50);
@@ -235,5 +241,170 @@ public class FlightTests : GameTest
 		Press(KeyCode.T, 1);
 		Assert.Equal(1, bay.torpedos);
 		Assert.Equal(new Color(1, 0.6f, 0.5f, 0.6f), steering.torpedoText.color);
+	}
+
+	[Fact]
+	public void AiPilotAttacksAnEnemyAvoidsTheGroundAndFliesHomeToReload()
+	{
+		Fly(PlanePrefab("spitfire"), new Vector3(400, 300, 0));
+		GameObject ground = new GameObject("ground");
+		ground.layer = groundLayer;
+		ground.AddComponent<BoxCollider>().size = new Vector3(20000, 2, 20000);
+		Cannon20mm c20 = Resources.Load<Cannon20mm>("PLANES/spitfire");
+		c20.ammo = 3;
+		PlaneBody ai = Spawn("spitfire", new Vector3(0, 25, 0), eParty.friend);
+		ai.SendMessage("SetAce");
+		Hull enemy = Spawn("spitfire", new Vector3(0, 150, 1500), eParty.enemy).GetComponent<Hull>();
+		enemy.SendMessage("SetHeading", 180f);
+		UnityEngine.Object.Destroy(enemy.GetComponent<AIPilot>());
+		Frames(150);
+		Assert.Same(enemy, ai.aiPilot.target);
+		Assert.Equal(1, enemy.GetAttackersCnt());
+		Assert.True(ai.transform.position.y > 50);
+		Frames(60);
+		Assert.InRange(enemy.GetHP(), 1, 99);
+		Assert.True(ai.aiPilot.CanReload());
+		ai.aiPilot.FlyReload();
+		Assert.False(ai.aiPilot.CanBePlayedByPlayer(false));
+		Frames(2700);
+		Assert.Equal(3, ai.GetComponent<Cannon20mm>().ammo);
+		Assert.True(ai.aiPilot.CanBePlayedByPlayer(false));
+	}
+
+	[Fact]
+	public void AaGunFiresFlakAtAnEnemyPlane()
+	{
+		GameObject gun = new GameObject("aa gun");
+		gun.SetActive(false);
+		gun.AddComponent<Hull>().party = eParty.friend;
+		gun.AddComponent<Cannon>().barrel = new Transform[0];
+		CannonAI ai = gun.AddComponent<CannonAI>();
+		ai.flak = true;
+		ai.groundTargets = false;
+		ai.barrel = new GameObject("barrel").transform;
+		ai.barrel.SetParent(gun.transform, false);
+		gun.SetActive(true);
+		PlanePrefab("heinkel");
+		Hull enemy = Spawn("heinkel", new Vector3(0, 400, -600), eParty.enemy).GetComponent<Hull>();
+		UnityEngine.Object.Destroy(enemy.GetComponent<AIPilot>());
+		Frames(120);
+		Assert.Same(enemy, ai.targetFlak);
+		Frames(300);
+		Assert.InRange(enemy.GetHP(), 90, 99);
+	}
+
+	[Fact]
+	public void DestroyedPlaneFallsApartAndLeavesHullManager()
+	{
+		GameObject prefab = PlanePrefab("bf109");
+		Host.NewPrefabChild(prefab, "smoke").AddComponent<PlaneSmoke>();
+		GameObject wreck = Host.NewPrefabChild(prefab, "wreck");
+		wreck.AddComponent<PlaneDestroyed>();
+		wreck.SetActive(false);
+		for (int i = 0; i < 6; i++) Host.NewPrefabChild(wreck, "part" + i);
+		PlaneBody plane = Spawn("bf109", new Vector3(0, 300, 0), eParty.enemy);
+		Frames(3);
+		Assert.Equal(1, HullManager.CountEnemy());
+		plane.SendMessage("Hit", 1000);
+		Assert.Equal(0, HullManager.CountEnemy());
+		Frames(1);
+		Assert.True(plane == null);
+		PlaneDestroyed falling = UnityEngine.Object.FindObjectOfType<PlaneDestroyed>();
+		Assert.True(falling.gameObject.activeInHierarchy);
+		Assert.NotNull(falling.GetComponentInChildren<PlaneSmoke>());
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PlanePart>());
+		Frames(300);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PlaneDestroyed>());
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<PlanePart>());
+	}
+
+	[Fact]
+	public void RadarSymbolsAndArrowFollowTheHulls()
+	{
+		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
+		Hull enemy = Spawn("spitfire", new Vector3(0, 300, -400), eParty.enemy).GetComponent<Hull>();
+		Frames(2);
+		RadarArrows arrows = Scene<RadarArrows>("radar arrows");
+		Frames(1);
+		Color mine = plane.GetComponentInChildren<RadarSymbol>().GetComponent<Renderer>().material.GetColor("_Color");
+		Assert.Equal(Radar.c[0], new Color(mine.r, mine.g, mine.b, 0));
+		RadarSymbol symbol = enemy.GetComponentInChildren<RadarSymbol>();
+		Assert.Same(symbol, RadarArrows.nearest);
+		Assert.True(arrows.arrow.activeSelf);
+		enemy.transform.position = plane.transform.position + new Vector3(0, 0, 400);
+		Frames(1);
+		Assert.False(arrows.arrow.activeSelf);
+		Assert.Equal(enemy.transform.position, symbol.transform.position);
+		float d = (symbol.transform.position - PlaneCamera.t.position).magnitude;
+		Assert.InRange(symbol.transform.localScale.x, 0.06f * d, 0.08f * d);
+		enemy.SendMessage("Hit", 1000);
+		Frames(1);
+		Assert.True(symbol == null);
+	}
+
+	[Fact]
+	public void LeavingTheMissionAreaCountsDownAndDestroysThePlane()
+	{
+		Scene<Mission>("mission");
+		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 2400));
+		ReturnToMissionArea area = Scene<ReturnToMissionArea>("return to mission area");
+		Frames(180);
+		Assert.True(area.arrowRight.activeSelf);
+		Assert.True(plane.IsAlive());
+		Frames(330);
+		Assert.False(plane.IsAlive());
+	}
+
+	[Fact]
+	public void PlaneCameraFollowsThePlaneLooksBackAndFollowsABomb()
+	{
+		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
+		Transform cam = PlaneCamera.t;
+		Frames(60);
+		Assert.InRange(Vector3.Dot(cam.position - plane.transform.position, plane.transform.forward), -15f, -10f);
+		Host.SetKey(KeyCode.B, true);
+		Frames(10);
+		Assert.True(Vector3.Dot(cam.forward, plane.transform.forward) < -0.5f);
+		Host.SetKey(KeyCode.B, false);
+		Frames(30);
+		Assert.True(Vector3.Dot(cam.forward, plane.transform.forward) > 0.9f);
+		Press(KeyCode.Tab, 1);
+		Press(KeyCode.Space, 1);
+		Missile bomb = PlaneCamera.missile;
+		Assert.True(PlaneCamera.instance.missileViewButton.activeSelf);
+		PlaneCamera.instance.MissileViewOnOff();
+		Frames(10);
+		Assert.True(PlaneCamera.IsMissileView());
+		Assert.InRange((bomb.transform.position - bomb.transform.forward * 60 + Vector3.up * 35 - cam.position).magnitude, 0f, 0.01f);
+	}
+
+	[Fact]
+	public void LoadoutSetsBombsRocketsAndTheMissionFuel()
+	{
+		BombBay prefab = PlanePrefab("ju87").GetComponent<BombBay>();
+		prefab.loadout = new BombBay.Loadout[] { new BombBay.Loadout(), new BombBay.Loadout { bombs = 2, rockets = 4, bombType = eMissile.bombBig } };
+		Assert.Equal(92, new PlayerPlane { prefabID = "ju87", loadoutID = 1 }.GetFuel());
+		PlaneBody plane = Spawn("ju87", Vector3.zero, eParty.friend);
+		plane.SendMessage("LoadBombs", 1);
+		BombBay bay = plane.GetComponent<BombBay>();
+		Assert.Equal(1000, bay.kg);
+		Assert.Equal(4, plane.GetComponent<RocketBay>().rockets);
+		plane.SendMessage("LoadBombs", 5);
+		Assert.True(Logged("no loadout 5"));
+		Assert.Equal(2, bay.bombs);
+	}
+
+	[Fact]
+	public void BadlyHitWingmanFliesHomeImmune()
+	{
+		Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
+		PlaneBody wingman = Spawn("spitfire", new Vector3(100, 300, 0), eParty.friend);
+		Hull hull = wingman.GetComponent<Hull>();
+		wingman.SendMessage("Hit", 60);
+		Assert.False(wingman.aiPilot.flyHome);
+		wingman.SendMessage("Hit", 15);
+		Assert.True(wingman.aiPilot.flyHome);
+		wingman.SendMessage("Hit", 15);
+		Assert.Equal(25, hull.GetHP());
 	}
 }

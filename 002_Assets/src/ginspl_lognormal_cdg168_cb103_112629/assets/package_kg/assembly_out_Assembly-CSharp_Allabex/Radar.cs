@@ -21,14 +21,14 @@ public class Radar : UnityEngine.MonoBehaviour
 		}
 		UnityEngine.GameObject symbol = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefab, t.position, UnityEngine.Quaternion.identity);
 		symbol.transform.parent = t;
-		if (PlaneSteering.IsPlayer(t.GetComponent<Hull>())) {
-			symbol.SendMessage("SetColor", c[0]);
-		}
 		int colorIndex = (int)party;
 		if (isObjective) {
 			colorIndex += 4;
 		}
 		symbol.SendMessage("SetColor", c[colorIndex]);
+		if (PlaneSteering.IsPlayer(t.GetComponent<Hull>())) {
+			symbol.SendMessage("SetColor", c[0]);
+		}
 		symbol.SendMessage("SetType", type);
 		symbol.SendMessage("SetObjective", isObjective);
 	}
