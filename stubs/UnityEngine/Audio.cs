@@ -1,4 +1,5 @@
-// Stand-in for Unity's audio: AudioSource records what it plays (Play sets isPlaying); nothing is heard.
+// Stand-in for Unity's audio: AudioSource records what it plays (Play sets isPlaying until a clip that does not
+// loop has run its length); nothing is heard.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -18,9 +19,12 @@ namespace UnityEngine
 		public float time;
 		public AudioClip lastOneShot;
 
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float playedAt;
 
-		public void Play() { isPlaying = clip != null; time = 0f; }
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.unscaledTime - playedAt < clip.length); } }
+
+		public void Play() { playing = clip != null; playedAt = Time.unscaledTime; time = 0f; }
 
 		public void Play(ulong delay) { Play(); }
 
@@ -30,9 +34,9 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
 
-		public void Stop() { isPlaying = false; }
+		public void Stop() { playing = false; }
 
-		public void Pause() { isPlaying = false; }
+		public void Pause() { playing = false; }
 
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 	}

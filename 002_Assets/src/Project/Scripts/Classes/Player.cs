@@ -172,6 +172,7 @@ public static class Player {
 			AddExp(MissionGenerator.reward[3]);
 		}
 		finishedMissions++;
+		MissionGenerator.MissionFinished();
 		repairsDone = 0;
 		Debug.Log("Player.EndMission finishedMissions: " + finishedMissions);
 	}
@@ -446,6 +447,7 @@ public static class Player {
 
 	static void Load(int n) {
 		nation = n;
+		MissionGenerator.Init();
 		Premium.LoadFromCommonString(PlayerPrefs.GetString(commonPremiumKey, string.Empty));
 		if (PlayerPrefs.GetInt(Key(n, "Saved"), 0) != 1) {
 			NewProfile();
