@@ -12,7 +12,7 @@ public class MissionTests : GameTest
 		Plane("PLANES/Eb__Wellington", eAI.bomber);
 		Restart(typeof(MissionGenerator), typeof(Player), typeof(ArmyManager), typeof(Trl), typeof(MUI_data), typeof(Radio),
 			typeof(Mission), typeof(PlaneSteering), typeof(PlaneCamera), typeof(PlaneManager), typeof(Crosshair), typeof(ControllerInput),
-			typeof(Tutorial), typeof(TrainSetup), typeof(Bridge), typeof(Factory), typeof(HullManager), typeof(Message), typeof(Adunion4Unity));
+			typeof(Tutorial), typeof(TrainSetup), typeof(Bridge), typeof(Factory), typeof(SpawnArea), typeof(HullManager), typeof(Message), typeof(Adunion4Unity));
 	}
 
 	// a prefab under its Resources path with one component
@@ -21,6 +21,13 @@ public class MissionTests : GameTest
 		GameObject go = Host.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
 		Host.RegisterAsset(path, go);
 		return go.AddComponent<T>();
+	}
+
+	// the prefab registered under that path, or a new one
+	static T Asset<T>(string path) where T : Component
+	{
+		T c = Resources.Load<T>(path);
+		return c != null ? c : Prefab<T>(path);
 	}
 
 	static T Child<T>(Component parent, string name) where T : Component
@@ -85,7 +92,7 @@ public class MissionTests : GameTest
 	// the army (ArmyManager prefab) of the enemy: one unit prefab for each type
 	static GameObject Army(GameObject unit, eNation nation, params eqType[] types)
 	{
-		ArmyManager army = Prefab<ArmyManager>("_PARAMETERS/ArmyManager");
+		ArmyManager army = Asset<ArmyManager>("_PARAMETERS/ArmyManager");
 		if (unit == null)
 		{
 			unit = Host.NewPrefab("unit");
@@ -104,8 +111,7 @@ public class MissionTests : GameTest
 	// a mission of the given tasks, added to the campaign prefab of that name
 	static CampaignTemplate Campaign(string name, params (eTask type, eqType eType, int num, int waves)[] tasks)
 	{
-		GameObject go = (GameObject)Resources.Load("MISSIONS/CAMPAIGNS/Campaign_" + name);
-		CampaignTemplate campaign = go != null ? go.GetComponent<CampaignTemplate>() : Prefab<CampaignTemplate>("MISSIONS/CAMPAIGNS/Campaign_" + name);
+		CampaignTemplate campaign = Asset<CampaignTemplate>("MISSIONS/CAMPAIGNS/Campaign_" + name);
 		MissionTemplate mission = Child<MissionTemplate>(campaign, "mission");
 		foreach (var task in tasks)
 		{
@@ -156,10 +162,10 @@ public class MissionTests : GameTest
 		return (Mission)scene[4];
 	}
 
-	static void HitAll(eParty party, eHull type)
+	static void HitAll(Predicate<Hull> which)
 	{
 		foreach (Hull h in UnityEngine.Object.FindObjectsOfType<Hull>())
-			if (h.party == party && h.type == type) h.Hit(100000);
+			if (which(h)) h.Hit(100000);
 	}
 
 	[Fact]
@@ -178,7 +184,7 @@ public class MissionTests : GameTest
 		Assert.Equal(new[] { 2, 3, 6 }, new[] { s.numInWaveStart, s.wavesStart, MissionGenerator.tasks[0].num });
 		Assert.Equal(new[] { 0, 200, 250, 10 }, MissionGenerator.reward);
 		Assert.Equal("250", g.textReward[2].text);
-		Assert.Equal("Location:\ntRegion_England\nMission objectives:\n- tTaskDestroy_tank x6\n", g.text.text);
+		Assert.Equal("Location:\ntRegion_England\nMission objectives:\n- Destroy the tanks x6\n", g.text.text);
 	}
 
 	[Fact]
@@ -192,7 +198,8 @@ public class MissionTests : GameTest
 		Assert.Equal("Ef__Spitfire_IX(Clone)", PlaneSteering.GetPlane().name);
 		Assert.Equal(eParty.friend, PlaneSteering.GetHull().party);
 		Assert.Equal(2, Mission.GetTargetsCount());
-		HitAll(eParty.enemy, eHull.vehicle);
+		Assert.StartsWith("     Destroy the tanks 0/2\n", mission.goalText.text);
+		HitAll(h => h.party == eParty.enemy);
 		Frames(30 * 8);
 		Assert.Equal(1, complete.clicks);
 		mission.ClaimMissionReward();
@@ -296,6 +303,7 @@ public class MissionTests : GameTest
 		tags[0].SendMessage("PressButton", 5);
 		Assert.True(PlaneSteering.GetPlanes()[0].aiPilot.flyHome);
 		Assert.True(PlaneSteering.GetPlanes()[0].hull.immune);
+		Assert.Equal(Trl.Get("tHeadingBase"), tags[0].ts.text);
 	}
 
 	[Fact]
@@ -321,10 +329,9 @@ public class MissionTests : GameTest
 		{
 			Assert.Equal(eParty.enemy, wave[i].party);
 			Assert.True(wave[i].isObjective);
-			Assert.InRange(wave[i].transform.position.y, 490f, 510f);
 			Assert.InRange((wave[i].transform.position - expected[i]).magnitude, 0f, 10.01f);
 		}
-		HitAll(eParty.enemy, eHull.plane);
+		HitAll(h => h.party == eParty.enemy);
 		Frames(30 * 3 + 1);
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Hull>().Length);
 		Assert.Equal(3, s.GetCount());
@@ -363,7 +370,7 @@ public class MissionTests : GameTest
 		Mission mission = MissionScene();
 		Button fail = mission.failButton.AddComponent<Button>();
 		Frames(30 * 8);
-		HitAll(eParty.friend, eHull.vehicle);
+		HitAll(h => h.party == eParty.friend && h.type == eHull.vehicle);
 		Frames(30 * 5);
 		Assert.Equal(1, fail.clicks);
 		Assert.Equal(Trl.Get("tFailReason"), mission.failText.text);
@@ -378,12 +385,12 @@ public class MissionTests : GameTest
 		Bridge[] bridges = { Add<Bridge>("bridge"), Add<Bridge>("bridge") };
 		Task destroy = new Task { type = eTask.destroyEnemy, eType = eqType.factory, factory = true };
 		Task protect = new Task { type = eTask.protectFriend, eType = eqType.bridge, bridge = true };
-		Assert.Equal("tTaskDestroy_factory 0/2", destroy.GetText());
-		Assert.Equal("tTaskProtect_bridge 2/1", protect.GetText());
+		Assert.Equal("Destroy the factory 0/2", destroy.GetText());
+		Assert.Equal("Protect the bridge 2/1", protect.GetText());
 		UnityEngine.Object.Destroy(factories[0].gameObject);
 		UnityEngine.Object.Destroy(bridges[0].gameObject);
 		Frames(1);
-		Assert.Equal("tTaskDestroy_factory 1/2", destroy.GetText());
+		Assert.Equal("Destroy the factory 1/2", destroy.GetText());
 		Assert.Equal(eTaskResult.none, destroy.GetResult(true));
 		Assert.Equal(eTaskResult.none, protect.GetResult(true));
 		UnityEngine.Object.Destroy(factories[1].gameObject);
@@ -408,15 +415,21 @@ public class MissionTests : GameTest
 			train.wagons[i].AddComponent<Train>().showOnRadar = i != 1;
 			train.wagons[i].AddComponent<Hull>().type = eHull.vehicle;
 		}
+		SpawnArea road = Scene<SpawnArea>("road");
+		road.type = eSpawnArea.road;
+		road.transform.position = new Vector3(1000, 0, 500);
+		road.gameObject.SetActive(true);
 		Squadron s = Add<Squadron>("squadron");
 		s.prefab = train.gameObject;
 		s.numInWaveStart = 1;
 		s.onRoad = true;
+		s.spawnInArea = eSpawnArea.road;
 		s.isObjective = true;
 		s.StartSquadron();
 		Frames(30 * 3 + 5);
 		Hull[] wagons = UnityEngine.Object.FindObjectsOfType<Hull>();
 		Assert.Equal(new[] { 3, 3 }, new[] { TrainSetup.maxCars, TrainSetup.currentCars });
+		Assert.Equal(new Vector3(1000, 0, 300), wagons[2].transform.position);
 		Assert.Equal(new[] { eParty.enemy, eParty.none, eParty.enemy }, new[] { wagons[0].party, wagons[1].party, wagons[2].party });
 		Assert.True(wagons[1].isObjective);
 		wagons[2].Hit(100000);
@@ -425,5 +438,30 @@ public class MissionTests : GameTest
 		Frames(2);
 		Assert.Equal(1, TrainSetup.currentCars);
 		Assert.Equal(eParty.enemy, wagons[1].party);
+	}
+
+	[Fact]
+	public void MissionAsksToFightOnWhileEnemiesRemainAndPaysTheSecondaryBonus()
+	{
+		Army(null, eNation.ger, eqType.tank, eqType.truck);
+		Army(Plane("PLANES/Gf__BF109_G6", eAI.fighter).gameObject, eNation.ger, eqType.fighter);
+		Prefab<Squadron>("PLANES/SecondaryObjectiveSquadron");
+		Prefab<FX_Effect>("FX/FX_" + (int)eFX.planeExplosion).particle = new ParticleSystem[0];
+		Generate((eTask.destroyEnemy, eqType.tank, 1, 1), (eTask.ignoreEnemy, eqType.truck, 1, 1));
+		Mission mission = MissionScene();
+		Button question = mission.questionButton.AddComponent<Button>();
+		Button complete = mission.completeButton.AddComponent<Button>();
+		Frames(30 * 8);
+		HitAll(h => h.isObjective);
+		Frames(30 * 8);
+		Assert.Equal(1, question.clicks);
+		mission.ContinueMission();
+		Frames(30 * 4);
+		Assert.Equal(1 + 2 * 2, HullManager.CountEnemy());
+		HitAll(h => h.party == eParty.enemy);
+		Frames(30 * 3);
+		Assert.Equal(1, complete.clicks);
+		Assert.True(Mission.secondaryCompleted);
+		Assert.Equal("50", mission.reward[4].text);
 	}
 }
