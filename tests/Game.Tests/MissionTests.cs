@@ -205,6 +205,7 @@ public class MissionTests : GameTest
 		mission.ClaimMissionReward();
 		Assert.Equal(1, PlayerPrefs.GetInt("Nation1_FinishedMissions"));
 		Assert.Equal(300 + 200 + 50, PlayerPrefs.GetInt("Nation1_Silver"));
+		Restart(typeof(MissionGenerator), typeof(Player));
 		Assert.Equal(1, MissionGenerator.missionID[0]);
 	}
 

@@ -415,6 +415,7 @@ public static class Player {
 		PlayerPrefs.SetInt(Key(n, "TutorialStep"), Tutorial.GetStep());
 		PlayerPrefs.SetString(Key(n, "Skills"), JoinInts(skills));
 		PlayerPrefs.SetString(Key(n, "Structures"), JoinInts(structures));
+		PlayerPrefs.SetString(Key(n, "MissionIDs"), JoinInts(MissionGenerator.missionID));
 
 		int oldCount = PlayerPrefs.GetInt(Key(n, "PlanesCount"), 0);
 		PlayerPrefs.SetInt(Key(n, "PlanesCount"), planes.Count);
@@ -462,6 +463,7 @@ public static class Player {
 		Tutorial.SetStep(PlayerPrefs.GetInt(Key(n, "TutorialStep"), 0));
 		skills = SplitInts(PlayerPrefs.GetString(Key(n, "Skills"), string.Empty), (int)eSkills.num);
 		structures = SplitInts(PlayerPrefs.GetString(Key(n, "Structures"), string.Empty), (int)eBuilding.num);
+		MissionGenerator.missionID = SplitInts(PlayerPrefs.GetString(Key(n, "MissionIDs"), string.Empty), MissionGenerator.missionID.Length);
 
 		pilots = new Pilot[0];
 		int count = PlayerPrefs.GetInt(Key(n, "PilotsCount"), 0);
@@ -588,7 +590,7 @@ public static class Player {
 			PlayerPrefs.DeleteKey(Key(n, "Pilot" + i));
 		}
 		string[] names = { "Saved", "Gold", "Silver", "Fuel", "Exp", "FinishedMissions", "RepairsDone", "TutorialStep",
-			"Skills", "Structures", "PlanesCount", "PilotsCount", "Premium" };
+			"Skills", "Structures", "MissionIDs", "PlanesCount", "PilotsCount", "Premium" };
 		foreach (string name in names) {
 			PlayerPrefs.DeleteKey(Key(n, name));
 		}
