@@ -415,7 +415,9 @@ public static class Player {
 		PlayerPrefs.SetInt(Key(n, "TutorialStep"), Tutorial.GetStep());
 		PlayerPrefs.SetString(Key(n, "Skills"), JoinInts(skills));
 		PlayerPrefs.SetString(Key(n, "Structures"), JoinInts(structures));
-		PlayerPrefs.SetString(Key(n, "MissionIDs"), JoinInts(MissionGenerator.missionID));
+		if (MissionGenerator.missionID != null) {
+			PlayerPrefs.SetString(Key(n, "MissionIDs"), JoinInts(MissionGenerator.missionID));
+		}
 
 		int oldCount = PlayerPrefs.GetInt(Key(n, "PlanesCount"), 0);
 		PlayerPrefs.SetInt(Key(n, "PlanesCount"), planes.Count);
