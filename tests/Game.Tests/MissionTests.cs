@@ -113,13 +113,15 @@ public class MissionTests : GameTest
 	{
 		CampaignTemplate campaign = Asset<CampaignTemplate>("MISSIONS/CAMPAIGNS/Campaign_" + name);
 		MissionTemplate mission = Child<MissionTemplate>(campaign, "mission");
-		foreach (var task in tasks)
+		mission.tasks = new GameObject[tasks.Length]; // collected in the editor (LoadTasks)
+		for (int i = 0; i < tasks.Length; i++)
 		{
 			TaskTemplate t = Child<TaskTemplate>(mission, "task");
-			t.type = task.type;
-			t.eType = task.eType;
-			t.num = task.num;
-			t.waves = task.waves;
+			t.type = tasks[i].type;
+			t.eType = tasks[i].eType;
+			t.num = tasks[i].num;
+			t.waves = tasks[i].waves;
+			mission.tasks[i] = t.gameObject;
 		}
 		return campaign;
 	}
