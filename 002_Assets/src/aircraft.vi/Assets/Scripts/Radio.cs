@@ -246,6 +246,7 @@ public class Radio : MonoBehaviour
 
                         if (rSubtitlesNames[0] == "Destroyed")
                         {
+                            showSubtitles = false;
                             subtitles[0].text = string.Empty;
                             subtitles[1].text = string.Empty;
                         }
