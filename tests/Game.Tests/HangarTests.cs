@@ -77,6 +77,9 @@ public class HangarTests : GameTest
 		Camera(scene);
 		BaseMenu menu = Child<BaseMenu>(scene, "menu");
 		menu.menuButtonPlanes = Obj(scene, "planes button");
+		menu.hangarWindow = Obj(scene, "planes window");
+		menu.baseWindows = new[] { menu.hangarWindow, Obj(scene, "skills window") };
+		menu.menuButtonPlanes.AddComponent<MUI_click_OpenWindow>().window = menu.hangarWindow;
 		PlayerPlanes h = Child<PlayerPlanes>(scene, "hangar");
 		GameObject g = h.gameObject;
 		h.hangarPos = Obj(g, "position").transform;
@@ -214,6 +217,8 @@ public class HangarTests : GameTest
 		Assert.Equal(100, bought.colorID);
 		Assert.False(bought.HasPilots());
 		Assert.Equal(3, PlayerPrefs.GetInt("Nation1_PlanesCount"));
+		Assert.True(BaseMenu.instance.hangarWindow.activeSelf);
+		Assert.False(BaseMenu.instance.baseWindows[1].activeSelf);
 	}
 
 	[Fact]
