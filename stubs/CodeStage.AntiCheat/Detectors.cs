@@ -4,7 +4,6 @@ namespace CodeStage.AntiCheat.Detectors
 	public static class SpeedHackDetector
 	{
 		public static bool isRunning { get; private set; }
-		public static void StartDetection() { isRunning = true; }
 		public static void StopDetection() { isRunning = false; }
 		public static void Dispose() { isRunning = false; }
 	}
@@ -12,7 +11,6 @@ namespace CodeStage.AntiCheat.Detectors
 	public static class ObscuredCheatingDetector
 	{
 		public static bool isRunning { get; private set; }
-		public static void StartDetection() { isRunning = true; }
 		public static void StopDetection() { isRunning = false; }
 		public static void Dispose() { isRunning = false; }
 	}

@@ -9,7 +9,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public static class ObscuredPrefs
 	{
-		public enum DeviceLockLevel { None = 0, Soft = 1, Strict = 2 }
+		public enum DeviceLockLevel { None = 0 }
 
 		static string cryptoKey = "e806f6";
 		static string deviceId = "";

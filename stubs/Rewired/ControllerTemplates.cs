@@ -3,11 +3,9 @@ namespace Rewired
 {
 	public interface IControllerTemplate
 	{
-		string name { get; }
 	}
 
 	public interface IControllerTemplateAxis
 	{
-		float value { get; }
 	}
 }

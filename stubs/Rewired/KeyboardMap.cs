@@ -10,21 +10,21 @@ namespace Rewired
 		{
 			return new InputAction[]
 			{
-				new InputAction(0, "FlyHorizontal", true, "Fly Horizontal", "Right", "Left"),
-				new InputAction(1, "FlyVertical", true, "Fly Vertical", "Up", "Down"),
-				new InputAction(2, "Accelerate", false, "Accelerate", "", ""),
-				new InputAction(3, "LookBack", false, "Look Back", "", ""),
-				new InputAction(4, "Aim", false, "Aim", "", ""),
-				new InputAction(5, "ShootPrimary", false, "Shoot", "", ""),
-				new InputAction(6, "Shoot20mm", false, "Shoot 20mm", "", ""),
-				new InputAction(7, "SwitchGunBomb", false, "Switch Gun/Bomb", "", ""),
-				new InputAction(8, "LaunchRocket", false, "Launch Rocket", "", ""),
-				new InputAction(9, "DropTorpedo", false, "Drop Torpedo", "", ""),
-				new InputAction(10, "MissileView", false, "Missile View", "", ""),
-				new InputAction(11, "PlanesList", false, "Planes List", "", ""),
-				new InputAction(12, "NextPlane", false, "Next Plane", "", ""),
-				new InputAction(13, "Pause", false, "Pause", "", ""),
-				new InputAction(14, "Menu", false, "Menu", "", "")
+				new InputAction("FlyHorizontal", "Fly Horizontal", "Right", "Left"),
+				new InputAction("FlyVertical", "Fly Vertical", "Up", "Down"),
+				new InputAction("Accelerate", "Accelerate", "", ""),
+				new InputAction("LookBack", "Look Back", "", ""),
+				new InputAction("Aim", "Aim", "", ""),
+				new InputAction("ShootPrimary", "Shoot", "", ""),
+				new InputAction("Shoot20mm", "Shoot 20mm", "", ""),
+				new InputAction("SwitchGunBomb", "Switch Gun/Bomb", "", ""),
+				new InputAction("LaunchRocket", "Launch Rocket", "", ""),
+				new InputAction("DropTorpedo", "Drop Torpedo", "", ""),
+				new InputAction("MissileView", "Missile View", "", ""),
+				new InputAction("PlanesList", "Planes List", "", ""),
+				new InputAction("NextPlane", "Next Plane", "", ""),
+				new InputAction("Pause", "Pause", "", ""),
+				new InputAction("Menu", "Menu", "", "")
 			};
 		}
 

@@ -74,18 +74,14 @@ namespace Rewired
 		}
 
 		readonly int playerId;
-		readonly string playerName;
 		readonly ControllerHelper controllerHelper = new ControllerHelper();
 
-		internal Player(int id, string name)
+		internal Player(int id)
 		{
 			playerId = id;
-			playerName = name;
 		}
 
 		internal int id { get { return playerId; } }
-
-		internal string name { get { return playerName; } }
 
 		public ControllerHelper controllers { get { return controllerHelper; } }
 

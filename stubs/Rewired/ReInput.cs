@@ -1,4 +1,4 @@
-// Replacement for Rewired's ReInput: the static entry to the players (one, id 0, "Player0") and to the mapping
+// Replacement for Rewired's ReInput: the static entry to the players (one, id 0) and to the mapping
 // data (the game's actions, KeyboardMap).
 namespace Rewired
 {
@@ -6,7 +6,7 @@ namespace Rewired
 	{
 		public class PlayerHelper
 		{
-			readonly Player[] list = new Player[] { new Player(0, "Player0") };
+			readonly Player[] list = new Player[] { new Player(0) };
 
 			internal PlayerHelper() { }
 

@@ -45,10 +45,6 @@ namespace UnityEngine
 			className = attribute != null ? attribute.name : standIn.FullName;
 		}
 
-		public void Call(string methodName, params object[] args) { Invoke(methodName, args, false); }
-
-		public T Call<T>(string methodName, params object[] args) { return ToJavaResult<T>(Invoke(methodName, args, false)); }
-
 		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, true); }
 
 		public T CallStatic<T>(string methodName, params object[] args) { return ToJavaResult<T>(Invoke(methodName, args, true)); }

@@ -86,32 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length
-		{
-			get { return m_Keys.Length; }
-		}
-
-		public Keyframe this[int index]
-		{
-			get { return m_Keys[index]; }
-		}
-
-		// Inserts the key in time order and returns its index; -1 if a key already sits at that time.
-		public int AddKey(Keyframe key)
-		{
-			int index = 0;
-			while (index < m_Keys.Length && m_Keys[index].time < key.time)
-				index++;
-			if (index < m_Keys.Length && m_Keys[index].time == key.time)
-				return -1;
-			Keyframe[] grown = new Keyframe[m_Keys.Length + 1];
-			Array.Copy(m_Keys, 0, grown, 0, index);
-			grown[index] = key;
-			Array.Copy(m_Keys, index, grown, index + 1, m_Keys.Length - index);
-			m_Keys = grown;
-			return index;
-		}
-
 		public float Evaluate(float time)
 		{
 			int count = m_Keys.Length;

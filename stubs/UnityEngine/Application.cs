@@ -5,22 +5,19 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, Switch = 32 }
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17, WSAPlayerX86 = 18, Switch = 32 }
 
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
-		public static string version = "1.0";
 		static string dataPath;
 		internal static bool quitRequested;
 
 		public static bool isEditor { get { return false; } }
-
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
 		public static string persistentDataPath
 		{
@@ -51,7 +48,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
 
 	public struct Resolution
 	{
@@ -64,20 +61,16 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
 		public static int width = 1920;
 		public static int height = 1080;
-		public static float dpi = 320f;
 		public static bool fullScreen = true;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 		public static int sleepTimeout = -2;
 		public static Resolution[] resolutions = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 
 		public static void SetResolution(int w, int h, bool full)
 		{
@@ -93,16 +86,13 @@ namespace UnityEngine
 
 		public int systemWidth { get { return Screen.width; } }
 		public int systemHeight { get { return Screen.height; } }
-
-		public void Activate() { }
 	}
 
-	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+	public enum CursorLockMode { None = 0, Confined = 2 }
 
 	public static class Cursor
 	{
 		public static CursorLockMode lockState;
-		public static bool visible = true;
 	}
 
 	public static class QualitySettings
@@ -113,8 +103,6 @@ namespace UnityEngine
 		public static int GetQualityLevel() { return level; }
 
 		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 
 	public static class RenderSettings

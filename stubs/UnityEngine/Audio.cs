@@ -13,9 +13,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public float spatialBlend;
 		public float time;
 		public AudioClip lastOneShot;
 
@@ -26,24 +23,13 @@ namespace UnityEngine
 
 		public void Play() { playing = clip != null; playedAt = Time.unscaledTime; time = 0f; }
 
-		public void Play(ulong delay) { Play(); }
-
-		public void PlayDelayed(float delay) { Play(); }
-
 		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
 
-		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
-
 		public void Stop() { playing = false; }
-
-		public void Pause() { playing = false; }
-
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 	}
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 		public static bool pause;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color and Color32: RGBA floats (and bytes) with Unity's constants, Lerp and arithmetic
+// Stand-in for Unity's Color: RGBA floats with Unity's constants, Lerp and arithmetic
 using System;
 using System.Globalization;
 
@@ -39,16 +39,6 @@ namespace UnityEngine
 		public static Color operator +(Color a, Color b)
 		{
 			return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-		}
-
-		public static Color operator -(Color a, Color b)
-		{
-			return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-		}
-
-		public static Color operator *(Color a, Color b)
-		{
-			return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		}
 
 		public static Color operator *(Color a, float f)
@@ -99,43 +89,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
-	}
-
-	// Four bytes per color; converts to and from Color as Unity does (rounded, clamped to 0..255).
-	[Serializable]
-	public struct Color32
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-
-		public static implicit operator Color(Color32 c)
-		{
-			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		}
-
-		static byte ToByte(float f)
-		{
-			if (f <= 0f)
-				return 0;
-			if (f >= 1f)
-				return 255;
-			return (byte)Math.Round(f * 255f);
 		}
 	}
 }

@@ -8,14 +8,6 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public class Invocation
-		{
-			public readonly string methodName;
-			public float time;
-			public readonly float repeat;
-			public Invocation(string methodName, float time, float repeat) { this.methodName = methodName; this.time = time; this.repeat = repeat; }
-		}
-
 		public static readonly List<string> log = new List<string>();
 		public static bool echoLog = true;
 

@@ -22,56 +22,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float this[int row, int column]
-		{
-			get
-			{
-				switch (row * 4 + column)
-				{
-					case 0: return m00;
-					case 1: return m01;
-					case 2: return m02;
-					case 3: return m03;
-					case 4: return m10;
-					case 5: return m11;
-					case 6: return m12;
-					case 7: return m13;
-					case 8: return m20;
-					case 9: return m21;
-					case 10: return m22;
-					case 11: return m23;
-					case 12: return m30;
-					case 13: return m31;
-					case 14: return m32;
-					case 15: return m33;
-				}
-				throw new IndexOutOfRangeException("Invalid matrix index!");
-			}
-			set
-			{
-				switch (row * 4 + column)
-				{
-					case 0: m00 = value; return;
-					case 1: m01 = value; return;
-					case 2: m02 = value; return;
-					case 3: m03 = value; return;
-					case 4: m10 = value; return;
-					case 5: m11 = value; return;
-					case 6: m12 = value; return;
-					case 7: m13 = value; return;
-					case 8: m20 = value; return;
-					case 9: m21 = value; return;
-					case 10: m22 = value; return;
-					case 11: m23 = value; return;
-					case 12: m30 = value; return;
-					case 13: m31 = value; return;
-					case 14: m32 = value; return;
-					case 15: m33 = value; return;
-				}
-				throw new IndexOutOfRangeException("Invalid matrix index!");
-			}
-		}
-
 		// Translation, then rotation, then scale: TRS(p, q, s) * v == p + q * Scale(s, v).
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -134,17 +84,6 @@ namespace UnityEngine
 				r.m33 = (float)((a20 * b03 - a21 * b01 + a22 * b00) * inv);
 				return r;
 			}
-		}
-
-		// Full projective transform of a point (divides by w).
-		public Vector3 MultiplyPoint(Vector3 point)
-		{
-			float x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-			float y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-			float z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-			float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-			w = 1f / w;
-			return new Vector3(x * w, y * w, z * w);
 		}
 
 		// Affine transform of a point (ignores the bottom row).

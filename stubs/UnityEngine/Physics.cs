@@ -5,18 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 	}
 
 	public class BoxCollider : Collider
@@ -46,43 +40,14 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 
 		public override Bounds bounds { get { return sharedMesh != null ? Renderer.WorldBounds(transform, sharedMesh.bounds) : base.bounds; } }
 	}
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1f) : force * Time.deltaTime / (mode == ForceMode.Force ? mass : 1f);
-		}
-
-		public void AddTorque(Vector3 torque) { angularVelocity += torque * Time.deltaTime / mass; }
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			this.origin = origin;
-			this.direction = direction.normalized;
-		}
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -92,14 +57,10 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
 		static List<Collider> Colliders()
 		{
 			List<Collider> list = new List<Collider>();
@@ -167,30 +128,8 @@ namespace UnityEngine
 			return new Vector3(0f, 0f, Mathf.Sign(d.z));
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Cast(origin, direction, 0f, out h, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Cast(origin, direction, 0f, out h, maxDistance, DefaultRaycastLayers); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Cast(origin, direction, 0f, out h, maxDistance, layerMask); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Cast(origin, direction, 0f, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Cast(origin, direction, 0f, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Cast(ray.origin, ray.direction, 0f, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask); }
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Cast(origin, direction, radius, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask); }
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { return Cast(ray.origin, ray.direction, radius, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray.origin, ray.direction, radius, out hitInfo, maxDistance, layerMask); }
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: calls Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy
-// (private methods too), resumes coroutines, fires Invoke, delivers SendMessage, destroys at the end of the frame
+// (private methods too), resumes coroutines, delivers SendMessage, destroys at the end of the frame
 // and loads scenes. Host.cs is the API the start and the tests drive it with.
 using System;
 using System.Collections;
@@ -194,7 +194,6 @@ namespace UnityEngine
 				if (active && mb.enabledValue) Call(mb, "OnDisable");
 				Call(mb, "OnDestroy");
 				mb.StopAllCoroutines();
-				mb.CancelInvoke();
 			}
 			c.destroyed = true;
 		}
@@ -230,20 +229,6 @@ namespace UnityEngine
 			}
 		}
 
-		static void FireInvokes(List<MonoBehaviour> behaviours)
-		{
-			foreach (MonoBehaviour mb in behaviours)
-			{
-				foreach (Host.Invocation inv in mb.invocations.ToArray())
-				{
-					if (mb.destroyed || !mb.gameObject.activeInHierarchy || Time.time < inv.time || !mb.invocations.Contains(inv)) continue;
-					if (inv.repeat >= 0f) inv.time += Mathf.Max(inv.repeat, 0.0001f);
-					else mb.invocations.Remove(inv);
-					Call(mb, inv.methodName);
-				}
-			}
-		}
-
 		internal static void Frame(float dt)
 		{
 			Time.Advance(dt);
@@ -257,7 +242,6 @@ namespace UnityEngine
 			behaviours = Running();
 			Phase(behaviours, "FixedUpdate");
 			Phase(behaviours, "Update");
-			FireInvokes(behaviours);
 			Resume(behaviours, false);
 			Phase(behaviours, "LateUpdate");
 			Resume(Running(), true);

@@ -67,8 +67,6 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key) { Values.Remove(key); }
 
-		public static void DeleteAll() { Values.Clear(); }
-
 		public static void SetInt(string key, int value) { Values[key] = value; }
 
 		public static void SetFloat(string key, float value) { Values[key] = value; }
@@ -82,8 +80,6 @@ namespace UnityEngine
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 
 		public static float GetFloat(string key, float defaultValue)
 		{

@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1E-06f;
-
 		const double Deg2Rad = Math.PI / 180.0;
 		const double Rad2Deg = 180.0 / Math.PI;
 
@@ -185,18 +183,6 @@ namespace UnityEngine
 			return new Quaternion((float)(qx / n), (float)(qy / n), (float)(qz / n), (float)(qw / n));
 		}
 
-		// Rotation of angle degrees around axis (identity for a zero axis).
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			double ax = axis.x, ay = axis.y, az = axis.z;
-			double m = Math.Sqrt(ax * ax + ay * ay + az * az);
-			if (m < 1e-6)
-				return identity;
-			double half = angle * Deg2Rad * 0.5;
-			double s = Math.Sin(half) / m;
-			return new Quaternion((float)(ax * s), (float)(ay * s), (float)(az * s), (float)Math.Cos(half));
-		}
-
 		// Shortest rotation taking the direction fromDirection to toDirection.
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
@@ -291,17 +277,6 @@ namespace UnityEngine
 			res.y = (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z;
 			res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z;
 			return res;
-		}
-
-		// Unity: equal when the dot product is above 1 - 1e-6 (so q and -q are not equal).
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z + lhs.w * rhs.w > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Quaternion other)

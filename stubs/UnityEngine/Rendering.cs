@@ -19,10 +19,6 @@ namespace UnityEngine
 		public static void SetGlobalColor(string name, Color value) { globals[name] = value; }
 
 		public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
-
-		public static float GetGlobalFloat(string name) { object v; return globals.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-
-		public static Vector4 GetGlobalVector(string name) { object v; return globals.TryGetValue(name, out v) && v is Vector4 ? (Vector4)v : Vector4.zero; }
 	}
 
 	public class Material : Object
@@ -46,34 +42,24 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { object v; return properties.TryGetValue("_MainTex_ST", out v) ? (Vector2)v : Vector2.one; } set { properties["_MainTex_ST"] = value; } }
-
-		public bool HasProperty(string name) { return properties.ContainsKey(name); }
 
 		public void SetColor(string name, Color value) { properties[name] = value; }
 		public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetFloat(string name, float value) { properties[name] = value; }
 		public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-		public void SetInt(string name, int value) { properties[name] = (float)value; }
-		public void SetVector(string name, Vector4 value) { properties[name] = value; }
-		public Vector4 GetVector(string name) { object v; return properties.TryGetValue(name, out v) && v is Vector4 ? (Vector4)v : Vector4.zero; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
 		public void SetTextureOffset(string name, Vector2 value) { properties[name + "_Offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { object v; return properties.TryGetValue(name + "_Offset", out v) ? (Vector2)v : Vector2.zero; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum TextureWrapMode { Clamp = 1 }
 
 	public class Texture : Object
 	{
-		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 	}
@@ -126,16 +112,10 @@ namespace UnityEngine
 			return Color.Lerp(a, b, fy);
 		}
 
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-
 		public void Apply() { }
-
-		public void Apply(bool updateMipmaps) { }
 	}
 
-	public enum CubemapFace { Unknown = -1, PositiveX = 0, NegativeX = 1, PositiveY = 2, NegativeY = 3, PositiveZ = 4, NegativeZ = 5 }
+	public enum CubemapFace { PositiveX = 0, NegativeX = 1, PositiveY = 2, NegativeY = 3, PositiveZ = 4, NegativeZ = 5 }
 
 	public class Cubemap : Texture
 	{
@@ -162,9 +142,7 @@ namespace UnityEngine
 		List<int[]> submeshes = new List<int[]> { new int[0] };
 		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
-		public Color32[] colors32 = new Color32[0];
 		public Vector4[] tangents = new Vector4[0];
 		public Bounds bounds;
 
@@ -199,8 +177,6 @@ namespace UnityEngine
 			submeshes[submesh] = (int[])triangles.Clone();
 		}
 
-		public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh); }
-
 		public int[] GetTriangles(int submesh) { return (int[])submeshes[submesh].Clone(); }
 
 		public void Clear()
@@ -209,9 +185,7 @@ namespace UnityEngine
 			submeshes = new List<int[]> { new int[0] };
 			normals = new Vector3[0];
 			uv = new Vector2[0];
-			uv2 = new Vector2[0];
 			colors = new Color[0];
-			colors32 = new Color32[0];
 			tangents = new Vector4[0];
 		}
 
@@ -237,8 +211,6 @@ namespace UnityEngine
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
 			normals = n;
 		}
-
-		public void Optimize() { }
 
 		// vertices moved by each instance's matrix; one submesh for all (merged) or one for each instance
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
@@ -296,9 +268,6 @@ namespace UnityEngine
 		Material[] shared = new Material[] { new Material() };
 		bool instanced;
 		public bool enabled = true;
-		public bool isVisible = true;
-		public int sortingOrder;
-		public bool receiveShadows = true;
 
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new Material[] { value }; instanced = false; } }
 
@@ -351,23 +320,13 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public bool emitting = true;
-		public void Clear() { }
 	}
 
-	public class LineRenderer : Renderer
-	{
-		public int positionCount;
-		public void SetPosition(int index, Vector3 position) { }
-	}
+	public enum TextAnchor { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { }
 
-	public enum TextAlignment { Left, Center, Right }
-
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { }
 
 	public class Font : Object { }
 
@@ -382,7 +341,6 @@ namespace UnityEngine
 		public TextAlignment alignment;
 		public FontStyle fontStyle;
 		public Font font;
-		public float offsetZ;
 		public bool richText = true;
 		public float tabSize = 4f;
 
@@ -397,20 +355,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-
 	public class Light : Behaviour
 	{
-		public LightType type = LightType.Directional;
 		public Color color = Color.white;
 		public float intensity = 1f;
-		public float range = 10f;
-		public LightShadows shadows;
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
 	public class Camera : Behaviour
 	{
@@ -419,11 +370,8 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		public static Camera main
 		{
@@ -455,39 +403,13 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * position.z;
-			Vector3 local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
-			return transform.TransformPoint(local);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z)); }
-
-		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
-			Vector3 origin = orthographic ? ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)) : transform.position;
-			return new Ray(origin, (far - origin).normalized);
-		}
-
-		public bool RenderToCubemap(Cubemap cubemap) { return true; }
-
 		public bool RenderToCubemap(Cubemap cubemap, int faceMask) { return true; }
-
-		public void Render() { }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color = Color.white;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	public struct LayerMask
@@ -516,8 +438,6 @@ namespace UnityEngine
 				if (names[i] == null) { names[i] = layerName; return i; }
 			return -1;
 		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 
 		public static int GetMask(params string[] layerNames)
 		{

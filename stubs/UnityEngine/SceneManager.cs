@@ -5,13 +5,11 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get { return -1; } }
-		public bool isLoaded { get { return name != null; } }
 	}
 
 	public static class SceneManager
@@ -31,7 +29,6 @@ namespace UnityEngine.SceneManagement
 		internal static void Loaded(string sceneName)
 		{
 			active = new Scene { name = sceneName };
-			Time.SceneLoaded();
 			Debug.Log("Scene loaded: " + sceneName);
 			if (sceneLoaded != null) sceneLoaded(active, LoadSceneMode.Single);
 		}

@@ -7,12 +7,8 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-		static float levelLoadTime;
 
 		internal static void Advance(float dt)
 		{
@@ -23,11 +19,9 @@ namespace UnityEngine
 			time += deltaTime;
 		}
 
-		internal static void SceneLoaded() { levelLoadTime = time; }
-
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f;
+			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}

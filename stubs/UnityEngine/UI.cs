@@ -2,5 +2,5 @@
 // menus are built from TextMesh and colliders), so it holds only what makes the namespace exist.
 namespace UnityEngine.UI
 {
-	public enum Navigation { None = 0 }
+	public enum Navigation { }
 }

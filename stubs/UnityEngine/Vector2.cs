@@ -19,7 +19,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
 		public float sqrMagnitude
 		{
@@ -62,11 +61,6 @@ namespace UnityEngine
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
 		public static Vector2 operator *(Vector2 a, float d)
 		{
 			return new Vector2(a.x * d, a.y * d);
@@ -80,19 +74,6 @@ namespace UnityEngine
 		public static Vector2 operator /(Vector2 a, float d)
 		{
 			return new Vector2(a.x / d, a.y / d);
-		}
-
-		// Unity compares with a tolerance: equal when the difference is shorter than 1e-5.
-		public static bool operator ==(Vector2 lhs, Vector2 rhs)
-		{
-			float dx = lhs.x - rhs.x;
-			float dy = lhs.y - rhs.y;
-			return dx * dx + dy * dy < kEpsilon * kEpsilon;
-		}
-
-		public static bool operator !=(Vector2 lhs, Vector2 rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Vector2 other)

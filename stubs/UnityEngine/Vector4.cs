@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Vector4 : IEquatable<Vector4>
 	{
-		public const float kEpsilon = 1E-05f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -27,26 +25,6 @@ namespace UnityEngine
 		public static implicit operator Vector4(Vector3 v)
 		{
 			return new Vector4(v.x, v.y, v.z, 0f);
-		}
-
-		public static implicit operator Vector3(Vector4 v)
-		{
-			return new Vector3(v.x, v.y, v.z);
-		}
-
-		// Unity compares with a tolerance: equal when the difference is shorter than 1e-5.
-		public static bool operator ==(Vector4 lhs, Vector4 rhs)
-		{
-			float dx = lhs.x - rhs.x;
-			float dy = lhs.y - rhs.y;
-			float dz = lhs.z - rhs.z;
-			float dw = lhs.w - rhs.w;
-			return dx * dx + dy * dy + dz * dz + dw * dw < kEpsilon * kEpsilon;
-		}
-
-		public static bool operator !=(Vector4 lhs, Vector4 rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Vector4 other)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's WWW and WWWForm: a real HTTP GET, or a POST of the form's fields as
-// application/x-www-form-urlencoded, sent in the background (UnityWebRequest in Networking.cs). isDone and
-// keepWaiting turn when the reply is in, so a coroutine's `yield return www` resumes on a later frame. error is
+// application/x-www-form-urlencoded, sent in the background (UnityWebRequest in Networking.cs).
+// keepWaiting turns when the reply is in, so a coroutine's `yield return www` resumes on a later frame. error is
 // Unity's: null on success, the network failure ("Cannot connect to destination host") or the HTTP status of an
 // error reply ("404 Not Found"); text and bytes hold the reply's body.
 using System;
@@ -20,8 +20,6 @@ namespace UnityEngine
 			if (value == null) throw new ArgumentNullException("value");
 			fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	public class WWW : CustomYieldInstruction
@@ -31,8 +29,6 @@ namespace UnityEngine
 		public WWW(string url) { request = UnityWebRequest.Get(url); }
 
 		public WWW(string url, WWWForm form) { request = UnityWebRequest.Post(url, form.fields); }
-
-		public bool isDone { get { return request.isDone; } }
 
 		public override bool keepWaiting { get { return !request.isDone; } }
 
