@@ -103,12 +103,6 @@ public class IAP_click_Purchase : MonoBehaviour
 		IAPManager.Instance().BuySku(sku, OnPurchased, IAPSku.IsConsumable(sku));
 	}
 
-	public void ClickInfo()
-	{
-		if (haveInfoButton)
-			SendMessageUpwards("OnClickInfo", gameObject, SendMessageOptions.DontRequireReceiver);
-	}
-
 	void OnPurchased(string purchasedSku)
 	{
 		if (this == null)

@@ -137,18 +137,4 @@ public class MessageBox : MonoBehaviour
 	{
 		Close(false);
 	}
-
-	public void OnClickClose()
-	{
-		Close(false);
-	}
-
-	public void OnClickBuyGold()
-	{
-		Close(false);
-		if (shopWindow == null)
-			return;
-		shopWindow.SetActive(true);
-		shopWindow.SendMessage("OnSelectCategory", (int)IAPShopWindow.eCategory.goldAndPremium, SendMessageOptions.DontRequireReceiver);
-	}
 }
