@@ -1,7 +1,7 @@
 // Stand-in for Unity's AndroidJavaObject, AndroidJavaClass and AndroidJavaException, and for the Java side's
 // UnityPlayer.UnitySendMessage. There is no Java VM here: a Java class is a C# stand-in class marked
 // [JavaClass("java.class.Name")] in any assembly of the program, found by reflection. CallStatic/GetStatic reach its
-// static methods, fields and properties by their Java names, Call an object's instance methods; a Java object
+// static methods, fields and properties by their Java names; a Java object
 // passed as an argument reaches the stand-in as the C# object it wraps (or as the AndroidJavaObject if the parameter
 // asks for one). A Java class with no stand-in logs java.lang.ClassNotFoundException as an AndroidJavaException and
 // its calls do nothing; a missing method or field, or an exception inside a stand-in, throws AndroidJavaException.
@@ -45,9 +45,9 @@ namespace UnityEngine
 			className = attribute != null ? attribute.name : standIn.FullName;
 		}
 
-		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, true); }
+		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
 
-		public T CallStatic<T>(string methodName, params object[] args) { return ToJavaResult<T>(Invoke(methodName, args, true)); }
+		public T CallStatic<T>(string methodName, params object[] args) { return ToJavaResult<T>(Invoke(methodName, args)); }
 
 		public T GetStatic<T>(string fieldName)
 		{
@@ -69,21 +69,18 @@ namespace UnityEngine
 			return false;
 		}
 
-		object Invoke(string methodName, object[] args, bool isStatic)
+		object Invoke(string methodName, object[] args)
 		{
 			if (!HasClass()) return null;
 			if (args == null) args = new object[0];
-			if (!isStatic && instance == null)
-				throw new AndroidJavaException("java.lang.NoSuchMethodError: no non-static method with name='" + methodName + "' on class object " + className);
-			BindingFlags flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-			foreach (MethodInfo method in standIn.GetMethods(flags))
+			foreach (MethodInfo method in standIn.GetMethods(BindingFlags.Public | BindingFlags.Static))
 			{
 				if (method.Name != methodName) continue;
 				object[] javaArgs = JavaArguments(method.GetParameters(), args);
 				if (javaArgs == null) continue;
 				try
 				{
-					return method.Invoke(isStatic ? null : instance, javaArgs);
+					return method.Invoke(null, javaArgs);
 				}
 				catch (TargetInvocationException e)
 				{
@@ -91,7 +88,7 @@ namespace UnityEngine
 					throw new AndroidJavaException(inner.GetType().FullName + ": " + inner.Message, inner);
 				}
 			}
-			throw new AndroidJavaException("java.lang.NoSuchMethodError: no " + (isStatic ? "static" : "non-static") + " method with name='" + methodName + "' and " + args.Length + " matching arguments in class " + className);
+			throw new AndroidJavaException("java.lang.NoSuchMethodError: no static method with name='" + methodName + "' and " + args.Length + " matching arguments in class " + className);
 		}
 
 		// the arguments as the stand-in's parameters take them, or null if they do not fit
