@@ -71,7 +71,10 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			IEnumerator routine = PlayerLoop.CallMethod(this, methodName, value, true) as IEnumerator;
-			return routine != null ? StartCoroutine(routine) : null;
+			if (routine == null) return null;
+			Coroutine c = StartCoroutine(routine);
+			if (c != null) c.methodName = methodName;
+			return c;
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
