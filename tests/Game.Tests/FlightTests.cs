@@ -225,22 +225,24 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
-	public void TorpedoDropsOnlyBelowItsHeight()
+	public void TorpedoCounterIsTintedAboveItsHeightAndDropsOnlyBelowIt()
 	{
 		GameObject prefab = PlanePrefab("swordfish");
 		prefab.GetComponent<TorpedoBay>().torpedos = 2;
-		PlaneBody plane = Fly(prefab, new Vector3(0, 30, 0));
+		PlaneBody plane = Fly(prefab, new Vector3(0, 150, 0));
 		TorpedoBay bay = plane.GetComponent<TorpedoBay>();
+		Frames(1);
+		Assert.Equal(new Color(1, 0.6f, 0.5f, 0.6f), steering.torpedoText.color);
+		Press(KeyCode.T, 1);
+		Assert.Equal(2, bay.torpedos);
+		plane.transform.position = new Vector3(0, 30, 0);
+		Frames(1);
+		Assert.Equal(new Color(1, 1, 1, 0.6f), steering.torpedoText.color);
 		Press(KeyCode.T, 1);
 		Assert.Equal(1, bay.torpedos);
 		Missile torpedo = PlaneCamera.missile;
 		Frames(40);
 		Assert.True(torpedo.smoke.activeSelf);
-		plane.transform.position = new Vector3(0, 100, 0);
-		Frames(1);
-		Press(KeyCode.T, 1);
-		Assert.Equal(1, bay.torpedos);
-		Assert.Equal(new Color(1, 0.6f, 0.5f, 0.6f), steering.torpedoText.color);
 	}
 
 	[Fact]

@@ -223,7 +223,7 @@ public class PlaneSteering : MonoBehaviour {
 			me.rocketText.text = string.Empty + me.rocketBay.rockets;
 		}
 		
-		me.tooHigh = (me.plane.transform.position.y > 50);
+		me.tooHigh = (me.plane.transform.position.y < 50);
 		
 		if (me.torpedoBay == null || !me.torpedoBay.HasTorpedo ()) {
 			me.torpedoText.gameObject.SetActive (false);
