@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics: colliders with world bounds (box, sphere, mesh bounds), Physics.Raycast and
-// SphereCast against those bounds (a cast does not hit a collider it starts inside, as in Unity), Rigidbody as
-// recorded state. There is no physics simulation.
+// SphereCast against those bounds (a cast does not hit a collider it starts inside, as in Unity) or, for a mesh
+// collider, against its mesh's front faces; Rigidbody as recorded state. There is no physics simulation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +11,17 @@ namespace UnityEngine
 		public bool isTrigger;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+		internal virtual bool Hit(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 point, out Vector3 normal)
+		{
+			Bounds b = bounds;
+			b.extents += Vector3.one * radius;
+			point = normal = Vector3.zero;
+			if (!Physics.Intersect(b, origin, direction, out distance) || distance <= 0f) return false;
+			point = origin + direction * distance;
+			normal = Physics.Normal(b, point);
+			return true;
+		}
 	}
 
 	public class BoxCollider : Collider
@@ -42,6 +53,24 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 
 		public override Bounds bounds { get { return sharedMesh != null ? Renderer.WorldBounds(transform, sharedMesh.bounds) : base.bounds; } }
+
+		// the mesh's triangles, met in its own space; the point is where the sphere touches the face
+		internal override bool Hit(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 point, out Vector3 normal)
+		{
+			if (sharedMesh == null) return base.Hit(origin, direction, radius, out distance, out point, out normal);
+			point = normal = Vector3.zero;
+			Bounds b = bounds;
+			b.extents += Vector3.one * radius;
+			if (!Physics.Intersect(b, origin, direction, out distance)) return false;
+			Vector3 s = transform.lossyScale, o = transform.InverseTransformPoint(origin);
+			Vector3[] face;
+			float r = radius / Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			if (!sharedMesh.Raycast(o, transform.InverseTransformPoint(origin + direction) - o, r, out distance, out face)) return false;
+			Vector3 a = transform.TransformPoint(face[0]);
+			normal = Vector3.Cross(transform.TransformPoint(face[1]) - a, transform.TransformPoint(face[2]) - a).normalized;
+			point = origin + direction * distance - normal * radius;
+			return true;
+		}
 	}
 
 	public class Rigidbody : Component
@@ -84,19 +113,17 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Bounds b = c.bounds;
-				b.extents += Vector3.one * radius;
 				float distance;
-				if (!Intersect(b, origin, direction, out distance) || distance <= 0f || distance > maxDistance) continue;
+				Vector3 point, normal;
+				if (!c.Hit(origin, direction, radius, out distance, out point, out normal) || distance > maxDistance) continue;
 				if (found && distance >= hitInfo.distance) continue;
 				found = true;
-				Vector3 point = origin + direction * distance;
-				hitInfo = new RaycastHit { point = point, distance = distance, collider = c, normal = Normal(b, point) };
+				hitInfo = new RaycastHit { point = point, distance = distance, collider = c, normal = normal };
 			}
 			return found;
 		}
 
-		static bool Intersect(Bounds b, Vector3 origin, Vector3 dir, out float distance)
+		internal static bool Intersect(Bounds b, Vector3 origin, Vector3 dir, out float distance)
 		{
 			float near = 0f, far = float.MaxValue;
 			Vector3 min = b.min, max = b.max;
@@ -119,7 +146,7 @@ namespace UnityEngine
 
 		static float Axis(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
 
-		static Vector3 Normal(Bounds b, Vector3 p)
+		internal static Vector3 Normal(Bounds b, Vector3 p)
 		{
 			Vector3 d = p - b.center, e = b.extents;
 			float x = e.x > 0f ? Mathf.Abs(d.x) / e.x : 0f, y = e.y > 0f ? Mathf.Abs(d.y) / e.y : 0f, z = e.z > 0f ? Mathf.Abs(d.z) / e.z : 0f;

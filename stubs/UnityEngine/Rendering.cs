@@ -158,7 +158,7 @@ namespace UnityEngine
 				foreach (int[] s in submeshes) all.AddRange(s);
 				return all.ToArray();
 			}
-			set { submeshes = new List<int[]> { (int[])value.Clone() }; }
+			set { submeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); }
 		}
 
 		public int subMeshCount
@@ -175,9 +175,32 @@ namespace UnityEngine
 		{
 			if (submesh >= submeshes.Count) subMeshCount = submesh + 1;
 			submeshes[submesh] = (int[])triangles.Clone();
+			RecalculateBounds();
 		}
 
 		public int[] GetTriangles(int submesh) { return (int[])submeshes[submesh].Clone(); }
+
+		// the nearest front face a ray (in the mesh's space) meets, a sphere of the radius meeting the face pushed out by it
+		internal bool Raycast(Vector3 origin, Vector3 dir, float radius, out float distance, out Vector3[] face)
+		{
+			distance = float.MaxValue;
+			face = null;
+			foreach (int[] s in submeshes)
+				for (int i = 0; i + 2 < s.Length; i += 3)
+				{
+					Vector3 a = vertexArray[s[i]], b = vertexArray[s[i + 1]], c = vertexArray[s[i + 2]];
+					Vector3 n = Vector3.Cross(b - a, c - a).normalized;
+					float dn = Vector3.Dot(dir, n);
+					if (dn >= 0f) continue;
+					float t = (radius + Vector3.Dot(a - origin, n)) / dn;
+					if (t <= 0f || t >= distance) continue;
+					Vector3 p = origin + dir * t - n * radius;
+					if (Vector3.Dot(Vector3.Cross(b - a, p - a), n) < -1e-3f || Vector3.Dot(Vector3.Cross(c - b, p - b), n) < -1e-3f || Vector3.Dot(Vector3.Cross(a - c, p - c), n) < -1e-3f) continue;
+					distance = t;
+					face = new Vector3[] { a, b, c };
+				}
+			return face != null;
+		}
 
 		public void Clear()
 		{

@@ -94,19 +94,31 @@ public class WorldTests : GameTest
 		Assert.Same(t.mesh, t.GetComponent<MeshCollider>().sharedMesh);
 	}
 
-	[Fact]
-	public void TerrainGen4TakesTheMissionsLookAndFlattensTheTown()
+	// the mission's terrain as the location prefab holds it: TerrainGen4 on the ground layer, the mission's forest prefab
+	// and materials, a town of 900 m square
+	static TerrainGen4 MissionTerrain(Texture2D hmap, Vector3 townPos)
 	{
+		Add<InitiateLayerMasks>("layers");
 		MissionGenerator.forestPrefab = Host.NewPrefab("forest");
+		MissionGenerator.forestPrefab.AddComponent<MeshRenderer>();
+		MissionGenerator.forestPrefab.AddComponent<ForestGenerator>();
 		GameObject materials = Host.NewPrefab("materials");
 		materials.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { new Material { name = "ground" }, new Material { name = "shore" }, new Material { name = "water" }, new Material(), new Material() };
 		Host.RegisterAsset("MISSIONS/MATERIALS_ENGLAND", materials);
 		TownGenerator town = Add<TownGenerator>("town");
-		town.transform.position = new Vector3(1500f, 20.3f, 0f);
-		town.SetSize(new Vector2(3f, 3f)); // as TownLoader does: 900 m square
+		town.transform.position = townPos;
+		town.SetSize(new Vector2(3f, 3f)); // as TownLoader does
 		TerrainGen4 t = Terrain<TerrainGen4>();
+		t.gameObject.layer = LayerMask.NameToLayer("Ground");
 		t.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new Material[3];
-		t.hmap = Map(Color.black, red);
+		t.hmap = hmap;
+		return t;
+	}
+
+	[Fact]
+	public void TerrainGen4TakesTheMissionsLookAndFlattensTheTown()
+	{
+		TerrainGen4 t = MissionTerrain(Map(Color.black, red), new Vector3(1500f, 20.3f, 0f));
 		Frames(2);
 		Assert.NotNull(GameObject.Find("forest(Clone)"));
 		Material[] mats = t.GetComponent<Renderer>().sharedMaterials;
@@ -127,42 +139,34 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void ForestGrowsOnTheTerrainButNotOnTheRoad()
+	public void ForestStandsOnTheMissionsGroundButNotInWaterTownOrOnTheRoad()
 	{
-		Add<InitiateLayerMasks>("layers");
-		GameObject forestGo = new GameObject("forest");
-		forestGo.AddComponent<MeshRenderer>();
-		ForestGenerator forest = forestGo.AddComponent<ForestGenerator>();
-		TerrainGen t = Terrain<TerrainGen>(); // 3 x 3 vertices 200 m apart, 36 to 40 m high, all forest
-		t.gameObject.layer = LayerMask.NameToLayer("Ground");
-		t.squares = 2;
-		t.size = 200f;
-		t.spread = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
-		t.hmap = Map(new Color(0.9f, 0f, 0f, 1f), red);
-		t.forestMap = Map(red, red);
+		// forest (alpha) on a plain at 36 m in the west and at 52 m in the east, sloping down to water without forest at x = 0
+		Color low = new Color(0.6f, 0f, 0f, 1f), high = new Color(1f, 0f, 0f, 1f), water = new Color(0f, 0f, 0f, 0f);
+		MissionTerrain(Map(low, low, low, water, high, high, high), new Vector3(3000f, 52f, 0f));
+		MissionGenerator.forestPrefab.GetComponent<ForestGenerator>().denseForest = false;
 		GameObject road = new GameObject("road");
 		road.tag = "Road";
-		road.layer = t.gameObject.layer;
-		road.transform.position = new Vector3(0f, 45f, 0f);
-		road.AddComponent<BoxCollider>().size = new Vector3(40f, 10f, 600f);
-		Frames(10);
+		road.layer = LayerMask.NameToLayer("Ground");
+		road.transform.position = new Vector3(-3000f, 40f, 0f);
+		road.AddComponent<BoxCollider>().size = new Vector3(40f, 10f, 16000f);
+		Frames(12);
 
-		Assert.InRange(forest.treesCount, 30, 9 * 25); // up to 5 x 5 trees around each vertex, 17 m apart at least
 		int west = 0, east = 0;
-		foreach (ForestChunk chunk in forest.chunk)
+		foreach (ForestChunk chunk in ForestGenerator.instance.chunk)
 		{
 			Assert.Equal(chunk.treesCount * 4, chunk.meshes[0].vertexCount);
 			foreach (Vector3 local in chunk.palmPos)
 			{
 				Vector3 p = local + chunk.transform.position;
-				Assert.True(Mathf.Abs(p.x) >= 20f, "tree on the road at " + p);
-				if (p.x > 0f) east++; else west++;
-				Assert.True(TreeCollision.Check(p + Vector3.up * 5f));
-				Assert.False(TreeCollision.Check(p + Vector3.up * 30f));
+				Assert.True(p.y > 10f, "tree in the water at " + p);
+				Assert.False(TownGenerator.InsideTown(p, 0f), "tree in the town at " + p);
+				Assert.True(Mathf.Abs(p.x + 3000f) >= 20f, "tree on the road at " + p);
+				if (p.x < -4100f) { west++; Assert.Equal(36f, p.y, 3); }
+				if (p.x > 4100f) { east++; Assert.Equal(52f, p.y, 3); }
 			}
 		}
 		Assert.True(west > 0 && east > 0);
-		Assert.False(TreeCollision.Check(new Vector3(0f, 40f, 1000f)));
 	}
 
 	[Fact]
