@@ -346,50 +346,64 @@ public class HangarTests : GameTest
 		Assert.Equal(Trl.Get("t_NoSilver"), MessageBox.text);
 	}
 
+	// the base's paint editor: a button for each of these slots and the palette's four buttons under its PaintDecalList
+	static ColorTypePick[] PaintEditor(out ColorButton[] palette, params eColorSetup[] slots)
+	{
+		GameObject scene = new GameObject("paint editor");
+		scene.SetActive(false);
+		ColorsList colors = Child<ColorsList>(scene, "colours");
+		colors.colors = new[] { Color.white, new Color(0.8f, 0.2f, 0.4f, 1f) };
+		colors.colorsB = new[] { Color.blue };
+		ColorTypePick[] picks = new ColorTypePick[slots.Length];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			picks[i] = Child<ColorTypePick>(scene, slots[i].ToString());
+			picks[i].type = slots[i];
+			picks[i].color = Child<MeshRenderer>(picks[i].gameObject, "swatch");
+		}
+		GameObject list = Obj(scene, "palette");
+		list.AddComponent<PaintDecalList>();
+		palette = new ColorButton[4];
+		for (int i = 0; i < palette.Length; i++)
+		{
+			ColorButton b = palette[i] = Child<ColorButton>(list, "button " + i);
+			b.colorR = Child<MeshRenderer>(b.gameObject, "colour");
+			b.decalR = Child<MeshRenderer>(b.gameObject, "decal");
+			b.planeR = Child<MeshRenderer>(b.gameObject, "shape");
+			b.planeBkg = Child<MeshRenderer>(b.gameObject, "shape background").gameObject;
+			b.padlock = Obj(b.gameObject, "padlock");
+			b.padlock.SetActive(false);
+		}
+		scene.SetActive(true);
+		return picks;
+	}
+
 	[Fact]
 	public void PaintEditorChangesColoursAndDecalsAndTheSchemeSurvivesItsSave()
 	{
 		Hangar("Ef__Spitfire_IX");
-		GameObject scene = new GameObject("paint editor");
-		scene.SetActive(false);
-		ColorTypePick colorA1 = Child<ColorTypePick>(scene, "colour A1");
-		colorA1.color = Child<MeshRenderer>(colorA1.gameObject, "swatch");
-		ColorTypePick decal1 = Child<ColorTypePick>(scene, "decal 1");
-		decal1.type = eColorSetup.decal1;
-		decal1.color = Child<MeshRenderer>(decal1.gameObject, "swatch");
-		GameObject buttons = Obj(scene, "buttons");
-		buttons.AddComponent<PaintDecalList>();
-		ColorButton red = Child<ColorButton>(buttons, "red");
-		red.colorR = Child<MeshRenderer>(red.gameObject, "colour");
-		red.padlock = Obj(red.gameObject, "padlock");
-		ColorButton decal = Child<ColorButton>(buttons, "decal 7");
-		decal.decalR = Child<MeshRenderer>(decal.gameObject, "decal");
-		decal.padlock = Obj(decal.gameObject, "padlock");
-		scene.SetActive(true);
-		red.Locked(false);
-		decal.Locked(false);
+		ColorButton[] palette;
+		ColorTypePick[] slots = PaintEditor(out palette, eColorSetup.colorA1, eColorSetup.decal1);
+		ColorTypePick colorA1 = slots[0];
 		Color c = new Color(0.8f, 0.2f, 0.4f, 1f);
-		red.SetPaintColor(c);
-		decal.SetTextureName("Decal");
-		decal.SetDecal(7);
 
 		colorA1.Click();
-		red.Click();
-		decal1.Click();
-		decal.Click();
+		palette[1].Click();
+		slots[1].Click();
+		palette[3].Click();
 		PlaneColorSetup setup = PlayerPlanes.playerPlane.colorSetup;
 		Assert.Equal(c, setup.colors[0]);
-		Assert.Equal(7, setup.decals[0].id);
+		Assert.Equal(3, setup.decals[0].id);
 		Assert.Equal(-1, PlayerPlanes.playerPlane.colorID);
 		Assert.Equal(c, colorA1.color.material.color);
 		Material m = PlayerPlanes.currentPlane.GetComponent<MeshRenderer>().material;
 		Assert.Equal(c, m.GetColor("_ColorA1"));
-		Assert.Same(Resources.Load<Texture2D>("PLANE_TEXTURES/Decal7"), m.GetTexture("_Decal1"));
+		Assert.Same(Resources.Load<Texture2D>("PLANE_TEXTURES/Decal3"), m.GetTexture("_Decal1"));
 
 		Restart(typeof(PlayerPlane), typeof(Player));
 		PlaneColorSetup loaded = Player.GetPlayerPlane(0).colorSetup;
 		Assert.Equal(-1, Player.GetPlayerPlane(0).colorID);
-		Assert.Equal(7, loaded.decals[0].id);
+		Assert.Equal(3, loaded.decals[0].id);
 		Assert.InRange(loaded.colors[0].r, 0.795f, 0.8f);
 		Assert.InRange(loaded.colors[0].g, 0.195f, 0.2f);
 		Assert.InRange(loaded.colors[0].b, 0.395f, 0.4f);
@@ -549,9 +563,9 @@ public class HangarTests : GameTest
 		Material hangarPlane = PlayerPlanes.currentPlane.GetComponent<MeshRenderer>().material;
 		Assert.Equal(Color.blue, hangarPlane.GetColor("_ColorA3"));
 
-		PaintDecalList list = Add<PaintDecalList>("buttons");
-		PaintDecalList.SetID((int)eColorSetup.shapeB);
-		list.SetDecal(2);
+		ColorButton[] palette;
+		PaintEditor(out palette, eColorSetup.shapeB)[0].Click();
+		palette[2].Click();
 		PlaneColorSetup own = PlayerPlanes.playerPlane.colorSetup;
 		Assert.NotSame(scheme, own);
 		Assert.Equal(new[] { 3, 2 }, new[] { own.texAid, own.texBid });

@@ -5,10 +5,32 @@ using UnityEngine;
 public class PaintDecalList : MonoBehaviour
 {
 	static int id = 0;
+	static PaintDecalList shown;
 
 	public static void SetID(int i)
 	{
 		id = i;
+		if (shown != null) shown.OnEnable();
+	}
+
+	// the palette's buttons get the slot's colours (ColorsList A or B) or its shapes or decals by number
+	void OnEnable()
+	{
+		shown = this;
+		ColorButton[] buttons = GetComponentsInChildren<ColorButton>();
+		Color[] list = id < (int)eColorSetup.colorB1 ? ColorsList.GetListA() : ColorsList.GetListB();
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			if (id < (int)eColorSetup.shapeA)
+			{
+				if (i < list.Length) buttons[i].SetPaintColor(list[i]);
+			}
+			else
+			{
+				buttons[i].SetTextureName(id < (int)eColorSetup.decal1 ? "Shape" : "Decal");
+				buttons[i].SetDecal(id < (int)eColorSetup.decal1 ? -i : i);
+			}
+		}
 	}
 
 	public void SetDecal(int decal)
