@@ -336,7 +336,7 @@ public static class Player {
 		return healedAny;
 	}
 
-	static int AddPilot(Pilot p) {
+	public static int AddPilot(Pilot p) {
 		Pilot[] a = new Pilot[pilots.Length + 1];
 		for (int i = 0; i < pilots.Length; i++) {
 			a[i] = pilots[i];
