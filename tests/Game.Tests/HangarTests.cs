@@ -311,28 +311,121 @@ public class HangarTests : GameTest
 		Assert.Equal(30f + 3f, plane.GetComponent<PlaneBody>().climbAngle);
 	}
 
-	// a skill button of the barracks' pilot window
-	static TrainButton Train(Pilot pilot)
+	// the barracks window: a row a pilot, built from its row template; the training panel with a skill button shows
+	// once a pilot is picked
+	static PilotsList Barracks(out TrainButton train)
 	{
+		Host.RegisterAsset("PILOTS/Generator/Pilot", new Material()); // the portraits' material
 		GameObject scene = new GameObject("barracks");
 		scene.SetActive(false);
-		TrainButton train = Child<TrainButton>(scene, "fighter skill");
+		PilotsList list = Child<PilotsList>(scene, "pilots list");
+		PilotTag tag = Child<PilotTag>(list.gameObject, "tag");
+		tag.tName = Text(tag.gameObject, "name");
+		tag.tState = Text(tag.gameObject, "state");
+		tag.portrait = Child<MeshRenderer>(tag.gameObject, "portrait");
+		tag.training = Obj(scene, "training");
+		tag.training.SetActive(false);
+		list.pilotTag = tag.gameObject;
+		train = Child<TrainButton>(tag.training, "fighter skill");
 		train.gameObject.AddComponent<MeshRenderer>();
 		train.skill = ePilotSkill.fighterPilot;
-		train.tn = Text(scene, "pilot name");
-		train.tm = Text(scene, "skill name");
-		train.tmD = Text(scene, "skill description");
-		train.tmP = Text(Obj(scene, "price"), "price text");
-		TrainButton.pilot = pilot; // the pilot chosen in the barracks
+		train.tn = Text(tag.training, "pilot name");
+		train.tm = Text(tag.training, "skill name");
+		train.tmD = Text(tag.training, "skill description");
+		train.tmP = Text(Obj(tag.training, "price"), "price text");
 		scene.SetActive(true);
-		return train;
+		return list;
+	}
+
+	// the list's rows after the frame's rebuilds
+	static PilotTag[] Pilots(PilotsList list)
+	{
+		Frames(1);
+		return list.GetComponentsInChildren<PilotTag>();
+	}
+
+	[Fact]
+	public void BarracksRecruitsPilotsSeatsOneInABoughtPlaneAndPicksOneForTraining()
+	{
+		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Wellington", "Ef__Hurricane");
+		Player.UpgradeStructure(eBuilding.hangar);
+		Player.AddGold(1000);
+		hangar.StartPlaneShop(hangar.planeEN[2]);
+		hangar.TryPurchasePlane();
+		PlayerPlane hurricane = PlayerPlanes.playerPlane;
+		TrainButton train;
+		PilotsList barracks = Barracks(out train);
+		PilotTag[] pilots = Pilots(barracks);
+		Assert.Equal(3, pilots.Length);
+		Assert.Equal(Trl.Get("tPilotState_1"), pilots[0].tState.text);
+		Assert.False(train.gameObject.activeInHierarchy);
+
+		barracks.Recruit((int)ePilotSkill.fighterPilot);
+		Player.AddSilver(29 - Player.GetSilver());
+		barracks.Recruit((int)ePilotSkill.bomberPilot);
+		Assert.Equal(Trl.Get("t_NoSilver"), MessageBox.text);
+		Player.AddSilver(1);
+		barracks.Recruit((int)ePilotSkill.bomberPilot);
+		Assert.Equal(0, Player.GetSilver());
+		Assert.Equal(5, PlayerPrefs.GetInt("Nation1_PilotsCount"));
+		pilots = Pilots(barracks);
+		Assert.Equal(5, pilots.Length);
+		Assert.Equal(Player.GetPilot(4).GetName(), pilots[4].tName.text);
+		Assert.Equal(Trl.Get("tPilotState_0"), pilots[4].tState.text);
+		Assert.Same(Player.GetPilot(4).GetMaterial(), pilots[4].portrait.sharedMaterial);
+
+		pilots[3].Click();
+		barracks.Seat();
+		Assert.Equal(3, hurricane.GetPilotAtIndex(0));
+		Assert.Equal(hurricane.GetSaveString(), PlayerPrefs.GetString("Nation1_Plane2"));
+		Assert.Equal(Trl.Get("tPilotState_1"), Pilots(barracks)[3].tState.text);
+		hangar.ChangePlaneState(); // a bought plane starts ready: into reserve, and ready again now that it has a pilot
+		hangar.ChangePlaneState();
+		Assert.Equal(1, hurricane.state);
+		Assert.Equal(Trl.GetFormat("tPlaneState_1", "0"), hangar.tmState.text);
+
+		Assert.Equal(Player.GetPilot(3).GetName(), train.tn.text);
+		Player.AddSilver(40);
+		train.Click();
+		Assert.Equal(2, Player.GetPilot(3).skills[(int)ePilotSkill.fighterPilot]);
+		Assert.Equal(0, Player.GetSilver());
+	}
+
+	[Fact]
+	public void BarracksRefusesWhenFullSeatsNoWoundedPilotAndMovesAPilotOutOfItsPlane()
+	{
+		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Wellington");
+		TrainButton train;
+		PilotsList barracks = Barracks(out train);
+		for (int i = 0; i < 4; i++)
+			barracks.Recruit((int)ePilotSkill.gunner);
+		Assert.Equal(6, Player.GetPilotsCount());
+		Assert.Equal(Trl.Get("t_NotEnoughBarracks"), MessageBox.text);
+		Assert.Equal(300 - 3 * 15, Player.GetSilver());
+
+		hangar.ShowNextPlane();
+		PlayerPlane wellington = PlayerPlanes.playerPlane;
+		Player.GetPilot(1).Hurt(); // back from a mission wounded, out of the plane
+		wellington.RemovePilot(1);
+		PilotTag[] pilots = Pilots(barracks);
+		pilots[1].Click();
+		barracks.Seat();
+		Assert.Equal(-1, wellington.GetPilotAtIndex(0));
+		pilots[0].Click();
+		barracks.Seat();
+		Assert.Equal(0, wellington.GetPilotAtIndex(0));
+		Assert.False(Player.GetPlayerPlane(0).HasPilots());
+		pilots = Pilots(barracks);
+		Assert.Equal(Trl.Get("tPilotState_1"), pilots[0].tState.text);
+		Assert.Equal(Trl.Get("tPilotState_2"), pilots[1].tState.text);
 	}
 
 	[Fact]
 	public void TrainingAPilotSkillCostsSilver()
 	{
 		Hangar("Ef__Spitfire_IX");
-		TrainButton train = Train(Player.GetPilot(0));
+		TrainButton train;
+		Pilots(Barracks(out train))[0].Click();
 		Assert.Equal("40", train.tmP.text);
 
 		train.Click();
@@ -526,7 +619,8 @@ public class HangarTests : GameTest
 		Hangar("Ef__Spitfire_IX");
 		Player.AddSilver(-Player.GetSilver());
 		Tutorial.SetStep(eTutorial.pilotSkills2);
-		TrainButton train = Train(Player.GetPilot(0));
+		TrainButton train;
+		Pilots(Barracks(out train))[0].Click();
 		for (int i = 0; i < 5; i++)
 			train.Click();
 		Assert.Equal(5, TrainButton.pilot.skills[(int)ePilotSkill.fighterPilot]);
