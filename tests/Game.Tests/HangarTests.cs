@@ -439,8 +439,9 @@ public class HangarTests : GameTest
 		Assert.Equal(Trl.Get("t_NoSilver"), MessageBox.text);
 	}
 
-	// the base's paint editor: a button for each of these slots and the palette's four buttons under its PaintDecalList
-	static ColorTypePick[] PaintEditor(out ColorButton[] palette, params eColorSetup[] slots)
+	// the base's paint editor: a button for each of these slots and, under its PaintDecalList, the palette's button
+	// template with 3 shapes and 4 decals; the palette's buttons are the template's visible copies
+	static ColorTypePick[] PaintEditor(params eColorSetup[] slots)
 	{
 		GameObject scene = new GameObject("paint editor");
 		scene.SetActive(false);
@@ -454,37 +455,50 @@ public class HangarTests : GameTest
 			picks[i].type = slots[i];
 			picks[i].color = Child<MeshRenderer>(picks[i].gameObject, "swatch");
 		}
-		GameObject list = Obj(scene, "palette");
-		list.AddComponent<PaintDecalList>();
-		palette = new ColorButton[4];
-		for (int i = 0; i < palette.Length; i++)
-		{
-			ColorButton b = palette[i] = Child<ColorButton>(list, "button " + i);
-			b.colorR = Child<MeshRenderer>(b.gameObject, "colour");
-			b.decalR = Child<MeshRenderer>(b.gameObject, "decal");
-			b.planeR = Child<MeshRenderer>(b.gameObject, "shape");
-			b.planeBkg = Child<MeshRenderer>(b.gameObject, "shape background").gameObject;
-			b.padlock = Obj(b.gameObject, "padlock");
-			b.padlock.SetActive(false);
-		}
+		PaintDecalList list = Child<PaintDecalList>(scene, "palette");
+		list.shapesCount = 3;
+		list.decalsCount = 4;
+		ColorButton b = Child<ColorButton>(list.gameObject, "button");
+		list.colorButton = b.gameObject;
+		b.colorR = Child<MeshRenderer>(b.gameObject, "colour");
+		b.decalR = Child<MeshRenderer>(b.gameObject, "decal");
+		b.planeR = Child<MeshRenderer>(b.gameObject, "shape");
+		b.planeBkg = Child<MeshRenderer>(b.gameObject, "shape background").gameObject;
+		b.padlock = Obj(b.gameObject, "padlock");
+		b.padlock.SetActive(false);
 		scene.SetActive(true);
 		return picks;
 	}
 
+	static ColorButton[] Palette()
+	{
+		return Object.FindObjectOfType<PaintDecalList>().GetComponentsInChildren<ColorButton>();
+	}
+
 	[Fact]
-	public void PaintEditorChangesColoursAndDecalsAndTheSchemeSurvivesItsSave()
+	public void PaintEditorPaintsAColourAgainAfterADecalAndAShapeAndTheSchemeSurvivesItsSave()
 	{
 		Hangar("Ef__Spitfire_IX");
-		ColorButton[] palette;
-		ColorTypePick[] slots = PaintEditor(out palette, eColorSetup.colorA1, eColorSetup.decal1);
+		ColorTypePick[] slots = PaintEditor(eColorSetup.colorA1, eColorSetup.decal1, eColorSetup.shapeA);
 		ColorTypePick colorA1 = slots[0];
 		Color c = new Color(0.8f, 0.2f, 0.4f, 1f);
 
 		colorA1.Click();
-		palette[1].Click();
+		Palette()[0].Click();
 		slots[1].Click();
-		palette[3].Click();
+		Frames(1);
+		Assert.Equal(4, Palette().Length);
+		Palette()[3].Click();
+		slots[2].Click();
+		Frames(1);
+		Assert.Equal(3, Palette().Length);
+		Palette()[2].Click();
+		colorA1.Click();
+		Frames(1);
+		Assert.Equal(3, Palette().Length);
+		Palette()[1].Click();
 		PlaneColorSetup setup = PlayerPlanes.playerPlane.colorSetup;
+		Assert.Equal(2, setup.texAid);
 		Assert.Equal(c, setup.colors[0]);
 		Assert.Equal(3, setup.decals[0].id);
 		Assert.Equal(-1, PlayerPlanes.playerPlane.colorID);
@@ -496,7 +510,7 @@ public class HangarTests : GameTest
 		Restart(typeof(PlayerPlane), typeof(Player));
 		PlaneColorSetup loaded = Player.GetPlayerPlane(0).colorSetup;
 		Assert.Equal(-1, Player.GetPlayerPlane(0).colorID);
-		Assert.Equal(3, loaded.decals[0].id);
+		Assert.Equal(new[] { 3, 2 }, new[] { loaded.decals[0].id, loaded.texAid });
 		Assert.InRange(loaded.colors[0].r, 0.795f, 0.8f);
 		Assert.InRange(loaded.colors[0].g, 0.195f, 0.2f);
 		Assert.InRange(loaded.colors[0].b, 0.395f, 0.4f);
@@ -657,9 +671,9 @@ public class HangarTests : GameTest
 		Material hangarPlane = PlayerPlanes.currentPlane.GetComponent<MeshRenderer>().material;
 		Assert.Equal(Color.blue, hangarPlane.GetColor("_ColorA3"));
 
-		ColorButton[] palette;
-		PaintEditor(out palette, eColorSetup.shapeB)[0].Click();
-		palette[2].Click();
+		PaintEditor(eColorSetup.shapeB)[0].Click();
+		Frames(1);
+		Palette()[2].Click();
 		PlaneColorSetup own = PlayerPlanes.playerPlane.colorSetup;
 		Assert.NotSame(scheme, own);
 		Assert.Equal(new[] { 3, 2 }, new[] { own.texAid, own.texBid });

@@ -7,30 +7,52 @@ public class PaintDecalList : MonoBehaviour
 	static int id = 0;
 	static PaintDecalList shown;
 
+	public GameObject colorButton;
+	public int shapesCount;
+	public int decalsCount;
+	private GameObject[] buttons;
+
 	public static void SetID(int i)
 	{
 		id = i;
 		if (shown != null) shown.OnEnable();
 	}
 
-	// the palette's buttons get the slot's colours (ColorsList A or B) or its shapes or decals by number
+	// the palette is built afresh from its button template: the slot's colours (ColorsList A or B),
+	// or its shapes or decals by number
 	void OnEnable()
 	{
 		shown = this;
-		ColorButton[] buttons = GetComponentsInChildren<ColorButton>();
+		if (buttons != null)
+		{
+			foreach (GameObject button in buttons)
+			{
+				if (button != null) Destroy(button);
+			}
+		}
 		Color[] list = id < (int)eColorSetup.colorB1 ? ColorsList.GetListA() : ColorsList.GetListB();
+		buttons = new GameObject[id < (int)eColorSetup.shapeA ? list.Length : id < (int)eColorSetup.decal1 ? shapesCount : decalsCount];
+
+		colorButton.SetActive(true);
 		for (int i = 0; i < buttons.Length; i++)
 		{
+			buttons[i] = Instantiate(colorButton, colorButton.transform.position + new Vector3(i % 6, -(i / 6), 0)*1.2f*MUI_data.scale,
+			                         colorButton.transform.rotation);
+			Vector3 scale = buttons[i].transform.localScale;
+			buttons[i].transform.parent = colorButton.transform.parent;
+			buttons[i].transform.localScale = scale;
+			ColorButton b = buttons[i].GetComponent<ColorButton>();
 			if (id < (int)eColorSetup.shapeA)
 			{
-				if (i < list.Length) buttons[i].SetPaintColor(list[i]);
+				b.SetPaintColor(list[i]);
 			}
 			else
 			{
-				buttons[i].SetTextureName(id < (int)eColorSetup.decal1 ? "Shape" : "Decal");
-				buttons[i].SetDecal(id < (int)eColorSetup.decal1 ? -i : i);
+				b.SetTextureName(id < (int)eColorSetup.decal1 ? "Shape" : "Decal");
+				b.SetDecal(id < (int)eColorSetup.decal1 ? -i : i);
 			}
 		}
+		colorButton.SetActive(false);
 	}
 
 	public void SetDecal(int decal)
