@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -70,10 +72,9 @@ public class MenuTests : ScreenTest
 {
 	public MenuTests() { NewGame(eNation.en); }
 
-	// the menu's objects, kept across the load of ChooseNation that MainMenu.Awake starts at once
+	// the menu's objects
 	MainMenu Menu(Transform scene, Action<MainMenu> set)
 	{
-		UnityEngine.Object.DontDestroyOnLoad(scene.gameObject);
 		return Make<MainMenu>("MainMenu", m =>
 		{
 			m.mainScreen = Obj("main", scene);
@@ -104,7 +105,7 @@ public class MenuTests : ScreenTest
 		label.gameObject.AddComponent<Translate>();
 		Frames(1);
 
-		Assert.Equal("ChooseNation", SceneManager.GetActiveScene().name);
+		Assert.Equal("", SceneManager.GetActiveScene().name); // the menu stays
 		GameObject en = scene.Find("en").gameObject, de = scene.Find("de").gameObject;
 		Assert.Equal(new Vector3(0, 2, 0), en.transform.position);
 		Assert.Equal(new Vector3(0, 0.75f, 0), de.transform.position);
@@ -122,6 +123,43 @@ public class MenuTests : ScreenTest
 		tshirt.SendMessage("Click");
 		Assert.True(Logged("Application.OpenURL https://shop.example/tshirt"));
 		Assert.False(Logged("has no receiver"));
+
+		scene.GetComponentInChildren<MainMenu>().SendMessage("OnStartGame");
+		Frames(1);
+		Assert.Equal("ChooseNation", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void MainMenuShowsTheNewerVersionOnTheServerWithItsStoreLink()
+	{
+		Application.platform = RuntimePlatform.Android;
+		GameServer server = new GameServer(Path.Combine(dataPath, "server"));
+		Directory.CreateDirectory(server.folder);
+		File.WriteAllText(Path.Combine(server.folder, "GameConfig.txt"), "GameID = Warplanes\nConfigVersion = 1.1.0\nApplicationVersion = 1.2.0\n" +
+			"loc = locen.txt 1 English Switch?\nUpdatesLink_Google = https://play.example/warplanes");
+		server.Start(0);
+		try
+		{
+			Make<GameConfig>("GameConfig", c => c.serverUrl = server.url + "/Warplanes/Android");
+			Transform scene = Obj("menu").transform;
+			TextMesh notice = Text("update available", scene);
+			notice.gameObject.AddComponent<MUI_click_OpenURL>();
+			Menu(scene, m => m.updateAvailableInfo = notice);
+			for (int i = 0; i < 500 && !GameConfig.IsConfigDownloadAttemptFinished(); i++)
+			{
+				Frames(1);
+				Thread.Sleep(10);
+			}
+			Frames(1);
+			Assert.True(notice.gameObject.activeSelf);
+			Assert.Equal("Version 1.2.0 is available. Tap to update!", notice.text);
+			notice.SendMessage("Click");
+			Assert.True(Logged("Application.OpenURL https://play.example/warplanes"));
+		}
+		finally
+		{
+			server.Stop();
+		}
 	}
 
 	[Fact]

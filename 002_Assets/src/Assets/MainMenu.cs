@@ -129,8 +129,6 @@ public class MainMenu : MonoBehaviour {
 	};
 	
 	void Awake () {
-		SceneManager.LoadScene("ChooseNation");
-
 		if (instance == null) {
 			instance = this;
 		}
@@ -200,7 +198,7 @@ public class MainMenu : MonoBehaviour {
 			versionText.text = Trl.Get("tVerPrefix") + " " + GameConfig.GetApplicationVersion();
 			Debug.Log("+++ " + versionText.text);
 			
-			versionText.transform.parent.gameObject.SetActive(false);
+			versionText.transform.parent.gameObject.SetActive(true);
 			versionText.gameObject.SendMessage("TextChanged", SendMessageOptions.DontRequireReceiver);
 			
 			if (versionUnderscore && versionUnderscore.gameObject.activeSelf) {
@@ -287,7 +285,7 @@ public class MainMenu : MonoBehaviour {
 				if (link.Length > 0) {
 					updateAvailableInfo.text = Trl.GetFormat("tAppUpdateAvailableInfo", GameConfig.GetNewerApplicationVersionAvailable());
 					Debug.Log("+++ " + updateAvailableInfo.text);
-					updateAvailableInfo.gameObject.SetActive(false);
+					updateAvailableInfo.gameObject.SetActive(true);
 					updateAvailableInfo.gameObject.SendMessage("SetUrl", link);
 				}
 			}
@@ -482,6 +480,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	IEnumerator ShowDeleteMessage (int step) {
+		messageBoxCallback = null;
 		mainScreen.SetActive(false);
 		if (step == 2) {
 			messageBoxWindow.SetActive(false);
