@@ -269,6 +269,7 @@ public class Missile : MonoBehaviour
 			if ( explTimeOut != eFX.NULL )
 				FX_Manager.Get(explTimeOut, transform.position);
 			Hide();
+			return;
 		}
 
 		if ( bomb )
@@ -344,7 +345,8 @@ public class Missile : MonoBehaviour
 			// check ground
 			if ( transform.position.y < h )
 			{
-				smoke.SetActive(true);
+				if ( smoke != null )
+					smoke.SetActive(true);
 
 				// reposition in water
 				pos = transform.position;

@@ -597,7 +597,7 @@ public class PlaneBody : MonoBehaviour
         }
         if (smoke != null)
         {
-            StartCoroutine(smoke.Detatch());
+            smoke.StartCoroutine(smoke.Detatch());
         }
         audios = null;
         Destroy(gameObject);

@@ -82,7 +82,7 @@ public class Squadron : MonoBehaviour {
 			}
 		}
 		
-		if(numInWave >= aFormation[(int)formation].Length / 2) {
+		if(numInWave > aFormation[(int)formation].Length / 2) {
 			Debug.LogError("numInWave " + numInWave + " too big");
 		}
 		for(int i = 0;i < numInWave;i++) {

@@ -154,6 +154,22 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
+	public void VirtualJoystickFollowsItsFingerAfterAnEarlierFingerLifts()
+	{
+		Application.platform = RuntimePlatform.Android;
+		VirtualJoystick stick = Scene<VirtualJoystick>("joystick");
+		stick.pivot = new GameObject("pivot").transform;
+		stick.bkg = stick.stick = stick.pivot;
+		Host.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = new Vector2(100, 540) }, // at the edge: not the joystick's
+			new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(960, 540) });
+		Frames(1);
+		Host.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(1200, 540) });
+		Frames(1);
+		Assert.True(stick.pivot.gameObject.activeSelf);
+		Assert.True(VirtualJoystick.axis.x > 0.9f);
+	}
+
+	[Fact]
 	public void GunsHitAnEnemyHullAndTheCannonOverheats()
 	{
 		PlaneBody plane = Fly(PlanePrefab("spitfire"), new Vector3(0, 300, 0));
@@ -205,6 +221,27 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
+	public void BombBlastHitsEveryHullInItsRange()
+	{
+		((GameObject)Resources.Load("MISSILES/Missile_3")).GetComponent<Missile>().hitRange = 30;
+		Hull[] tanks = new Hull[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject go = new GameObject("tank" + i);
+			go.SetActive(false);
+			tanks[i] = go.AddComponent<Hull>();
+			tanks[i].maxHP = i == 0 ? 5 : 100;
+			go.transform.position = new Vector3(i * 4, -5, 0);
+			go.SetActive(true);
+		}
+		MissileManager.Get(eMissile.bombMed).SetupBomb(new Vector3(0, 20, 0), Quaternion.identity, Vector3.zero, eParty.friend, null, false);
+		Frames(30);
+		Assert.False(tanks[0].IsAlive());
+		Assert.InRange(tanks[1].GetHP(), 90, 99);
+		Assert.InRange(tanks[2].GetHP(), 90, 99); // it took the destroyed tank's place in HullManager
+	}
+
+	[Fact]
 	public void RocketsLaunchFromTheirSlots()
 	{
 		GameObject prefab = PlanePrefab("typhoon");
@@ -243,6 +280,13 @@ public class FlightTests : GameTest
 		Missile torpedo = PlaneCamera.missile;
 		Frames(40);
 		Assert.True(torpedo.smoke.activeSelf);
+
+		((GameObject)Resources.Load("MISSILES/Missile_5")).GetComponent<Missile>().smoke = null; // a torpedo prefab without smoke
+		Press(KeyCode.T, 1);
+		Assert.Equal(0, bay.torpedos);
+		Missile bare = PlaneCamera.missile;
+		Frames(40);
+		Assert.True(bare.gameObject.activeSelf && bare.transform.position.y == 0f); // it runs in the water
 	}
 
 	[Fact]
@@ -313,10 +357,14 @@ public class FlightTests : GameTest
 		Assert.True(plane == null);
 		PlaneDestroyed falling = UnityEngine.Object.FindObjectOfType<PlaneDestroyed>();
 		Assert.True(falling.gameObject.activeInHierarchy);
-		Assert.NotNull(falling.GetComponentInChildren<PlaneSmoke>());
+		PlaneSmoke smoke = falling.GetComponentInChildren<PlaneSmoke>();
+		Assert.NotNull(smoke);
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PlanePart>());
-		Frames(300);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<PlaneDestroyed>());
+		for (int i = 0; i < 300 && falling != null; i++) Frames(1);
+		Assert.True(falling == null);
+		Assert.True(smoke != null && smoke.transform.parent == null); // the smoke stays behind the crash
+		Frames(61);
+		Assert.True(smoke == null);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<PlanePart>());
 	}
 

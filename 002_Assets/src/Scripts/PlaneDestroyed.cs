@@ -79,7 +79,7 @@ public class PlaneDestroyed : MonoBehaviour {
 			FX_Manager.Get (eFX.waterBigExplosion, st);
 		}else
 		if (explGround!=eFX.none) FX_Manager.Get (explGround, transform.position);
-		if (smoke != null) StartCoroutine (smoke.Detatch ());
+		if (smoke != null) smoke.StartCoroutine (smoke.Detatch ());
 		Destroy (gameObject);
 	}
 	

@@ -694,7 +694,7 @@ public class AIPilot : MonoBehaviour {
 			if (m != null) {
 				Vector3 tp = target.transform.position;
 				tp.y = transform.position.y;
-				m.SetupBomb(target.transform.position, transform.rotation, Vector3.zero, hull.party, gameObject, false);
+				m.SetupBomb(tp, transform.rotation, Vector3.zero, hull.party, gameObject, false);
 			}
 		}
 	}

@@ -47,7 +47,7 @@ public class VirtualJoystick : MonoBehaviour
 			Hide();
 			return;
 		}
-		if (fingerID >= 0 && fingerID < Input.touchCount) {
+		if (fingerID >= 0) {
 			foreach (Touch touch in Input.touches) {
                 if (touch.fingerId == fingerID) {
 					axis = Delta(touch.position);

@@ -106,5 +106,5 @@ public class PlaneSmoke : MonoBehaviour
 		Destroy(gameObject);
 	}
 	
-	bool ready = false;
+	bool ready = true;
 }

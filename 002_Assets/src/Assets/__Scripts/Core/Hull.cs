@@ -561,7 +561,7 @@ public class HullManager : MonoBehaviour
 	{
 		if(data == null)return;
 		range *= range;
-		for(int i = 0; i < num; i++)
+		for(int i = num - 1; i >= 0; i--)
 		{
 			Hull h = data[i];
 			if(h != null && h != hull)

@@ -22,7 +22,8 @@ public class Cannon20mm: MonoBehaviour {
             
 		time = Time.time + shootDelay;
 
-            barrel.gameObject.AddComponent<BarrelFireRotator>();
+            if (barrel != null)
+                barrel.gameObject.AddComponent<BarrelFireRotator>();
 
             if (Player.finishedMissions < 1)
                 ammo = 0;
