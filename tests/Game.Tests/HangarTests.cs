@@ -311,6 +311,22 @@ public class HangarTests : GameTest
 		Assert.Equal(30f + 3f, plane.GetComponent<PlaneBody>().climbAngle);
 	}
 
+	[Fact]
+	public void UpgradeButtonFollowsThePlaneShownInTheHangar()
+	{
+		GameObject wellington = (GameObject)Resources.Load("PLANES/Eb__Wellington");
+		wellington.AddComponent<Cannon20mm>().barrel = Host.NewPrefabChild(wellington, "barrel").transform;
+		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Wellington");
+		UpgradeBuyWindow window;
+		UpgradeButton ammo = Upgrades(eUpgrade.cannonAmmp20mm, out window);
+		ammo.Click();
+		Assert.False(window.gameObject.activeSelf); // the Spitfire has no 20 mm cannon
+		hangar.ShowNextPlane();
+		Frames(1);
+		ammo.Click();
+		Assert.True(window.gameObject.activeSelf);
+	}
+
 	// the barracks window: a row a pilot, built from its row template; the training panel with a skill button shows
 	// once a pilot is picked
 	static PilotsList Barracks(out TrainButton train)
@@ -566,6 +582,10 @@ public class HangarTests : GameTest
 			new Touch { fingerId = 1, position = new Vector2(3000, 500), phase = TouchPhase.Moved });
 		Frames(1);
 		Assert.Equal(-70f, camera.cam.localPosition.z, 3);
+
+		Host.SetTouches(new Touch { fingerId = 1, position = new Vector2(3000, 500), phase = TouchPhase.Moved }); // one finger lifts
+		Frames(1);
+		Assert.Equal(30f, camera.transform.eulerAngles.y, 3);
 	}
 
 	[Fact]
@@ -590,6 +610,20 @@ public class HangarTests : GameTest
 		Player.AddFuel(1000);
 		hangar.ChangePlaneState();
 		Assert.Equal(0, Player.GetPlayerPlane(0).state);
+		Assert.Equal(Trl.Get("t_NoPilots"), MessageBox.text);
+	}
+
+	[Fact]
+	public void PlaneSavedWithoutPilotSeatsLoadsAndStaysOnTheGround()
+	{
+		((GameObject)Resources.Load("PLANES/Eb__Wellington")).GetComponent<PlaneBody>().pilotType = new ePilotSkill[0];
+		Restart(typeof(PlayerPlane), typeof(Player));
+		Player.Save();
+		Restart(typeof(PlayerPlane), typeof(Player));
+		PlayerPlanes hangar = Hangar("Ef__Spitfire_IX", "Eb__Wellington");
+		hangar.ShowNextPlane();
+		hangar.ChangePlaneState();
+		Assert.Equal(0, Player.GetPlayerPlane(1).state);
 		Assert.Equal(Trl.Get("t_NoPilots"), MessageBox.text);
 	}
 

@@ -68,7 +68,7 @@ public class PlaneColorSetup {
         decals[i].id = int.Parse (sr[d++]);
         i++;
       }
-    }
+    } else decals = null;
     l = int.Parse (sr[d++]);
     if (l > 0) {
       colors = new Color[l];
@@ -77,7 +77,7 @@ public class PlaneColorSetup {
         colors[i] = Hex2RGBA (sr[d++]);
         i++;
       }
-    }
+    } else colors = null;
   }
 
   public string GetHex(int decim) {

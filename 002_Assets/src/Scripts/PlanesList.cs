@@ -50,7 +50,7 @@ public class PlanesList : MonoBehaviour {
       buttons[i].transform.localScale = scale;
       buttons[i].SendMessage ("SetPlane", plane);
     }
-    float size = Mathf.Max (0, buttons.Length-4)*2.5f;
+    float size = Mathf.Max (0, j-4)*2.5f;
     MUI_Scroll sc = GetComponentInChildren<MUI_Scroll> ();
     if (sc != null) {
       sc.SetSize (new Vector2 (0, size));

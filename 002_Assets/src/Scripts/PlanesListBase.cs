@@ -68,7 +68,7 @@ public class PlanesListBase : MonoBehaviour {
         if (k>9f) { k= 0; j+=2.8f; }
       }
     }
-    float size = Mathf.Max (0, (buttons.Length-3)/3)*3f;
+    float size = Mathf.Max (0, (i-3)/3)*3f;
     MUI_Scroll sc = GetComponent<MUI_Scroll> ();
     if (sc == null) sc = GetComponentInChildren<MUI_Scroll> ();
     if (sc != null) {

@@ -10,6 +10,7 @@ public class MUI_Input : MonoBehaviour
 	public static float zoomVal;
 
 	private Vector2 lastPos;
+	private int lastCount;
 	private float lastDist;
 
 	public void Update()
@@ -21,7 +22,7 @@ public class MUI_Input : MonoBehaviour
 		if (Input.touchCount == 1)
 		{
 			Touch t = Input.GetTouch(0);
-			if (t.phase != TouchPhase.Began)
+			if (t.phase != TouchPhase.Began && lastCount == 1)
 			{
 				vDrag = t.position - lastPos;
 				drag = vDrag.sqrMagnitude > 0f;
@@ -38,5 +39,6 @@ public class MUI_Input : MonoBehaviour
 			}
 			lastDist = dist;
 		}
+		lastCount = Input.touchCount;
 	}
 }

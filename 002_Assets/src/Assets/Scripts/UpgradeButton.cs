@@ -48,6 +48,6 @@ public class UpgradeButton : MonoBehaviour
 		playerPlane = PlayerPlanes.playerPlane;
 		if( playerPlane == null )
 			return ;
-		Print();
+		UpdatePlane();
 	}
 }

@@ -96,6 +96,9 @@ public class PlayerPlane {
 	}
 
 	public bool HasPilots() {
+		if (pilotsI == null) {
+			return false;
+		}
 		int[] array = pilotsI;
 		foreach (int num in array) {
 			if (num < 0) {
