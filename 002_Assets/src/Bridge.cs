@@ -2,8 +2,8 @@ using UnityEngine;
 
 // On the bridge prefabs (BRIDGES/Bridge_*). Mission sets party and isObjective from the mission's bridge task
 // before the bridge is built; each bridge takes them on. count = bridges standing (Task's bridge tasks).
-// In a mission without a town the bridge standing lets the TownVehicles spawn their units (MissionGenerator.townBridge;
-// a town's MergeMesh sets it once the town is built).
+// In a mission without a town the bridges standing let the TownVehicles spawn their units until the last one falls
+// (MissionGenerator.townBridge; a town's MergeMesh sets it once the town is built).
 public class Bridge : MonoBehaviour
 {
 	public static eParty party = eParty.none;
@@ -26,6 +26,7 @@ public class Bridge : MonoBehaviour
 	public void OnDestroy()
 	{
 		count--;
-		MissionGenerator.townBridge = false;
+		if (count == 0 && MissionGenerator.GetTownParty() == eParty.none)
+			MissionGenerator.townBridge = false;
 	}
 }

@@ -260,19 +260,19 @@ public class MissionTests : GameTest
 		Trl.SetLanguage("DE");
 		Radio.Message(eRadio.roger);
 		Radio.Message(eRadio.roger);
-		Radio.MessageO(eRadio.orders_intro);
 		Radio.MessageD(eRadio.tankDestroyed);
+		Radio.MessageO(eRadio.orders_intro);
 		Frames(2);
 		AudioSource audio = Radio.audios;
 		Assert.StartsWith("roger_0", audio.clip.name);
 		Assert.Equal(Trl.Get("t_" + audio.clip.name), Radio.instance.subtitles[0].text);
 		Assert.Equal("Verstanden!", Trl.Get("t_roger_01"));
 		Frames(32);
-		Assert.Equal("orders_intro_01", audio.clip.name);
-		Assert.Equal("Herhören, Staffel. Hier sind eure Befehle.", Radio.instance.subtitles[1].text);
-		Frames(32);
 		Assert.Equal("tankDestroyed_01", audio.clip.name);
 		Assert.Equal(string.Empty, Radio.instance.subtitles[0].text);
+		Frames(32);
+		Assert.Equal("orders_intro_01", audio.clip.name);
+		Assert.Equal("Herhören, Staffel. Hier sind eure Befehle.", Radio.instance.subtitles[1].text); // after a destroyed line too
 		Frames(32);
 		Assert.False(audio.isPlaying);
 		Assert.Equal(string.Empty, Radio.instance.subtitles[0].text);
@@ -363,6 +363,16 @@ public class MissionTests : GameTest
 		Generator();
 		Assert.Equal(1, MissionGenerator.missionID[0]);
 		Assert.Equal(eqType.tank, MissionGenerator.tasks[0].eType);
+	}
+
+	[Fact]
+	public void GeneratorGivesUpWhenNoMissionOfTheCampaignCanBeMade()
+	{
+		Army(null, eNation.ger, eqType.tank);
+		Campaign("Tutorial", (eTask.destroyEnemy, eqType.boat, 1, 1));
+		Campaign("Tutorial", (eTask.destroyEnemy, eqType.boat, 2, 1));
+		Generator();
+		Assert.True(Logged("No mission of the campaign fits the country"));
 	}
 
 	[Fact]

@@ -309,6 +309,23 @@ public class WorldTests : GameTest
 		Assert.Equal(eParty.enemy, target.GetComponent<Hull>().party);
 		Assert.True(target.GetComponent<Hull>().isObjective);
 		Assert.Null(GameObject.Find("spawn(Clone)"));
+
+		Object.Destroy(Add<Bridge>("bridge").gameObject);
+		Frames(1);
+		Assert.True(MissionGenerator.townBridge); // the town still stands
+	}
+
+	[Fact]
+	public void TangentsLeaveOutATriangleWhoseTextureCollapses()
+	{
+		Mesh wall = new Mesh();
+		wall.vertices = new[] { new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(2f, 2f, 0f) };
+		wall.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(0f, 1f) };
+		wall.triangles = new[] { 0, 2, 1, 1, 2, 3 }; // the second one has no texture area
+		wall.RecalculateNormals();
+		Add<Tangent>("house").SendMessage("CreateTangent", wall); // as HouseGen sends it
+		Assert.Equal(new Vector4(1f, 0f, 0f, -1f), wall.tangents[1]);
+		Assert.Equal(new Vector4(1f, 0f, 0f, -1f), wall.tangents[2]);
 	}
 
 	[Theory]

@@ -179,7 +179,7 @@ public class WorldVehicleTests : GameTest
 		spawn.track = track;
 		Frames(5);
 		Assert.NotNull(GameObject.Find("spawn")); // waits for the town or the bridge
-		Add<Bridge>("bridge");
+		Bridge[] bridges = { Add<Bridge>("bridge"), Add<Bridge>("bridge") };
 		Frames(3);
 
 		GameObject tank = GameObject.Find("tank(Clone)");
@@ -190,6 +190,13 @@ public class WorldVehicleTests : GameTest
 		Assert.Same(track.point[1], tank.GetComponent<TrackVehicle>().node);
 		Frames(30 * 21);
 		Assert.Same(track.point[2], tank.GetComponent<TrackVehicle>().node);
+
+		Object.Destroy(bridges[0].gameObject);
+		Frames(1);
+		Assert.True(MissionGenerator.townBridge); // the other bridge stands
+		Object.Destroy(bridges[1].gameObject);
+		Frames(1);
+		Assert.False(MissionGenerator.townBridge);
 	}
 
 	[Theory]

@@ -149,8 +149,6 @@ public class TownGenerator : MonoBehaviour
 		eParty missionTownParty = MissionGenerator.GetTownParty();
 		int v = Random.Range(0, 10); // Version
 
-		Vector3 pos = transform.position  - new Vector3(size.x - 1, 0, size.y - 1) * 0.5f * blockSize;
-
 		if(size.x == 1 && size.y == 2)
 		{
 			size.x = 2;
@@ -164,6 +162,8 @@ public class TownGenerator : MonoBehaviour
 			size.x = Mathf.Max(3, size.x);
 			size.y = Mathf.Max(3, size.y);
 		}
+
+		Vector3 pos = transform.position  - new Vector3(size.x - 1, 0, size.y - 1) * 0.5f * blockSize;
 
 		parts = new Transform[(int)(size.x * size.y)];
 		rotation = new int[(int)(size.x * size.y)];

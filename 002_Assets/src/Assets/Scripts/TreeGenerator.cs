@@ -69,7 +69,7 @@ public class TreeGenerator : MonoBehaviour
 		TreeLeaf newLeaf = new TreeLeaf();	
 		newLeaf.pos = pos;
 		newLeaf.ISL = new Vector3();
-		newLeaf.ISL.x = UnityEngine.Random.Range(0,4);
+		newLeaf.ISL.x = UnityEngine.Random.Range(0,sprites);
 		newLeaf.ISL.y = UnityEngine.Random.Range(leafScale.x,leafScale.y)*0.1f;
 		newLeaf.ISL.z = Mathf.Lerp(shadowValue, 1, (maxRadius - full_shadow)/(full_light - full_shadow));
 		//evaluate level of leaf shadow

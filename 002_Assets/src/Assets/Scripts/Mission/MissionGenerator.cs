@@ -119,7 +119,7 @@ static bool missingEquipment = false;
 		campaignID = 2;
 	}
 
-	void InitCurrentMission()
+	void InitCurrentMission(int tried = 0)
 	{
 		// load campaign
 		GameObject campaign = (GameObject)Resources.Load("MISSIONS/CAMPAIGNS/Campaign_" 
@@ -128,6 +128,12 @@ static bool missingEquipment = false;
 
 		if (campaignT == null || missionID[campaignID] > campaignT.MissionsNum()-1)
 			missionID[campaignID] = 0;
+
+		if (tried >= campaignT.MissionsNum())
+		{
+			Debug.LogError("No mission of the campaign fits the country: no mission generated");
+			return;
+		}
 
 		missionT = campaignT.GetMission(missionID[campaignID]);
 		nationCampaign = regions[Player.GetNation()];
@@ -142,7 +148,7 @@ static bool missingEquipment = false;
 		{
 			Debug.Log("Missing equipment for mission! Generating other mission");
 			missionID[campaignID]+=1;
-			InitCurrentMission();
+			InitCurrentMission(tried + 1);
 			return;
 		}
 
@@ -164,7 +170,7 @@ static bool missingEquipment = false;
 		{
 			Debug.Log("Location for mission not found! Generating other mission");
 			missionID[campaignID]+=1;	
-			InitCurrentMission();
+			InitCurrentMission(tried + 1);
 			return;
 		}
 
@@ -285,7 +291,7 @@ static bool missingEquipment = false;
 				nation = eNation.ger;
 				break;
 			case 3:
-				nation = (Random.Range(0, 2)<=1?eNation.ita:eNation.ger);
+				nation = (Random.Range(0, 2)<1?eNation.ita:eNation.ger);
 
 				if (c!=null && !c.HasNation(nation))
 				{
@@ -543,7 +549,9 @@ static bool missingEquipment = false;
 										+ missionMat[(int)eCondition]) 
 										as GameObject) 
 										as GameObject;
-		return go.GetComponent<Renderer>().materials;
+		Material[] materials = go.GetComponent<Renderer>().materials;
+		Destroy(go);
+		return materials;
 	}
 
 	static public Material GetRoadMaterial()

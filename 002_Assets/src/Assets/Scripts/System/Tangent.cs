@@ -59,7 +59,7 @@ public class Tangent : MonoBehaviour {
 
                 float t2 = w3.y - w1.y;
 
-                float r = 1.0f / (s1 * t2 - s2 * t1);
+                float r = (s1 * t2 - s2 * t1) != 0f ? 1.0f / (s1 * t2 - s2 * t1) : 0f;
 
                 Vector3 ms = new Vector3((t2 * x1 - t1 * x2) * r,
 

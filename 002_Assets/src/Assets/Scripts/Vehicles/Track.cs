@@ -40,7 +40,7 @@ public class Track : MonoBehaviour
 	}
 	public void OnDrawGizmos()
 	{
-		if( point == null )
+		if( point == null || point.Length == 0 )
 			return;
 		Gizmos.color = Color.yellow;
 		int i=0;

@@ -42,7 +42,7 @@ public class TrackBoat : MonoBehaviour
 	}
 	public void OnDrawGizmos()
 	{
-		if( point == null )
+		if( point == null || point.Length < 2 )
 			return;
 		Gizmos.color = Color.blue;
 		if( ourShip )

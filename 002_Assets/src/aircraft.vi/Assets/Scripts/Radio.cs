@@ -192,6 +192,7 @@ public class Radio : MonoBehaviour
     IEnumerator LoadNewClip(string r)
     {
         loadingClip = true;
+        showSubtitles = true;
 
         int rndinA = GetRandomVersion(r);
         string rndinA_str;
