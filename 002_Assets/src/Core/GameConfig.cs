@@ -382,6 +382,7 @@ public class GameConfig : MonoBehaviour
 
             // if locally has newer GameConfig.txt, then delete all downloaded localizations
             LocalizationInfo[] localizations = GetLocalizationsInfo(localValues);
+            if (downloadedValues.Count > 0)
             foreach (LocalizationInfo loc in localizations)
             {
                 string key = StripExtFromLanguageFileName(loc.fileName);

@@ -323,6 +323,10 @@ public class Trl : MonoBehaviour
 				Debug.Log((object)("Trl.SetLanguage " + lan + " no langauge data -> not changing"));
 				return;
 			}
+			if (current.Length > 0 && !string.Equals(current, defaultLang, StringComparison.OrdinalIgnoreCase) && !string.Equals(lan, defaultLang, StringComparison.OrdinalIgnoreCase))
+			{
+				SetLanguageFromText(defaultLang, GameConfig.GetLanguageData(defaultLang), false);
+			}
 			current = lan;
 			if (current == "ZH" || current == "KO")
 			{
@@ -345,7 +349,7 @@ public class Trl : MonoBehaviour
 		{
 			text = text.Substring(1);
 		}
-		if (text.IndexOf(Platform.str0xA0) != 0)
+		if (text.IndexOf(Platform.str0xA0) >= 0)
 		{
 			text = text.Replace(Platform.str0xA0, " ");
 		}

@@ -48,6 +48,11 @@ public class PlatformCondition : MonoBehaviour
 		if (showIfAmazonUnderground && Platform.amazonUnderground) { showMe = true; }
 		if (showIfAmazonAppstore && Platform.amazonAppstore) { showMe = true; }
 
+		// Android other stores...
+		bool androidOther = Platform.android && !Platform.google && !Platform.amazonUnderground && !Platform.amazonAppstore;
+		if (showIfAndroidOtherNoCommerce && androidOther && !Platform.useIAP) { showMe = true; }
+		if (showIfAndroidOtherWithCommerce && androidOther && Platform.useIAP) { showMe = true; }
+
 		// Windows...
 		if (showIfWindowsPhone && Platform.winPhone) { showMe = true; }
 		if (showIfWindowsStore && Platform.winStore) { showMe = true; }
