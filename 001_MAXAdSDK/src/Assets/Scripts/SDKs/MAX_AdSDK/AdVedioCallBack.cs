@@ -298,7 +298,7 @@ public class AdVedioCallBack : MonoBehaviour
 
     public void AddPlane(string name, int colorID)
     {
-        Player.structures[0]++;//add slot of plane num
+        Player.structures[(int)eBuilding.hangar]++;//add slot of plane num
 
         PlayerPlanes.playerPlane = new PlayerPlane();
 

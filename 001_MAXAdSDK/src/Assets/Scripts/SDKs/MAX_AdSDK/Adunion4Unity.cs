@@ -3,7 +3,7 @@ using System;
 
 public class Adunion4Unity
 {
-	private readonly string AdndroidAdPackageName = "com.sdkUnity.UnityApiAbsorb";
+	private readonly string AndroidAdClassName = "com.sdkUnity.UnityApiAbsorb";
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private readonly string AndroidPayClassName = "pay.unity.UnityPayAbsorb";
     private static Adunion4Unity mInstance;
@@ -31,7 +31,7 @@ public class Adunion4Unity
     private void Init()
 	{
 		if(mAndroidAdClass == null)
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 
 		if(mAndroidPayClass == null)
 			mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
@@ -149,10 +149,7 @@ public class Adunion4Unity
 
 	public long GetFakeServerTime()
 	{
-		DateTime d1 = new DateTime(1970, 1, 1);
-		var d2 = DateTime.Now;
-		var d3 = d2 - d1;
-		return ((long)d3.Ticks) / 10000000;
+		return (DateTime.Now - new DateTime(1970, 1, 1)).Ticks / TimeSpan.TicksPerSecond;
 	}
 
 	public void SetBonusDay()
