@@ -1,14 +1,14 @@
 using UnityEngine;
 using System.Collections;
 
-public class MusicManager2 : MonoBehaviour
+public class MusicManager : MonoBehaviour
 {
 	public eMusic type;
 	public AudioClip[] songs;
 	public int playTime = 180; // in seconds
 	
 	int nextTypeAfterLoad = -1;
-	static MusicManager2 instance;
+	static MusicManager instance;
 	
 	int songNum;
 	AudioSource audios;

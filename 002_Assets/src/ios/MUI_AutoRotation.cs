@@ -5,7 +5,7 @@ using UnityEngine;
 // The script is configured to rotate the screen to support landscape mode. Devices can rotate between landscape right and landscape left modes.
 // Configure the public variables of the script to change which modes are allowed.
 
-public class MUI_AutoRotation1 : MonoBehaviour {
+public class MUI_AutoRotation : MonoBehaviour {
 
 	DeviceOrientation orientation;
 	
