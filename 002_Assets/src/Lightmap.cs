@@ -1,14 +1,12 @@
 using UnityEngine;
-using UnityEngine.UI;
-using System.Security.Cryptography;
 
 public class Lightmap : MonoBehaviour
 {
 
   public static int res = 1024;
-  static float mul = (float)res / 6000f;
-  static Color c2 = new Color(1f, 1f, 1f, 1f);
-  static Color c3 = new Color(0.6f, 0.7f, 0.8f, 1f) * 0.5f;
+  static float mul = res / 6000f;
+  static Color white = new Color(1f, 1f, 1f, 1f);
+  static Color houseShadow = new Color(0.6f, 0.7f, 0.8f, 1f) * 0.5f;
   public static Texture2D rt;
 
   public static void AddShadow(Vector3 v)
@@ -17,12 +15,12 @@ public class Lightmap : MonoBehaviour
     if (rt == null) Init();
     int ix = (int)((v.x + 3000f) * mul);
     int iy = (int)((v.z + 3000f) * mul);
-    float xx = Weather.lightmapSunDir.x;
-    float yy = Weather.lightmapSunDir.y;
-    rt.SetPixel(ix, iy, c2 * 0.4f);
-    rt.SetPixel((int)((float)ix + xx), (int)((float)iy + yy), c2 * 0.3f);
-    rt.SetPixel((int)((float)ix + xx * 2f), (int)((float)iy + yy * 2f), c2 * 0.5f);
-    rt.SetPixel((int)((float)ix + xx * 3f), (int)((float)iy + yy * 3f), c2 * 0.7f);
+    float sunX = Weather.lightmapSunDir.x;
+    float sunY = Weather.lightmapSunDir.y;
+    rt.SetPixel(ix, iy, white * 0.4f);
+    rt.SetPixel((int)(ix + sunX), (int)(iy + sunY), white * 0.3f);
+    rt.SetPixel((int)(ix + sunX * 2f), (int)(iy + sunY * 2f), white * 0.5f);
+    rt.SetPixel((int)(ix + sunX * 3f), (int)(iy + sunY * 3f), white * 0.7f);
   }
   public static void AddShadowHouse(Vector3 v)
   {
@@ -30,7 +28,7 @@ public class Lightmap : MonoBehaviour
     if (rt == null) Init();
     int ix = (int)((v.x + 3000f) * mul);
     int iy = (int)((v.z + 3000f) * mul);
-    rt.SetPixel(ix, iy, c3);
+    rt.SetPixel(ix, iy, houseShadow);
   }
   public static void Apply()
   {

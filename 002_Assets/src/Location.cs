@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using System.Security.Cryptography;
 
 public class Location : MonoBehaviour
 {
@@ -15,12 +13,11 @@ public class Location : MonoBehaviour
 
   public string GetTerrainTypeName()
   {
-    int t = (int)terrainType;
-    return Trl.Get("tTerrainTypeLocation_" + t);
+    return Trl.Get("tTerrainTypeLocation_" + (int)terrainType);
   }
   public void Start()
   {
-    if ((int)terrainType >= 3) { Shader.SetGlobalFloat("_beachSize", 1f); }else
+    if (terrainType >= eTerrainType.seashore) { Shader.SetGlobalFloat("_beachSize", 1f); }else
     { Shader.SetGlobalFloat("_beachSize", 0.1f); }
 
   }
