@@ -28,37 +28,36 @@ public class ConvoySetup : MonoBehaviour {
 			return;
 		}
 
-		int tr;
+		int vertexIndex;
 		if (Random.Range(0, 2) < 1) {
-			tr = vertices.Length - 88 + 1;
+			vertexIndex = vertices.Length - 88 + 1;
 		} else {
-			tr = 89;
+			vertexIndex = 89;
 		}
 
-		int trd;
-		if (tr > vertices.Length / 2) {
-			trd = -4;
+		int vertexStep;
+		if (vertexIndex > vertices.Length / 2) {
+			vertexStep = -4;
 		} else {
-			trd = 4;
+			vertexStep = 4;
 		}
 
 		maxCars = cars.Length;
 		currentCars = maxCars;
 		for (int i = 0; i < cars.Length; i++) {
-			GameObject go = cars[i];
 			Vector3 v;
-			if (tr >= 0 && tr < vertices.Length) {
-				v = vertices[tr];
+			if (vertexIndex >= 0 && vertexIndex < vertices.Length) {
+				v = vertices[vertexIndex];
 			} else {
 				v = vertices[Mathf.Min(i*4, vertices.Length-1)];
 			}
 
-			GameObject lgo = (GameObject)Instantiate(go, v, transform.rotation);
-			lgo.SendMessage("SetParty", party);
-			lgo.SendMessage("SetObjective", isObjective);
-			lgo.SendMessage("SetDestroyCallback", this.gameObject);
+			GameObject car = Instantiate(cars[i], v, transform.rotation);
+			car.SendMessage("SetParty", party);
+			car.SendMessage("SetObjective", isObjective);
+			car.SendMessage("SetDestroyCallback", this.gameObject);
 			
-			tr+=trd;
+			vertexIndex+=vertexStep;
 		}
 	}
 
