@@ -5,7 +5,7 @@ public class ColorsList : MonoBehaviour {
 	public Color[] colors;
 	public Color[] colorsB;
 	
-	public static int res = (int)( 512 );
+	public static int res = 512;
 
 	public static ColorsList instance;
 	Color[] fullList;

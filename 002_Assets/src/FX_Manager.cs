@@ -46,7 +46,7 @@ public class FX_Manager : MonoBehaviour
 					Debug.LogError("FX prefab not found FX/FX_" + type);
 				}
 
-				GameObject go = (GameObject)GameObject.Instantiate(prefab[type]);
+				GameObject go = GameObject.Instantiate(prefab[type]);
 				
 				f = go.GetComponent<FX_Effect>();
 				data[(ind) + i] = f;
