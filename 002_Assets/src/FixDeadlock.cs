@@ -17,16 +17,16 @@ public class FixDeadlock : MonoBehaviour {
 			Debug.Log("Plane fixed " +p.GetName());
 		}
 		
-		ePilotSkill[] sa = p.GetPilotTypes();
+		ePilotSkill[] pilotTypes = p.GetPilotTypes();
 		
-		for(int i=0;i<sa.Length;i++)
+		for(int i=0;i<pilotTypes.Length;i++)
 		{
-			bool allo = true;
-			foreach(Pilot pi in Player.pilots)
-			if(allo && pi!=null && pi.IsWounded() && pi.GetSkill((int)sa[i])>0)
+			bool needsHeal = true;
+			foreach(Pilot pilot in Player.pilots)
+			if(needsHeal && pilot!=null && pilot.IsWounded() && pilot.GetSkill((int)pilotTypes[i])>0)
 			{
-				pi.Heal();
-				allo = false;
+				pilot.Heal();
+				needsHeal = false;
 			}
 		}
 	}
