@@ -13,8 +13,8 @@ public class FX_Manager : MonoBehaviour
 	{
 		if (prefab == null)
 		{
-			prefab = new GameObject[43];
-			for (int i = 1; i < 43; i++)
+			prefab = new GameObject[(int)eFX.num];
+			for (int i = 1; i < (int)eFX.num; i++)
 				prefab[i] = (GameObject)Resources.Load("FX/FX_" + i);
 		}
 	}
