@@ -15,10 +15,10 @@ public class CollisionChunk
 		{
 			return false;
 		}
-		int num = this.num;
-		while (num-- > 0)
+		int i = num;
+		while (i-- > 0)
 		{
-			if (Vector3.SqrMagnitude(v - pos[num]) < 100f)
+			if (Vector3.SqrMagnitude(v - pos[i]) < 100f)
 			{
 				return true;
 			}
@@ -30,7 +30,7 @@ public class CollisionChunk
 	{
 		if (num > 127)
 		{
-			Debug.Log((object)"tree in chunk>127");
+			Debug.Log("tree in chunk>127");
 			return;
 		}
 		if (pos == null)
@@ -66,20 +66,20 @@ public class TreeCollision : MonoBehaviour
 				rowSize = 6000 / chunkSize;
 				chunk = new CollisionChunk[rowSize * rowSize];
 			}
-			int num = Index(pos);
-			if (chunk[num] == null)
+			int index = Index(pos);
+			if (chunk[index] == null)
 			{
-				chunk[num] = new CollisionChunk();
+				chunk[index] = new CollisionChunk();
 			}
-			chunk[num].Add(pos);
+			chunk[index].Add(pos);
 		}
 	}
 
 	public static int Index(Vector3 pos)
 	{
-		int num = (int)(pos.x / (float)chunkSize);
-		int num2 = (int)(pos.z / (float)chunkSize);
-		return Mathf.Clamp(num + num2 * rowSize, 0, chunk.Length - 1);
+		int x = (int)(pos.x / chunkSize);
+		int z = (int)(pos.z / chunkSize);
+		return Mathf.Clamp(x + z * rowSize, 0, chunk.Length - 1);
 	}
 
 	public static bool Check(Vector3 pos)
@@ -93,11 +93,11 @@ public class TreeCollision : MonoBehaviour
 			return false;
 		}
 		pos += new Vector3(3000f, 0f, 3000f);
-		int num = Index(pos);
-		if (chunk[num] == null)
+		int index = Index(pos);
+		if (chunk[index] == null)
 		{
 			return false;
 		}
-		return chunk[num].Check(pos);
+		return chunk[index].Check(pos);
 	}
 }
