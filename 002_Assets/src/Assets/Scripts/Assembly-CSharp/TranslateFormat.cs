@@ -13,23 +13,23 @@ public class TranslateFormat : MonoBehaviour
 
 	public void Translate()
 	{
-		TextMesh component = GetComponent<TextMesh>();
-		if (component == null)
+		TextMesh textMesh = GetComponent<TextMesh>();
+		if (textMesh == null)
 		{
 			return;
 		}
 		if (oryginalText == string.Empty)
 		{
-			oryginalText = component.text;
+			oryginalText = textMesh.text;
 		}
-		component.text = Trl.GetFormat(oryginalText, param);
-		component.gameObject.SendMessage("TextChanged", SendMessageOptions.DontRequireReceiver);
+		textMesh.text = Trl.GetFormat(oryginalText, param);
+		textMesh.gameObject.SendMessage("TextChanged", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void TranslateFromStart()
 	{
-		TextMesh component = GetComponent<TextMesh>();
-		oryginalText = component.text;
+		TextMesh textMesh = GetComponent<TextMesh>();
+		oryginalText = textMesh.text;
 		Translate();
 	}
 }
