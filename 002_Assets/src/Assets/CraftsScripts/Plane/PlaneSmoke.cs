@@ -34,7 +34,7 @@ public class PlaneSmoke : MonoBehaviour
 		
 		int i = Random.Range (0, 2);
 		
-		fx1 = FX_Manager.Get((eFX)(20 + i), transform.position);
+		fx1 = FX_Manager.Get(eFX.smoke_White + i, transform.position);
 		
 		if (fx1 != null) {
 			fx1.transform.parent = transform.parent;
@@ -54,7 +54,7 @@ public class PlaneSmoke : MonoBehaviour
 		transform.localPosition =  v;
 		
 		if (bomber)
-			fx2 = FX_Manager.Get((eFX)(23 + Random.Range(0, 2)), transform.position);
+			fx2 = FX_Manager.Get(eFX.smoke_BlackFireBomber1 + Random.Range(0, 2), transform.position);
 		else
 			fx2 = FX_Manager.Get(eFX.smoke_BlackFire, transform.position);
 		
