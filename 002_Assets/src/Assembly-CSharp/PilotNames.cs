@@ -16,11 +16,11 @@ public class PilotNames  {
 		string[] nn = nameEN;
 		string[] ff = familyEN;
 		switch (Player.GetNation ()) {
-		case 3:	nn = nameGER; ff = familyGER;		break;
-		case 1:	nn = nameEN; ff = familyEN;		break;
-		case 2:	nn = nameRUS; ff = familyRUS;		break;
-		case 0:	nn = nameUS; ff = familyUS;		break;
-		case 4:	nn = nameJAP; ff = familyJAP;		break;
+		case (int)eNation.ger:	nn = nameGER; ff = familyGER;		break;
+		case (int)eNation.en:	nn = nameEN; ff = familyEN;		break;
+		case (int)eNation.rus:	nn = nameRUS; ff = familyRUS;		break;
+		case (int)eNation.us:	nn = nameUS; ff = familyUS;		break;
+		case (int)eNation.jap:	nn = nameJAP; ff = familyJAP;		break;
 		}
 		return nn [nameID/1000%nn.Length]+" "+ff [nameID%1000%ff.Length];
 	}
