@@ -23,16 +23,16 @@ public class PlaneManager : MonoBehaviour
 		if (planes == null || myPlane == null)
 			return null;
 		
-		Vector3 myPos = myPlane.transform.forward;
-		Vector3 myPos2 = myPlane.transform.position;
+		Vector3 myForward = myPlane.transform.forward;
+		Vector3 myPos = myPlane.transform.position;
 		
 		foreach (PlaneBody p in planes) {
 			if (p == null || p == myPlane)
 				continue;
 			
-			Vector3 target = p.transform.position - myPos2;
+			Vector3 target = p.transform.position - myPos;
 			
-			if (Vector3.Dot(target, myPos) < 0.0f)
+			if (Vector3.Dot(target, myForward) < 0.0f)
 				continue;
 			
 			float d = target.magnitude;
@@ -40,7 +40,7 @@ public class PlaneManager : MonoBehaviour
 			if (d > range)
 				continue;
 			
-			if (Vector3.Dot (target / d, myPos) > 0.93f)
+			if (Vector3.Dot (target / d, myForward) > 0.93f)
 				return p;
 		}
 		
