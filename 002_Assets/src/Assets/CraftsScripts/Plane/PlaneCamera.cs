@@ -280,7 +280,7 @@ public class PlaneCamera : MonoBehaviour
 			return;
 		
 		shake--;
-		transform.Rotate((float)shakeT[shake] * 0.08f * fov / 65.0f, 0.0f, 0.0f);
+		transform.Rotate(shakeT[shake] * 0.08f * fov / 65.0f, 0.0f, 0.0f);
 	}
 	
 	public float ClampAngle(float a) {
