@@ -55,17 +55,17 @@ public class Pilot  {
 			planeBeforeHurtIdx = -1;
 			pilotBeforeHurtIdx = -1;
 		}
-		state = 2;
+		state = (int)ePilotState.wounded;
 	}
 	
 	public bool IsWounded()
 	{
-		return state == 2;
+		return state == (int)ePilotState.wounded;
 	}
 
 	public ePilotState GetState()
 	{
-		if (state == 2) 
+		if (state == (int)ePilotState.wounded) 
 			return (ePilotState)state;
 		
 		if (Player.GetPlayerPlaneWithPilot (this) != null) 
@@ -130,9 +130,9 @@ public class Pilot  {
 		
 		if(IsWounded()) {
 			material.SetTexture ("_MainTex6", Resources.Load ("PILOTS/Generator/Bandage_0"+textureID / 10000 % 10 % 3) as Texture2D);
-		}else if (skills [1] > 0) {
+		}else if (skills [(int)ePilotSkill.bomberPilot] > 0) {
 			material.SetTexture ("_MainTex6", Resources.Load ("PILOTS/Generator/Hat_"+nationStr+"_0" + textureID / 10000 % 10 % 4) as Texture2D);
-		} else if (skills [0] > 0) {
+		} else if (skills [(int)ePilotSkill.fighterPilot] > 0) {
 			material.SetTexture ("_MainTex6", Resources.Load ("PILOTS/Generator/Helmet_"+nationStr+"_0" + textureID / 10000 % 10 % 6) as Texture2D);
 		} else {
 			material.SetTexture ("_MainTex6", Resources.Load ("PILOTS/Generator/Hair_0"+textureID / 10000 % 10 % 10) as Texture2D);
