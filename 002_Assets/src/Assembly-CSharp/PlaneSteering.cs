@@ -672,11 +672,11 @@ public class PlaneSteering : MonoBehaviour {
 			accTemp.gameObject.SetActive (false);
 		}
 		
-		float f;
+		float gunTemperature;
 		if (plane.cannon != null) {
-			f = plane.cannon.GetTemperature ();
-			gunTemp.material.SetFloat ("_progress", f);
-			gunTemp.gameObject.SetActive (f > 0);
+			gunTemperature = plane.cannon.GetTemperature ();
+			gunTemp.material.SetFloat ("_progress", gunTemperature);
+			gunTemp.gameObject.SetActive (gunTemperature > 0);
 		}
 		
 		Vector3 pos = Vector3.zero;
@@ -694,8 +694,8 @@ public class PlaneSteering : MonoBehaviour {
 			}
 		}
 
-		PlaneBody fightMode = PlaneManager.GetPlaneInFront (plane, 150);
-		if (fightMode != null) {
+		PlaneBody planeInFront = PlaneManager.GetPlaneInFront (plane, 150);
+		if (planeInFront != null) {
 			Brake ();
 		}
 
@@ -884,22 +884,22 @@ public class PlaneSteering : MonoBehaviour {
 		planesText.text = string.Empty;
 		yield return new WaitForSeconds (1.11f);
 		while (true) {
-			int i = 0; int j = 0;
+			int alive = 0; int playable = 0;
 			for (int k = 0; k < planes.Length; k ++) {
 				if (planes[k] != null) {
-					i++;
+					alive++;
 					if (planes[k].aiPilot && planes[k].aiPilot.CanBePlayedByPlayer (true)) {
-						j++;
+						playable++;
 					}
 				}
 			}
-			if (i < 2) {
+			if (alive < 2) {
 				planesText.transform.parent.gameObject.SetActive (false);
 			} else {
-				if (j < i) {
-					planesText.text = "" + j + "/" + i;
+				if (playable < alive) {
+					planesText.text = "" + playable + "/" + alive;
 				} else {
-					planesText.text = string.Empty + i;
+					planesText.text = string.Empty + alive;
 				}
 				yield return new WaitForSeconds (0.33f);
 				continue;
@@ -943,8 +943,7 @@ public class PlaneSteering : MonoBehaviour {
 			j ++;
 		}
 		
-		int i = 0;
-		i = j;
+		int i = j;
 		for (; i < planes.Length; i ++) {
 			if (planes[i] != null && planes[i].aiPilot.CanBePlayedByPlayer (checkDist)) {
 				SetPlane (planes[i]);
