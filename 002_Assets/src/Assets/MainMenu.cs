@@ -367,17 +367,17 @@ public class MainMenu : MonoBehaviour {
 
 		int i = 0;
 		for (; i < length; i++) {
-			GameObject a = Instantiate(langButtonPrefab, langButtonPrefab.transform.position, langButtonPrefab.transform.rotation);
-			a.GetComponent("MUI_click_CallFunction_String").SendMessage("SetParam", localizationsInfo[i].languageCode);
-			a.name = localizationsInfo[i].languageCode;
-			a.transform.parent = langButtonPrefab.transform.parent;
+			GameObject button = Instantiate(langButtonPrefab, langButtonPrefab.transform.position, langButtonPrefab.transform.rotation);
+			button.GetComponent("MUI_click_CallFunction_String").SendMessage("SetParam", localizationsInfo[i].languageCode);
+			button.name = localizationsInfo[i].languageCode;
+			button.transform.parent = langButtonPrefab.transform.parent;
 			
-			Vector3 pos2 = a.transform.position;
+			Vector3 pos2 = button.transform.position;
 			pos2.x = areaBounds.center.x + pos[i].x * areaBounds.extents.x / 3f;
 			pos2.y = areaBounds.center.y + pos[i].y * areaBounds.extents.y / 3f;
-			a.transform.position = pos2;
+			button.transform.position = pos2;
 			
-			TextMesh t = a.transform.GetChild(0).GetComponent<TextMesh>();
+			TextMesh t = button.transform.GetChild(0).GetComponent<TextMesh>();
 			t.text = localizationsInfo[i].name;
 			
 			if (t.transform.childCount > 0) {
@@ -464,13 +464,13 @@ public class MainMenu : MonoBehaviour {
 		creditsBkg.transform.localPosition = posVector3;
 	
 		// Update Scroller Size		
-		Vector2 vector2 = creditsScroll.size;
+		Vector2 scrollSize = creditsScroll.size;
 		float sizeY = creditsBkg.GetComponent<Renderer>().bounds.size.y;
 		float creditsAnchorSize = Mathf.Abs(creditsAnchorTop.transform.position.y - creditsAnchorMid.transform.position.y) * 2;
-		vector2.y = Mathf.Max(sizeY - creditsAnchorSize + 3, 0);
-		vector2.y /= creditsAnchor.transform.localScale.y;
-		vector2.y += 3;
-		creditsScroll.SetSize(vector2 * 2);
+		scrollSize.y = Mathf.Max(sizeY - creditsAnchorSize + 3, 0);
+		scrollSize.y /= creditsAnchor.transform.localScale.y;
+		scrollSize.y += 3;
+		creditsScroll.SetSize(scrollSize * 2);
 		creditsScroll.SetSizeMinY(0);
 		creditsScroll.ResetScroll();
 	}
