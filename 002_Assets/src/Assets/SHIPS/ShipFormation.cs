@@ -132,13 +132,13 @@ public class ShipFormation : MonoBehaviour
 	{
 		if (ship.GetHull().party == eParty.enemy  &&  instanceEnemy == null)
 		{
-			instanceEnemy = ((GameObject)GameObject.Instantiate(Resources.Load("SHIPS/Formation") as GameObject)).GetComponent<ShipFormation>();
+			instanceEnemy = GameObject.Instantiate(Resources.Load("SHIPS/Formation") as GameObject).GetComponent<ShipFormation>();
 			instanceEnemy.transform.position = ship.transform.position;
 			instanceEnemy.Init(eParty.enemy);
 		}
 		if (ship.GetHull().party != eParty.enemy  &&  instanceFriend == null)
 		{
-			instanceFriend = ((GameObject)GameObject.Instantiate(Resources.Load("SHIPS/Formation") as GameObject)).GetComponent<ShipFormation>();
+			instanceFriend = GameObject.Instantiate(Resources.Load("SHIPS/Formation") as GameObject).GetComponent<ShipFormation>();
 			instanceFriend.transform.position = ship.transform.position;
 			instanceFriend.Init(eParty.friend);
 		}
