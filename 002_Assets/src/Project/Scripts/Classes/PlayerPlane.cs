@@ -99,9 +99,8 @@ public class PlayerPlane {
 		if (pilotsI == null) {
 			return false;
 		}
-		int[] array = pilotsI;
-		foreach (int num in array) {
-			if (num < 0) {
+		foreach (int pilot in pilotsI) {
+			if (pilot < 0) {
 				return false;
 			}
 		}
@@ -113,7 +112,7 @@ public class PlayerPlane {
 	}
 
 	public void InitUpgrades() {
-		upgrades = new int[6];
+		upgrades = new int[(int)eUpgrade.num];
 		for (int i = 0; i < upgrades.Length; i++) {
 			upgrades[i] = 0;
 		}
@@ -130,7 +129,7 @@ public class PlayerPlane {
 		if (upgrades == null) {
 			return false;
 		}
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)eUpgrade.num; i++) {
 			if (upgrades[i] > 0) {
 				return true;
 			}
@@ -181,9 +180,8 @@ public class PlayerPlane {
 		if (pilotsI == null) {
 			return false;
 		}
-		int[] array = pilotsI;
-		foreach (int num in array) {
-			if (num == p) {
+		foreach (int pilot in pilotsI) {
+			if (pilot == p) {
 				return true;
 			}
 		}
@@ -216,38 +214,38 @@ public class PlayerPlane {
 
 	public void SetMissionHP(int hp) {
 		HP = hp;
-		int num = HP * 100 / GetPrefab().GetComponent<Hull>().maxHP;
-		if (num < 90) {
-			state = 2;
+		int percent = HP * 100 / GetPrefab().GetComponent<Hull>().maxHP;
+		if (percent < 90) {
+			state = (int)ePlaneState.damaged;
 		}
-		if (UnityEngine.Random.Range(0, 9) >= GetUpgrade(3) && UnityEngine.Random.Range(0, 100) > num && !isDefaultPlane) {
-			int num2 = UnityEngine.Random.Range(0, pilotsI.Length);
-			Pilot pilot = Player.GetPilot(pilotsI[num2]);
+		if (UnityEngine.Random.Range(0, 9) >= GetUpgrade((int)eUpgrade.armor) && UnityEngine.Random.Range(0, 100) > percent && !isDefaultPlane) {
+			int seat = UnityEngine.Random.Range(0, pilotsI.Length);
+			Pilot pilot = Player.GetPilot(pilotsI[seat]);
 			if (pilot != null) {
 				pilot.Hurt();
 			}
-			pilotsI[num2] = -1;
+			pilotsI[seat] = -1;
 		}
 	}
 
 	public void FinishRepair() {
 		HP = GetPrefab().GetComponent<Hull>().maxHP;
-		state = 0;
+		state = (int)ePlaneState.stayInBase;
 	}
 
 	public int RepairCost() {
 		int maxHP = GetPrefab().GetComponent<Hull>().maxHP;
-		int num = (maxHP - HP) * 3;
-		num = (int)((float)num * ((float)(100 - Player.skills[1] * 5) / 100f));
+		int cost = (maxHP - HP) * 3;
+		cost = (int)(cost * ((100 - Player.skills[(int)eSkills.repairCosts] * 5) / 100f));
 		if (Premium.HasBooster(2)) {
-			num = (int)((float)num * 0.2f);
+			cost = (int)(cost * 0.2f);
 		}
-		return num;
+		return cost;
 	}
 
 	public float Damage() {
 		int maxHP = GetPrefab().GetComponent<Hull>().maxHP;
-		return (float)(maxHP - HP) * 1f / (float)maxHP;
+		return (maxHP - HP) * 1f / maxHP;
 	}
 
 	public int GetFuel() {
@@ -255,75 +253,75 @@ public class PlayerPlane {
 	}
 
 	private int GetFuel(PlaneBody pb) {
-		return (int)((float)pb.GetFuel(loadoutID) * (1f - (float)GetUpgrade(0) * 0.05f));
+		return (int)(pb.GetFuel(loadoutID) * (1f - GetUpgrade((int)eUpgrade.enginePower) * 0.05f));
 	}
 
 	public string GetSaveString() {
-		string text = prefabID + "|";
+		string save = prefabID + "|";
 		if (upgrades == null) {
-			text += "0|";
+			save += "0|";
 		} else {
-			text += "1|";
-			for (int i = 0; i < 6; i++) {
-				text = text + upgrades[i] + "|";
+			save += "1|";
+			for (int i = 0; i < (int)eUpgrade.num; i++) {
+				save += upgrades[i] + "|";
 			}
 		}
-		text = text + colorID + "|";
+		save += colorID + "|";
 		if (colorSetup != null) {
-			text = text + colorSetup.GetSaveString() + "|";
+			save += colorSetup.GetSaveString() + "|";
 		} else {
-			text += "0|";
+			save += "0|";
 		}
-		text = text + state + "|";
+		save += state + "|";
 		if (pilotsI == null) {
-			text += "0|";
+			save += "0|";
 		} else {
-			text = text + pilotsI.Length + "|";
+			save += pilotsI.Length + "|";
 			for (int j = 0; j < pilotsI.Length; j++) {
-				text = text + pilotsI[j] + "|";
+				save += pilotsI[j] + "|";
 			}
 		}
-		text = text + HP + "|";
-		text = text + loadoutID + "|";
-		text = text + ((!fromIAP) ? 0 : 1) + "|";
-		return text + ((!isDefaultPlane) ? 0 : 1) + "|";
+		save += HP + "|";
+		save += loadoutID + "|";
+		save += (fromIAP ? 1 : 0) + "|";
+		return save + (isDefaultPlane ? 1 : 0) + "|";
 	}
 
 	public void LoadFromString(string s) {
-		string[] array = s.Split('|');
-		prefabID = array[0];
-		int num = int.Parse(array[1]);
-		int num2 = 2;
-		if (num > 0) {
-			upgrades = new int[6];
-			for (int i = 0; i < 6; i++) {
-				upgrades[i] = int.Parse(array[num2++]);
+		string[] parts = s.Split('|');
+		prefabID = parts[0];
+		int value = int.Parse(parts[1]);
+		int index = 2;
+		if (value > 0) {
+			upgrades = new int[(int)eUpgrade.num];
+			for (int i = 0; i < (int)eUpgrade.num; i++) {
+				upgrades[i] = int.Parse(parts[index++]);
 			}
 		}
-		colorID = int.Parse(array[num2++]);
-		string text = array[num2++];
-		if (text != "0") {
+		colorID = int.Parse(parts[index++]);
+		string colorSave = parts[index++];
+		if (colorSave != "0") {
 			colorSetup = new PlaneColorSetup();
-			colorSetup.LoadFromString(text);
+			colorSetup.LoadFromString(colorSave);
 		} else {
 			colorSetup = null;
 		}
-		state = int.Parse(array[num2++]);
-		num = int.Parse(array[num2++]);
-		if (num > 0) {
-			pilotsI = new int[num];
-			for (int j = 0; j < num; j++) {
-				pilotsI[j] = int.Parse(array[num2++]);
+		state = int.Parse(parts[index++]);
+		value = int.Parse(parts[index++]);
+		if (value > 0) {
+			pilotsI = new int[value];
+			for (int j = 0; j < value; j++) {
+				pilotsI[j] = int.Parse(parts[index++]);
 			}
 		}
-		HP = int.Parse(array[num2++]);
-		loadoutID = int.Parse(array[num2++]);
-		num = int.Parse(array[num2++]);
-		fromIAP = num > 0;
-		num = int.Parse(array[num2++]);
-		isDefaultPlane = num > 0;
+		HP = int.Parse(parts[index++]);
+		loadoutID = int.Parse(parts[index++]);
+		value = int.Parse(parts[index++]);
+		fromIAP = value > 0;
+		value = int.Parse(parts[index++]);
+		isDefaultPlane = value > 0;
 		if (IsDamaged()) {
-			state = 2;
+			state = (int)ePlaneState.damaged;
 		}
 	}
 
