@@ -24,7 +24,7 @@ public class PlaneTagBase : MonoBehaviour
 		if (pp != null)
 		{
 			SetText(tPrice, string.Empty);
-			if (pp.state < 2 && pp.HasPilots() == false)
+			if (pp.state < (int)ePlaneState.damaged && pp.HasPilots() == false)
 				SetText(tState, Trl.Get("tPlaneState_noPilots"));
 			else
 				SetText(tState, Trl.GetFormat("tPlaneState_" + pp.state, string.Empty + pp.RepairCost()));

@@ -6,7 +6,7 @@ public static class Mechanic {
 	public static int GetDamagedPlanesCount() {
 		int count = 0;
 		foreach (PlayerPlane pp in Player.planes) {
-			if (pp != null && (pp.state == 2 || pp.IsDamaged())) {
+			if (pp != null && (pp.state == (int)ePlaneState.damaged || pp.IsDamaged())) {
 				count++;
 			}
 		}

@@ -66,11 +66,11 @@ public static class Player {
 
 	public static string GetNationID() {
 		switch (nation) {
-			case 0: return "US";
-			case 1: return "EN";
-			case 2: return "RUS";
-			case 3: return "GER";
-			case 4: return "JAP";
+			case (int)eNation.us: return "US";
+			case (int)eNation.en: return "EN";
+			case (int)eNation.rus: return "RUS";
+			case (int)eNation.ger: return "GER";
+			case (int)eNation.jap: return "JAP";
 		}
 		return "EN";
 	}
@@ -166,10 +166,10 @@ public static class Player {
 	public static void EndMission() {
 		AddFuel(-GetFuelAmountForPlanes());
 		if (MissionGenerator.reward != null) {
-			AddGold(MissionGenerator.reward[0]);
-			AddSilver(MissionGenerator.reward[1]);
-			AddFuel(MissionGenerator.reward[2]);
-			AddExp(MissionGenerator.reward[3]);
+			AddGold(MissionGenerator.reward[(int)eCash.gold]);
+			AddSilver(MissionGenerator.reward[(int)eCash.silver]);
+			AddFuel(MissionGenerator.reward[(int)eCash.fuel]);
+			AddExp(MissionGenerator.reward[(int)eCash.exp]);
 		}
 		finishedMissions++;
 		MissionGenerator.MissionFinished();
@@ -257,7 +257,7 @@ public static class Player {
 	public static int GetFuelAmountForPlanes() {
 		int sum = 0;
 		foreach (PlayerPlane pp in planes) {
-			if (pp != null && pp.state == 1 && pp.pilotsI != null && pp.HasPilots()) {
+			if (pp != null && pp.state == (int)ePlaneState.fly && pp.pilotsI != null && pp.HasPilots()) {
 				sum += pp.GetFuel();
 			}
 		}
@@ -267,7 +267,7 @@ public static class Player {
 	public static bool FixAll() {
 		bool fixedAny = false;
 		foreach (PlayerPlane pp in planes) {
-			if (pp != null && (pp.state == 2 || pp.IsDamaged())) {
+			if (pp != null && (pp.state == (int)ePlaneState.damaged || pp.IsDamaged())) {
 				pp.FinishRepair();
 				fixedAny = true;
 			}
@@ -544,7 +544,7 @@ public static class Player {
 				pp.SetPilot(s, AddPilot(p));
 			}
 			// the fighter flies the first mission, the bomber waits in the hangar
-			pp.state = (i == 0) ? 1 : 0;
+			pp.state = (i == 0) ? (int)ePlaneState.fly : (int)ePlaneState.stayInBase;
 			planes.Add(pp);
 		}
 		Premium.ResetValues();
