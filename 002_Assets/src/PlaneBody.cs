@@ -71,20 +71,20 @@ public class PlaneBody : MonoBehaviour
     public void ApplyUpgrades()
     {
         hull = GetComponent<Hull>();
-        int level = playerPlane.GetUpgrade(0);
+        int level = playerPlane.GetUpgrade((int)eUpgrade.enginePower);
         if (level > 0)
         {
             climbAngle += level * 3;
         }
-        level = playerPlane.GetUpgrade(1);
+        level = playerPlane.GetUpgrade((int)eUpgrade.engineCooling);
         overdrive = (int)(overdrive * (1f + level * 0.25f));
-        turnSpeed += playerPlane.GetUpgrade(2);
-        level = playerPlane.GetUpgrade(3);
+        turnSpeed += playerPlane.GetUpgrade((int)eUpgrade.handling);
+        level = playerPlane.GetUpgrade((int)eUpgrade.armor);
         if (level > 0)
         {
             hull.armor += level;
         }
-        level = playerPlane.GetUpgrade(4);
+        level = playerPlane.GetUpgrade((int)eUpgrade.cannonAmmp20mm);
         if (level > 0)
         {
             Cannon20mm gun = GetComponent<Cannon20mm>();
@@ -95,7 +95,7 @@ public class PlaneBody : MonoBehaviour
         }
         if (cannon != null)
         {
-            cannon.shotsInSeries += 3 * playerPlane.GetUpgrade(5);
+            cannon.shotsInSeries += 3 * playerPlane.GetUpgrade((int)eUpgrade.cannonCooling);
         }
         BombBay bay = GetComponent<BombBay>();
         if (bay != null)
@@ -591,7 +591,7 @@ public class PlaneBody : MonoBehaviour
             pos.y = 0f;
             FX_Manager.Get(eFX.waterBigExplosion, pos);
         }
-        else if (explGround != 0)
+        else if (explGround != eFX.none)
         {
             FX_Manager.Get(explGround, transform.position);
         }
@@ -668,7 +668,7 @@ public class PlaneBody : MonoBehaviour
             yield break;
         }
         FX_Effect fx = null;
-        if (explHit != 0)
+        if (explHit != eFX.none)
         {
             fx = FX_Manager.Get(explHit, transform.position, speed * transform.forward);
             fx.transform.rotation = transform.rotation;
