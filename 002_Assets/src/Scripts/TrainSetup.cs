@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using GameplayEntities;
 
 
 public class TrainSetup : MonoBehaviour
@@ -34,7 +33,7 @@ public class TrainSetup : MonoBehaviour
 	{
         yield return null;
 
-        GameObject gameObject = null;
+        GameObject previous = null;
 
         currentCars = 0;
 
@@ -48,27 +47,27 @@ public class TrainSetup : MonoBehaviour
 
             GameObject wagon = wagons[i];
 
-            GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(wagon, base.transform.position, base.transform.rotation);
-            gameObject2.SendMessage("SetDestroyCallback", this.gameObject);
-            gameObject2.SendMessage("SetObjective", isObjective);
+            GameObject spawned = UnityEngine.Object.Instantiate<GameObject>(wagon, base.transform.position, base.transform.rotation);
+            spawned.SendMessage("SetDestroyCallback", this.gameObject);
+            spawned.SendMessage("SetObjective", isObjective);
             
-            if (gameObject2.GetComponent<Train>().showOnRadar)
+            if (spawned.GetComponent<Train>().showOnRadar)
             {
-                gameObject2.SendMessage("SetParty", party);
+                spawned.SendMessage("SetParty", party);
             }
             else
             {
-                gameObject2.SendMessage("SetParty", eParty.none);
+                spawned.SendMessage("SetParty", eParty.none);
             }
 
-            if (gameObject != null)
+            if (previous != null)
             {
-                gameObject.SendMessage("SetWagon", gameObject2);
+                previous.SendMessage("SetWagon", spawned);
             }
 
-            spawnedWagons[i] = gameObject2;
+            spawnedWagons[i] = spawned;
 
-            gameObject = gameObject2;
+            previous = spawned;
         }
 
         check = true;
@@ -96,15 +95,15 @@ public class TrainSetup : MonoBehaviour
 
         for (int i = 1; i < this.spawnedWagons.Length; i++)
         {
-            GameObject gameObject = this.spawnedWagons[i];
+            GameObject wagon = this.spawnedWagons[i];
 
-            if (gameObject == null)
+            if (wagon == null)
             {
                 continue;
             }
 
-            gameObject.SendMessage("SetParty", party);
-            gameObject.SendMessage("AddToRadar");
+            wagon.SendMessage("SetParty", party);
+            wagon.SendMessage("AddToRadar");
         }
     }
 
