@@ -108,19 +108,18 @@ public class PlaneColorSetup {
 
   private string RGBA2Hex(Color color) {
     int r1 = (int)(color.r*255f);
-    int b1 = (int)(color.g*255f);
-    int g1 = (int)(color.b*255f);
+    int g1 = (int)(color.g*255f);
+    int b1 = (int)(color.b*255f);
     int a1 = (int)(color.a*255f);
     string r = GetHex((int)Mathf.Floor(r1/16));
     string r2 = GetHex((int)Mathf.Round(r1%16));
-    string b = GetHex((int)Mathf.Floor(b1/16));
-    string b2 = GetHex((int)Mathf.Round(b1%16));
     string g = GetHex((int)Mathf.Floor(g1/16));
     string g2 = GetHex((int)Mathf.Round(g1%16));
+    string b = GetHex((int)Mathf.Floor(b1/16));
+    string b2 = GetHex((int)Mathf.Round(b1%16));
     string a = GetHex((int)Mathf.Round(a1/16));
     string a2 = GetHex((int)Mathf.Round(a1%16));
-    string h = r + r2 + b + b2 + g + g2 + a + a2;
-    return h;
+    return r + r2 + g + g2 + b + b2 + a + a2;
   }
 
   private Color Hex2RGBA(string color) {
@@ -128,7 +127,6 @@ public class PlaneColorSetup {
     float g = ((HexToInt (color[3]) + HexToInt (color[2])*16f)/255f);
     float b = ((HexToInt (color[5]) + HexToInt (color[4])*16f)/255f);
     float a = ((HexToInt (color[7]) + HexToInt (color[6])*16f)/255f);
-    Color h = new Color(r, g, b, a);
-    return h;
+    return new Color(r, g, b, a);
   }
 }
