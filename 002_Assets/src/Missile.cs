@@ -243,7 +243,7 @@ public class Missile : MonoBehaviour
 			}
 		}
 		else if ( transform.gameObject.layer == 8 && // bullet special cases
-					expl > 0 )
+					expl != eFX.NULL )
 		{
 			FX_Manager.Get(expl, transform.position);
 		}

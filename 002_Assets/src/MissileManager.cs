@@ -41,8 +41,8 @@ public class MissileManager : MonoBehaviour {
 		// load prefabs
 		if ( prefab == null )
 		{
-			prefab = new GameObject[22];
-			for ( n = 0; n < 22; n++ )
+			prefab = new GameObject[(int)eMissile.num];
+			for ( n = 0; n < (int)eMissile.num; n++ )
 			{
 				prefab[n] = (GameObject)Resources.Load("MISSILES/Missile_" + (n + 1));
 				prefab[n].GetComponent<Missile>().type = (eMissile)n;
@@ -61,7 +61,7 @@ public class MissileManager : MonoBehaviour {
 			if ( m == null )
 			{
 				// create it
-				GameObject g = (GameObject)Instantiate(prefab[type]);
+				GameObject g = Instantiate(prefab[type]);
 
 				// get class ref
 				m = g.GetComponent<Missile>();
