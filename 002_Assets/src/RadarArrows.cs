@@ -61,7 +61,7 @@ public class RadarArrows : UnityEngine.MonoBehaviour
 		float pitch = 90f * offset.y / offset.magnitude;
 		UnityEngine.Vector3 euler = transform.localEulerAngles;
 		if (direction < 0) {
-			euler.z = 0f - pitch;
+			euler.z = -pitch;
 		} else {
 			euler.z = 180f + pitch;
 		}

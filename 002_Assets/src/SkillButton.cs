@@ -16,14 +16,13 @@ public class SkillButton : MonoBehaviour
 
 	public void Print () 
     {
-		int i = (int)skill;
 		Renderer r = GetComponent<Renderer>();
 		Color c = r.material.GetColor("_Color");
 		int skillLevel = Player.skills[(int)skill];
 		c.a = skillLevel * 0.2f;
 		r.material.SetColor("_Color", c);
 
-		tm.text = Trl.Get("tSkillB_" + i);
+		tm.text = Trl.Get("tSkillB_" + (int)skill);
 		tm.gameObject.SendMessage("TextChanged");
 	}
 
