@@ -24,9 +24,9 @@ public class PlaneShadowHangar : MonoBehaviour {
         r.material.mainTexture = plane.shadow;
         if (plane.mainBone != null) {
           // hangar - work around
-          Vector3 fx = plane.mainBone.parent.position;
-          fx.y = 20.05f;
-          transform.position = fx;
+          Vector3 pos = plane.mainBone.parent.position;
+          pos.y = 20.05f;
+          transform.position = pos;
           r.enabled = true;
         }
       }

@@ -36,8 +36,8 @@ public class PlanesListBase : MonoBehaviour {
     buttons = new GameObject[PlayerPlanes.GetShopPlanesCount ()];
 
 		planeTag.SetActive (true);
-		float j = 0;
-		float k = 0;
+		float y = 0;
+		float x = 0;
     int i = 0;
 		bool fromIAP = false;
 		for (i = 0; i < Player.GetPlanesCount (); i++) { // bought only
@@ -51,7 +51,7 @@ public class PlanesListBase : MonoBehaviour {
       if (!Tutorial.ShowPlanesShop () && i>1 && !fromIAP) break;
       PlaneBody pb = plane.GetComponent<PlaneBody> ();
       if (pb != null) {
-        buttons[i] = Instantiate (planeTag, planeTag.transform.position + new Vector3 (k,-j,0)*MUI_data.scale,
+        buttons[i] = Instantiate (planeTag, planeTag.transform.position + new Vector3 (x,-y,0)*MUI_data.scale,
                                   planeTag.transform.rotation);
         Vector3 scale = buttons[i].transform.localScale;
         buttons[i].transform.parent = planeTag.transform.parent;
@@ -64,8 +64,8 @@ public class PlanesListBase : MonoBehaviour {
           bColl.center = parentBox.center;
           bColl.size = parentBox.size;
         }
-        k+=4.44f;
-        if (k>9f) { k= 0; j+=2.8f; }
+        x+=4.44f;
+        if (x>9f) { x= 0; y+=2.8f; }
       }
     }
     float size = Mathf.Max (0, (i-3)/3)*3f;
