@@ -194,14 +194,14 @@ public class Radio : MonoBehaviour
         loadingClip = true;
         showSubtitles = true;
 
-        int rndinA = GetRandomVersion(r);
-        string rndinA_str;
-        if (rndinA < 10)
-            rndinA_str = "0" + rndinA;
+        int version = GetRandomVersion(r);
+        string versionText;
+        if (version < 10)
+            versionText = "0" + version;
         else
-            rndinA_str = "" + rndinA;
+            versionText = "" + version;
 
-        string path = "RADIO/" + GetRadioDir() + "/" + r + "_" + rndinA_str;
+        string path = "RADIO/" + GetRadioDir() + "/" + r + "_" + versionText;
 
         audios.clip = null;
         var request = Resources.LoadAsync(path);
@@ -216,7 +216,7 @@ public class Radio : MonoBehaviour
 
         if (audios.clip == null)
         {
-            path = "RADIO/EN/" + r + "_" + rndinA_str;
+            path = "RADIO/EN/" + r + "_" + versionText;
             request = Resources.LoadAsync(path);
             if (request != null && request.asset != null)
 			{
@@ -243,7 +243,7 @@ public class Radio : MonoBehaviour
                 {
                     if (subtitles.Length > 1)
                     {
-                        string[] rSubtitlesNames = (r + "_" + rndinA_str).Split('/');
+                        string[] rSubtitlesNames = (r + "_" + versionText).Split('/');
 
                         if (rSubtitlesNames[0] == "Destroyed")
                         {
