@@ -33,48 +33,47 @@ public class TerrainGen : MonoBehaviour
     public void GenerateRockOnSlopes()
   {
     rockOnSlope = 0.82f;
-    Vector3[] normals = (Vector3[])null;
-    normals = mesh.normals;
-    for (int index1 = 0; index1 < vert; ++index1)
+    Vector3[] normals = mesh.normals;
+    for (int x = 0; x < vert; ++x)
     {
-      for (int index2 = 0; index2 < vert; ++index2)
+      for (int z = 0; z < vert; ++z)
       {
-        int index3 = index1 + index2 * vert;
-        colors[index3].g = Random.Range(0.0f, 0.1f);
-        if ((double) normals[index3].y < (double) rockOnSlope && (double) vertices[index3].y > 0.0)
+        int i = x + z * vert;
+        colors[i].g = Random.Range(0.0f, 0.1f);
+        if (normals[i].y < rockOnSlope && vertices[i].y > 0f)
         {
-          colors[index3].g = 0.0f;
-          colors[index3].r = 1f;
+          colors[i].g = 0.0f;
+          colors[i].r = 1f;
         }
-        else if ((double) colors[index3].b > 0.300000011920929)
+        else if (colors[i].b > 0.3f)
         {
-          ForestGenerator.AddTreesAroundPos(vertices[index3], (double) colors[index3].b > 0.800000011920929);
-          colors[index3].g = 0.0f;
-          colors[index3].b = 1f;
+          ForestGenerator.AddTreesAroundPos(vertices[i], colors[i].b > 0.8f);
+          colors[i].g = 0.0f;
+          colors[i].b = 1f;
         }
-        else if ((double) colors[index3].b > 0.0)
-          colors[index3].b = 0.0f;
+        else if (colors[i].b > 0f)
+          colors[i].b = 0.0f;
       }
     }
-    for (int index1 = 1; index1 < vert - 1; ++index1)
+    for (int x = 1; x < vert - 1; ++x)
     {
-      for (int index2 = 1; index2 < vert - 1; ++index2)
+      for (int z = 1; z < vert - 1; ++z)
       {
-        int index3 = index1 + index2 * vert;
-        if ((double) vertices[index3].y <= 0.0)
+        int i = x + z * vert;
+        if (vertices[i].y <= 0f)
         {
-          vertices[index3].y = 0.0f;
-          normals[index3] = new Vector3(0.0f, 1f, 0.0f);
-          if ((double) vertices[index1 + 1 + index2 * vert].y > 0.0 || (double) vertices[index1 + (index2 + 1) * vert].y > 0.0 || (double) vertices[index1 - 1 + index2 * vert].y > 0.0 || (double) vertices[index1 + (index2 - 1) * vert].y > 0.0)
+          vertices[i].y = 0.0f;
+          normals[i] = new Vector3(0.0f, 1f, 0.0f);
+          if (vertices[x + 1 + z * vert].y > 0f || vertices[x + (z + 1) * vert].y > 0f || vertices[x - 1 + z * vert].y > 0f || vertices[x + (z - 1) * vert].y > 0f)
           {
-            colors[index1 + index2 * vert].a = 0.1f;
-            colors[index1 + index2 * vert].g = 1f;
+            colors[x + z * vert].a = 0.1f;
+            colors[x + z * vert].g = 1f;
           }
           else
-            colors[index1 + index2 * vert].g = 0.1f;
+            colors[x + z * vert].g = 0.1f;
         }
-        if ((double) vertices[index3].y > 0.0 && ((double) vertices[index1 + 1 + index2 * vert].y <= 0.0 || (double) vertices[index1 + (index2 + 1) * vert].y <= 0.0 || (double) vertices[index1 - 1 + index2 * vert].y <= 0.0 || (double) vertices[index1 + (index2 - 1) * vert].y <= 0.0))
-          colors[index1 + index2 * vert].g = 1f;
+        if (vertices[i].y > 0f && (vertices[x + 1 + z * vert].y <= 0f || vertices[x + (z + 1) * vert].y <= 0f || vertices[x - 1 + z * vert].y <= 0f || vertices[x + (z - 1) * vert].y <= 0f))
+          colors[x + z * vert].g = 1f;
       }
     }
     this.mesh.colors = this.colors;
@@ -86,67 +85,66 @@ public class TerrainGen : MonoBehaviour
   {
     this.scale = TerrainHeight.InitHValues();
     this.vert = this.squares + 1;
-    float num1 = 0.0f;
+    float heightOffset = 0.0f;
     if (this.isWater)
-      num1 = -4f;
+      heightOffset = -4f;
     this.vertices = new Vector3[this.vert * this.vert];
     this.verticesY = new float[this.vert * this.vert];
     this.uv = new Vector2[this.vert * this.vert];
     this.colors = new Color[this.vert * this.vert];
     this.triangles = new int[this.squares * this.squares * 6];
     this.trianglesCount = this.squares * this.squares * 2;
-    this.realSize = this.size * (float) this.squares;
-    float num2 = (1f - this.scaleHM) / 2f;
-    for (int index1 = 0; index1 < this.vert; ++index1)
+    this.realSize = this.size * this.squares;
+    float offHM = (1f - this.scaleHM) / 2f;
+    for (int x = 0; x < this.vert; ++x)
     {
-      float num3 = this.spread.Evaluate((float) index1 * 1f / (float) this.squares);
-      for (int index2 = 0; index2 < this.vert; ++index2)
+      float u = this.spread.Evaluate(x * 1f / this.squares);
+      for (int z = 0; z < this.vert; ++z)
       {
-        float num5 = this.spread.Evaluate((float) index2 * 1f / (float) this.squares);
-        Color pixelBilinear = this.hmap.GetPixelBilinear((float) ((double) num3 * (double) this.scaleHM + (double) this.offsetHM.x + (double) num2), (float) ((double) num5 * (double) this.scaleHM + (double) this.offsetHM.y + (double) num2));
-        float num6 = (float) ((double) pixelBilinear.r * (double) this.scale.x + (double) pixelBilinear.g * (double) this.scale.y + (double) pixelBilinear.b * (double) this.scale.z) + num1;
-        float num7 = num3 * this.realSize - this.realSize / 2f;
-        float num8 = num5 * this.realSize - this.realSize / 2f;
-        Color pixelBilinear1 = this.forestMap.GetPixelBilinear((float) ((double) num3 * (double) this.scaleHM + (double) this.offsetHM.x + (double) num2), (float) ((double) num5 * (double) this.scaleHM + (double) this.offsetHM.y + (double) num2));
-        float num9 = Mathf.Clamp(pixelBilinear1.r * this.forestR + pixelBilinear1.g * this.forestG + pixelBilinear1.b * this.forestB, 0.0f, 1f);
-        if ((double) num6 < 5.0)
-          num9 = 0.0f;
-        this.colors[index1 + index2 * this.vert] = new Color(0.0f, 1f, num9, Mathf.Min((float) (((double) num6 + 4.0) / 20.0), 1f));
-        this.vertices[index1 + index2 * this.vert] = new Vector3(num7, num6, num8);
-        this.verticesY[index1 + index2 * this.vert] = Mathf.Max(num6, 0.0f);
-        this.uv[index1 + index2 * this.vert] = new Vector2(num3 - 0.5f, num5 - 0.5f) * 77f * 0.2f;
+        float v = this.spread.Evaluate(z * 1f / this.squares);
+        Color heightPixel = this.hmap.GetPixelBilinear(u * this.scaleHM + this.offsetHM.x + offHM, v * this.scaleHM + this.offsetHM.y + offHM);
+        float height = heightPixel.r * this.scale.x + heightPixel.g * this.scale.y + heightPixel.b * this.scale.z + heightOffset;
+        float posX = u * this.realSize - this.realSize / 2f;
+        float posZ = v * this.realSize - this.realSize / 2f;
+        Color forestPixel = this.forestMap.GetPixelBilinear(u * this.scaleHM + this.offsetHM.x + offHM, v * this.scaleHM + this.offsetHM.y + offHM);
+        float forest = Mathf.Clamp(forestPixel.r * this.forestR + forestPixel.g * this.forestG + forestPixel.b * this.forestB, 0.0f, 1f);
+        if (height < 5f)
+          forest = 0.0f;
+        this.colors[x + z * this.vert] = new Color(0.0f, 1f, forest, Mathf.Min((height + 4f) / 20f, 1f));
+        this.vertices[x + z * this.vert] = new Vector3(posX, height, posZ);
+        this.verticesY[x + z * this.vert] = Mathf.Max(height, 0.0f);
+        this.uv[x + z * this.vert] = new Vector2(u - 0.5f, v - 0.5f) * 77f * 0.2f;
       }
     }
-    for (int index3 = 0; index3 < this.squares; ++index3)
+    for (int x = 0; x < this.squares; ++x)
     {
-      for (int index4 = 0; index4 < this.squares; ++index4)
+      for (int z = 0; z < this.squares; ++z)
       {
-        int index5 = 6 * (index3 + index4 * this.squares);
-        int index6 = index3 + index4 * this.vert;
-        int index7 = index6;
-        int index8 = index6 + 1;
-        int index9 = index6 + this.vert;
-        int index10 = index6 + this.vert + 1;
-        bool flag = false;
-        if ((double) Mathf.Abs(this.verticesY[index7] - this.verticesY[index10]) > (double) Mathf.Abs(this.verticesY[index8] - this.verticesY[index9]))
-          flag = true;
-        if (flag)
+        int t = 6 * (x + z * this.squares);
+        int v00 = x + z * this.vert;
+        int v10 = v00 + 1;
+        int v01 = v00 + this.vert;
+        int v11 = v00 + this.vert + 1;
+        bool flip = false;
+        if (Mathf.Abs(this.verticesY[v00] - this.verticesY[v11]) > Mathf.Abs(this.verticesY[v10] - this.verticesY[v01]))
+          flip = true;
+        if (flip)
         {
-          this.triangles[index5] = index7;
-          this.triangles[index5 + 1] = index9;
-          this.triangles[index5 + 2] = index8;
-          this.triangles[index5 + 3] = index9;
-          this.triangles[index5 + 4] = index10;
-          this.triangles[index5 + 5] = index8;
+          this.triangles[t] = v00;
+          this.triangles[t + 1] = v01;
+          this.triangles[t + 2] = v10;
+          this.triangles[t + 3] = v01;
+          this.triangles[t + 4] = v11;
+          this.triangles[t + 5] = v10;
         }
         else
         {
-          this.triangles[index5] = index7;
-          this.triangles[index5 + 1] = index9;
-          this.triangles[index5 + 2] = index10;
-          this.triangles[index5 + 3] = index7;
-          this.triangles[index5 + 4] = index10;
-          this.triangles[index5 + 5] = index8;
+          this.triangles[t] = v00;
+          this.triangles[t + 1] = v01;
+          this.triangles[t + 2] = v11;
+          this.triangles[t + 3] = v00;
+          this.triangles[t + 4] = v11;
+          this.triangles[t + 5] = v10;
         }
       }
     }
@@ -156,15 +154,15 @@ public class TerrainGen : MonoBehaviour
 
   private void UpdateMesh()
   {
-    MeshFilter component = this.GetComponent<MeshFilter>();
-    if ((Object) component == (Object) null)
+    MeshFilter meshFilter = this.GetComponent<MeshFilter>();
+    if (meshFilter == null)
     {
-      Debug.LogError((object) "MeshFilter not found!");
+      Debug.LogError("MeshFilter not found!");
     }
     else
     {
-      component.mesh = new Mesh();
-      this.mesh = component.sharedMesh;
+      meshFilter.mesh = new Mesh();
+      this.mesh = meshFilter.sharedMesh;
       this.mesh.Clear();
       this.mesh.vertices = this.vertices;
       this.mesh.uv = this.uv;
@@ -175,67 +173,67 @@ public class TerrainGen : MonoBehaviour
       this.GenerateRockOnSlopes();
       if (!this.createTangent)
         return;
-      this.gameObject.SendMessage("CreateTangent", (object) this.mesh);
+      this.gameObject.SendMessage("CreateTangent", this.mesh);
     }
   }
 
   private void UpdateMeshCollider()
   {
-    MeshCollider component = this.GetComponent<MeshCollider>();
-    if ((Object) component == (Object) null)
-      Debug.LogError((object) "MeshCollider not found!");
+    MeshCollider meshCollider = this.GetComponent<MeshCollider>();
+    if (meshCollider == null)
+      Debug.LogError("MeshCollider not found!");
     else
-      component.sharedMesh = this.mesh;
+      meshCollider.sharedMesh = this.mesh;
   }
 
   public void GenCircle()
   {
     this.anchor = Object.Instantiate<GameObject>(this.prefab);
     this.anchor.transform.localScale = new Vector3(1f, 1f, 1f);
-    Transform transform = this.prefab.transform;
-    transform.position = new Vector3(0.0f, 100f, 0.0f);
-    int num1 = 0;
-    int num2 = 50;
-    float x = 0.0f;
-    for (int index = 0; index < 2000; ++index)
+    Transform prefabTransform = this.prefab.transform;
+    prefabTransform.position = new Vector3(0.0f, 100f, 0.0f);
+    int count = 0;
+    int distance = 50;
+    float angle = 0.0f;
+    for (int i = 0; i < 2000; ++i)
     {
-      num2 += 5;
-      x += 900f / (float) (index + 10);
-      if ((double) x > 360.0)
-        x -= 360f;
+      distance += 5;
+      angle += 900f / (i + 10);
+      if (angle > 360f)
+        angle -= 360f;
       this.prefab.transform.rotation = Quaternion.identity;
-      this.prefab.transform.Rotate(0.0f, x, 0.0f);
-      Vector3 position = transform.position + transform.forward * (float) num2;
-      GameObject gameObject = Object.Instantiate<GameObject>(this.prefab, position, Quaternion.identity);
-      gameObject.transform.parent = this.anchor.transform;
-      ++num1;
+      this.prefab.transform.Rotate(0.0f, angle, 0.0f);
+      Vector3 position = prefabTransform.position + prefabTransform.forward * distance;
+      GameObject go = Object.Instantiate<GameObject>(this.prefab, position, Quaternion.identity);
+      go.transform.parent = this.anchor.transform;
+      ++count;
     }
-    Debug.Log((object) num1);
+    Debug.Log(count);
   }
 
   public void GenCircleOld()
   {
     this.anchor = Object.Instantiate<GameObject>(this.prefab);
     this.anchor.transform.localScale = new Vector3(1f, 1f, 1f);
-    Transform transform = this.prefab.transform;
-    transform.position = new Vector3(0.0f, 100f, 0.0f);
-    int num1 = 0;
-    for (int index1 = 0; index1 < 30; ++index1)
+    Transform prefabTransform = this.prefab.transform;
+    prefabTransform.position = new Vector3(0.0f, 100f, 0.0f);
+    int count = 0;
+    for (int ring = 0; ring < 30; ++ring)
     {
-      int num3 = index1 * 4;
-      if (num3 < 1)
-        num3 = 1;
-      int num4 = (int) ((double) this.spreadCircle.Evaluate((float) index1 * 1f / 30f) * 8500.0);
-      for (int index2 = 0; index2 < num3; ++index2)
+      int ringCount = ring * 4;
+      if (ringCount < 1)
+        ringCount = 1;
+      int distance = (int) (this.spreadCircle.Evaluate(ring * 1f / 30f) * 8500f);
+      for (int i = 0; i < ringCount; ++i)
       {
         this.prefab.transform.rotation = Quaternion.identity;
-        this.prefab.transform.Rotate(0.0f, (float) index2 * 360f / (float) num3, 0.0f);
-        Vector3 position = transform.position + transform.forward * (float) num4;
-        GameObject gameObject = Object.Instantiate<GameObject>(this.prefab, position, Quaternion.identity);
-        gameObject.transform.parent = this.anchor.transform;
-        ++num1;
+        this.prefab.transform.Rotate(0.0f, i * 360f / ringCount, 0.0f);
+        Vector3 position = prefabTransform.position + prefabTransform.forward * distance;
+        GameObject go = Object.Instantiate<GameObject>(this.prefab, position, Quaternion.identity);
+        go.transform.parent = this.anchor.transform;
+        ++count;
       }
     }
-    Debug.Log((object) num1);
+    Debug.Log(count);
   }
 }
