@@ -44,61 +44,59 @@ public class TerrainGen2 : MonoBehaviour
   public void GenerateRockOnSlopes()
   {
     rockOnSlope = 0.82f;
-    Vector3[] normals = (Vector3[])null;
-    normals = mesh.normals;
-    int index1;
-    for (index1 = 0; index1 < vIndex; ++index1)
+    Vector3[] normals = mesh.normals;
+    for (int i = 0; i < vIndex; ++i)
     {
-      if ((double) vertices[index1].y <= 10.0)
+      if (vertices[i].y <= 10f)
         continue;
-      colors[index1].g = Random.Range(0.0f, 1f);
-      if ((double) normals[index1].y < (double) rockOnSlope)
+      colors[i].g = Random.Range(0.0f, 1f);
+      if (normals[i].y < rockOnSlope)
       {
-        colors[index1].g = 1f;
-        colors[index1].r = 1f;
-        colors[index1].b = 0.0f;
+        colors[i].g = 1f;
+        colors[i].r = 1f;
+        colors[i].b = 0.0f;
       }
-      else if ((double) colors[index1].b > 0.300000011920929)
+      else if (colors[i].b > 0.3f)
       {
-        colors[index1].g = 1f;
-        colors[index1].b = 1f;
-        colors[index1].r = 0.0f;
+        colors[i].g = 1f;
+        colors[i].b = 1f;
+        colors[i].r = 0.0f;
       }
       else
       {
-        colors[index1].b = 0.0f;
-        colors[index1].r = 0.0f;
+        colors[i].b = 0.0f;
+        colors[i].r = 0.0f;
       }
     }
-    for (int index6 = 0; index6 < trianglesS.Length; index6 += 3)
+    for (int t = 0; t < trianglesS.Length; t += 3)
     {
-      int index7 = trianglesS[index6];
-      int index8 = trianglesS[index6 + 1];
-      int index9 = trianglesS[index6 + 2];
-      colors[index7].r = 0.0f;
-      colors[index8].r = 0.0f;
-      colors[index9].r = 0.0f;
-      colors[index7].g = 0.3f;
-      colors[index8].g = 0.3f;
-      colors[index9].g = 0.3f;
+      int v1 = trianglesS[t];
+      int v2 = trianglesS[t + 1];
+      int v3 = trianglesS[t + 2];
+      colors[v1].r = 0.0f;
+      colors[v2].r = 0.0f;
+      colors[v3].r = 0.0f;
+      colors[v1].g = 0.3f;
+      colors[v2].g = 0.3f;
+      colors[v3].g = 0.3f;
     }
-    for (int index6 = 0; index6 < trianglesG.Length; index6 += 3)
+    for (int t = 0; t < trianglesG.Length; t += 3)
     {
-      int index7 = trianglesG[index6];
-      int index8 = trianglesG[index6 + 1];
-      int index9 = trianglesG[index6 + 2];
-      float num = 0.2f;
-      if ((double) colors[index7].b > (double) num && (double) colors[index8].b > (double) num && (double) colors[index9].b > (double) num)
+      int v1 = trianglesG[t];
+      int v2 = trianglesG[t + 1];
+      int v3 = trianglesG[t + 2];
+      float minForest = 0.2f;
+      if (colors[v1].b > minForest && colors[v2].b > minForest && colors[v3].b > minForest)
       {
-        Vector3 vector3 = (vertices[index7] + vertices[index8] + vertices[index9]) / 3f;
-        ForestGenerator.AddTreesAroundPos(vector3, true);
+        Vector3 center = (vertices[v1] + vertices[v2] + vertices[v3]) / 3f;
+        ForestGenerator.AddTreesAroundPos(center, true);
       }
-      if ((double) colors[index7].b > (double) num && (double) colors[index8].b > (double) num)
-        ForestGenerator.AddTreesOnLine(vertices[index7], vertices[index8]);
-      if ((double) colors[index7].b > (double) num && (double) colors[index9].b > (double) num)
-        ForestGenerator.AddTreesOnLine(vertices[index7], vertices[index9]);
-      if ((double) colors[index9].b > (double) num && (double) colors[index8].b > (double) num)
-        ForestGenerator.AddTreesOnLine(vertices[index9], vertices[index8]);
+      if (colors[v1].b > minForest && colors[v2].b > minForest)
+        ForestGenerator.AddTreesOnLine(vertices[v1], vertices[v2]);
+      if (colors[v1].b > minForest && colors[v3].b > minForest)
+        ForestGenerator.AddTreesOnLine(vertices[v1], vertices[v3]);
+      if (colors[v3].b > minForest && colors[v2].b > minForest)
+        ForestGenerator.AddTreesOnLine(vertices[v3], vertices[v2]);
     }
     this.mesh.colors = this.colors;
     this.mesh.vertices = this.vertices;
@@ -114,94 +112,94 @@ public class TerrainGen2 : MonoBehaviour
 
   private void UpdateMesh()
   {
-    MeshFilter component = this.GetComponent<MeshFilter>();
-    if ((Object) component == (Object) null)
+    MeshFilter meshFilter = this.GetComponent<MeshFilter>();
+    if (meshFilter == null)
     {
-      Debug.LogError((object) "MeshFilter not found!");
+      Debug.LogError("MeshFilter not found!");
     }
     else
     {
-      component.mesh = new Mesh();
-      this.mesh = component.sharedMesh;
+      meshFilter.mesh = new Mesh();
+      this.mesh = meshFilter.sharedMesh;
       this.mesh.Clear();
       this.mesh.vertices = this.vertices;
       this.mesh.uv = this.uv;
       this.mesh.triangles = this.triangles;
       this.mesh.RecalculateNormals();
-      int[] numArray1 = new int[this.triangles.Length];
-      int[] numArray2 = new int[this.triangles.Length];
-      int[] numArray3 = new int[this.triangles.Length];
-      int index1 = 0;
-      int index2 = 0;
-      int index3 = 0;
-      for (int index4 = 0; index4 < this.triangles.Length; index4 += 3)
+      int[] groundBuffer = new int[this.triangles.Length];
+      int[] waterBuffer = new int[this.triangles.Length];
+      int[] shoreBuffer = new int[this.triangles.Length];
+      int groundCount = 0;
+      int waterCount = 0;
+      int shoreCount = 0;
+      for (int t = 0; t < this.triangles.Length; t += 3)
       {
-        int triangle1 = this.triangles[index4];
-        int triangle2 = this.triangles[index4 + 1];
-        int triangle3 = this.triangles[index4 + 2];
-        if ((double) this.vr[triangle1].y < 0.100000001490116 || (double) this.vr[triangle2].y < 0.100000001490116 || (double) this.vr[triangle3].y < 0.100000001490116)
+        int v1 = this.triangles[t];
+        int v2 = this.triangles[t + 1];
+        int v3 = this.triangles[t + 2];
+        if (this.vr[v1].y < 0.1f || this.vr[v2].y < 0.1f || this.vr[v3].y < 0.1f)
         {
-          this.vertices[triangle1].y = 0.0f;
-          this.vertices[triangle2].y = 0.0f;
-          this.vertices[triangle3].y = 0.0f;
-          this.colors[triangle1].g = 1f;
-          this.colors[triangle2].g = 1f;
-          this.colors[triangle3].g = 1f;
+          this.vertices[v1].y = 0.0f;
+          this.vertices[v2].y = 0.0f;
+          this.vertices[v3].y = 0.0f;
+          this.colors[v1].g = 1f;
+          this.colors[v2].g = 1f;
+          this.colors[v3].g = 1f;
         }
-        if ((double) this.vr[this.triangles[index4]].y < 0.100000001490116 && (double) this.vr[this.triangles[index4 + 1]].y < 0.100000001490116 && (double) this.vr[this.triangles[index4 + 2]].y < 0.100000001490116)
+        if (this.vr[this.triangles[t]].y < 0.1f && this.vr[this.triangles[t + 1]].y < 0.1f && this.vr[this.triangles[t + 2]].y < 0.1f)
         {
-          numArray2[index2] = this.triangles[index4];
-          numArray2[index2 + 1] = this.triangles[index4 + 1];
-          numArray2[index2 + 2] = this.triangles[index4 + 2];
-          index2 += 3;
+          waterBuffer[waterCount] = this.triangles[t];
+          waterBuffer[waterCount + 1] = this.triangles[t + 1];
+          waterBuffer[waterCount + 2] = this.triangles[t + 2];
+          waterCount += 3;
         }
-        else if ((double) this.vr[this.triangles[index4]].y > 10.0 && (double) this.vr[this.triangles[index4 + 1]].y > 10.0 && (double) this.vr[this.triangles[index4 + 2]].y > 10.0)
+        else if (this.vr[this.triangles[t]].y > 10f && this.vr[this.triangles[t + 1]].y > 10f && this.vr[this.triangles[t + 2]].y > 10f)
         {
-          numArray1[index1] = this.triangles[index4];
-          numArray1[index1 + 1] = this.triangles[index4 + 1];
-          numArray1[index1 + 2] = this.triangles[index4 + 2];
-          index1 += 3;
+          groundBuffer[groundCount] = this.triangles[t];
+          groundBuffer[groundCount + 1] = this.triangles[t + 1];
+          groundBuffer[groundCount + 2] = this.triangles[t + 2];
+          groundCount += 3;
         }
         else
         {
-          numArray3[index3] = this.triangles[index4];
-          numArray3[index3 + 1] = this.triangles[index4 + 1];
-          numArray3[index3 + 2] = this.triangles[index4 + 2];
-          index3 += 3;
-          this.colors[triangle1] = new Color(0.0f, 1f, 0.0f, this.colors[triangle1].a);
-          this.colors[triangle2] = new Color(0.0f, 1f, 0.0f, this.colors[triangle2].a);
-          this.colors[triangle3] = new Color(0.0f, 1f, 0.0f, this.colors[triangle3].a);
+          shoreBuffer[shoreCount] = this.triangles[t];
+          shoreBuffer[shoreCount + 1] = this.triangles[t + 1];
+          shoreBuffer[shoreCount + 2] = this.triangles[t + 2];
+          shoreCount += 3;
+          this.colors[v1] = new Color(0.0f, 1f, 0.0f, this.colors[v1].a);
+          this.colors[v2] = new Color(0.0f, 1f, 0.0f, this.colors[v2].a);
+          this.colors[v3] = new Color(0.0f, 1f, 0.0f, this.colors[v3].a);
         }
       }
-      this.trianglesG = new int[index1];
-      for (int index4 = 0; index4 < index1; ++index4)
-        this.trianglesG[index4] = numArray1[index4];
-      int[] numArray4 = new int[index2];
-      for (int index4 = 0; index4 < index2; ++index4)
-        numArray4[index4] = numArray2[index4];
-      this.trianglesS = new int[index3];
-      for (int index4 = 0; index4 < index3; ++index4)
-        this.trianglesS[index4] = numArray3[index4];
+      this.trianglesG = new int[groundCount];
+      for (int i = 0; i < groundCount; ++i)
+        this.trianglesG[i] = groundBuffer[i];
+      int[] trianglesW = new int[waterCount];
+      for (int i = 0; i < waterCount; ++i)
+        trianglesW[i] = waterBuffer[i];
+      this.trianglesS = new int[shoreCount];
+      for (int i = 0; i < shoreCount; ++i)
+        this.trianglesS[i] = shoreBuffer[i];
       this.mesh.colors = this.colors;
       this.mesh.subMeshCount = 3;
       this.mesh.SetTriangles(this.trianglesG, 0);
       this.mesh.SetTriangles(this.trianglesS, 1);
-      this.mesh.SetTriangles(numArray4, 2);
+      this.mesh.SetTriangles(trianglesW, 2);
       this.GenerateRockOnSlopes();
       this.PlantTrees();
       if (!this.createTangent)
         return;
-      this.gameObject.SendMessage("CreateTangent", (object) this.mesh);
+      this.gameObject.SendMessage("CreateTangent", this.mesh);
     }
   }
 
   private void UpdateMeshCollider()
   {
-    MeshCollider component = this.GetComponent<MeshCollider>();
-    if ((Object) component == (Object) null)
-      Debug.LogError((object) "MeshCollider not found!");
+    MeshCollider meshCollider = this.GetComponent<MeshCollider>();
+    if (meshCollider == null)
+      Debug.LogError("MeshCollider not found!");
     else
-      component.sharedMesh = this.mesh;
+      meshCollider.sharedMesh = this.mesh;
   }
 
   public void GenNewMesh()
@@ -213,13 +211,13 @@ public class TerrainGen2 : MonoBehaviour
     this.trh = new int[64000];
     for (int index = 0; index < 64000; index += 3)
       this.tr[index] = -1;
-    int num1 = 4000;
+    int cellSize = 4000;
     for (int index = 0; index < 25; ++index)
     {
-      this.vr[index] = new Vector3((float) (-8000 + index % 5 * num1), 0.0f, (float) (-8000 + index / 5 * num1));
+      this.vr[index] = new Vector3(-8000 + index % 5 * cellSize, 0.0f, -8000 + index / 5 * cellSize);
       this.SetupVertex(index, false);
     }
-    int num2 = 0;
+    int pos = 0;
     for (int index = 0; index < 19; ++index)
     {
       switch (index)
@@ -229,13 +227,13 @@ public class TerrainGen2 : MonoBehaviour
         case 14:
           continue;
         default:
-          this.tr[num2] = index;
-          this.tr[num2 + 1] = 6 + index;
-          this.tr[num2 + 2] = 1 + index;
-          this.tr[num2 + 3] = 6 + index;
-          this.tr[num2 + 4] = index;
-          this.tr[num2 + 5] = 5 + index;
-          num2 += 6;
+          this.tr[pos] = index;
+          this.tr[pos + 1] = 6 + index;
+          this.tr[pos + 2] = 1 + index;
+          this.tr[pos + 3] = 6 + index;
+          this.tr[pos + 4] = index;
+          this.tr[pos + 5] = 5 + index;
+          pos += 6;
           continue;
       }
     }
@@ -246,42 +244,42 @@ public class TerrainGen2 : MonoBehaviour
     this.foundBad = 0;
     for (int index = 0; index < this.tIndex2; ++index)
       this.tr2[index] = this.tr[index];
-    int num3 = -3;
-    int num4 = 0;
-    int num5 = 0;
+    int tri = -3;
+    int connected = 0;
+    int broken = 0;
     while (true)
     {
-      num3 += 3;
-      if (num3 >= this.tIndex)
+      tri += 3;
+      if (tri >= this.tIndex)
       {
-        if (num5 < 1)
+        if (broken < 1)
           break;
-        num5 = 0;
-        num3 = 0;
+        broken = 0;
+        tri = 0;
         for (int index = 0; index < this.tIndex2; ++index)
           this.tr[index] = this.tr2[index];
         this.tIndex = this.tIndex2;
         if (this.tIndex > 20000)
           break;
       }
-      if (this.tr[num3] >= 0)
+      if (this.tr[tri] >= 0)
       {
-        this.vr[this.vIndex] = this.FindNewVertex(num3);
+        this.vr[this.vIndex] = this.FindNewVertex(tri);
         this.SetupVertex(this.vIndex, false);
-        if (this.CanBreakEdge(num3, this.Distance(this.vr[this.vIndex])))
+        if (this.CanBreakEdge(tri, this.Distance(this.vr[this.vIndex])))
         {
-          num4 = this.FindConnectedTriangle(num3);
-          if (num4 >= 0)
+          connected = this.FindConnectedTriangle(tri);
+          if (connected >= 0)
           {
-            this.BreakTriangle(num4, this.vIndex);
+            this.BreakTriangle(connected, this.vIndex);
           }
           else
           {
-            if (!this.FillTheHole(num3, this.vIndex))
+            if (!this.FillTheHole(tri, this.vIndex))
               continue;
           }
-          this.BreakTriangle(num3, this.vIndex);
-          ++num5;
+          this.BreakTriangle(tri, this.vIndex);
+          ++broken;
           ++this.vIndex;
         }
       }
@@ -302,72 +300,72 @@ public class TerrainGen2 : MonoBehaviour
           this.FlipIfNeeded(t, t2);
       }
     }
-    int index1;
-    for (index1 = 0; index1 < this.tIndex; ++index1)
-      this.triangles[index1] = this.tr[index1];
-    for (int index2 = 0; index2 < this.tIndexH; ++index2)
-      this.triangles[index1 + index2] = this.trh[index2];
+    int i;
+    for (i = 0; i < this.tIndex; ++i)
+      this.triangles[i] = this.tr[i];
+    for (int h = 0; h < this.tIndexH; ++h)
+      this.triangles[i + h] = this.trh[h];
     this.trianglesCount = this.tIndex / 3;
     this.UpdateMesh();
   }
 
   public void SetupVertex(int i, bool full)
   {
-    float num1 = 0.5f + this.vr[i].x / 16000f;
-    float num2 = 0.5f + this.vr[i].z / 16000f;
-    Color pixelBilinear = this.hmap.GetPixelBilinear(num1 * this.scaleHM + this.offsetHM.x + this.offHM, num2 * this.scaleHM + this.offsetHM.y + this.offHM);
-    float num3 = Mathf.Min(pixelBilinear.r - 0.2f, 0.0f);
-    float b = Mathf.Max(pixelBilinear.r - 0.2f, 0.0f);
-    float a = Mathf.Max(-4f, (float) ((double) num3 * 150.0 + (double) b * (double) this.scale.x + (double) pixelBilinear.g * (double) this.scale.y + (double) pixelBilinear.b * (double) this.scale.z) + 20f);
-    this.error = a - this.vr[i].y;
+    float u = 0.5f + this.vr[i].x / 16000f;
+    float v = 0.5f + this.vr[i].z / 16000f;
+    Color heightPixel = this.hmap.GetPixelBilinear(u * this.scaleHM + this.offsetHM.x + this.offHM, v * this.scaleHM + this.offsetHM.y + this.offHM);
+    float depth = Mathf.Min(heightPixel.r - 0.2f, 0.0f);
+    float land = Mathf.Max(heightPixel.r - 0.2f, 0.0f);
+    float height = Mathf.Max(-4f, depth * 150f + land * this.scale.x + heightPixel.g * this.scale.y + heightPixel.b * this.scale.z + 20f);
+    this.error = height - this.vr[i].y;
     if (!full)
-      this.vr[i].y = a;
+      this.vr[i].y = height;
     if (!full)
       return;
-    Color pixelBilinear1 = this.forestMap.GetPixelBilinear(num1 * this.scaleHM + this.offsetHM.x + this.offHM, num2 * this.scaleHM + this.offsetHM.y + this.offHM);
-    float num4 = Mathf.Clamp(pixelBilinear1.r * this.forest.x + pixelBilinear1.g * this.forest.y + pixelBilinear1.b * this.forest.z, 0.0f, 1f);
-    if ((double) a < 5.0)
-      num4 = 0.0f;
-    this.colors[i] = new Color(0.0f, 0.0f, num4, Mathf.Min((float) (((double) a + 4.0) / 20.0), 1f));
+    Color forestPixel = this.forestMap.GetPixelBilinear(u * this.scaleHM + this.offsetHM.x + this.offHM, v * this.scaleHM + this.offsetHM.y + this.offHM);
+    float forestValue = Mathf.Clamp(forestPixel.r * this.forest.x + forestPixel.g * this.forest.y + forestPixel.b * this.forest.z, 0.0f, 1f);
+    if (height < 5f)
+      forestValue = 0.0f;
+    this.colors[i] = new Color(0.0f, 0.0f, forestValue, Mathf.Min((height + 4f) / 20f, 1f));
     this.vertices[i] = this.vr[i];
-    this.vertices[i].y = Mathf.Max(a, 0.0f);
+    this.vertices[i].y = Mathf.Max(height, 0.0f);
     this.uv[i] = new Vector2(this.vr[i].x, this.vr[i].z) * 15.4f / 16000f;
   }
 
   public void FlipIfNeeded(int t, int t2)
   {
-    int index1 = this.tr[t];
-    int index2 = this.tr[t + 1];
-    int index3 = this.tr[t + 2];
-    int index4 = this.tr[t2 + 2];
-    if ((double) Mathf.Abs(this.vertices[index1].y - this.vertices[index2].y) < (double) Mathf.Abs(this.vertices[index3].y - this.vertices[index4].y))
+    int v1 = this.tr[t];
+    int v2 = this.tr[t + 1];
+    int v3 = this.tr[t + 2];
+    int v4 = this.tr[t2 + 2];
+    if (Mathf.Abs(this.vertices[v1].y - this.vertices[v2].y) < Mathf.Abs(this.vertices[v3].y - this.vertices[v4].y))
       return;
     ++this.tIndex2;
-    this.tr[t] = index3;
-    this.tr[t + 1] = index4;
-    this.tr[t + 2] = index2;
-    this.tr[t2] = index4;
-    this.tr[t2 + 1] = index3;
-    this.tr[t2 + 2] = index1;
+    this.tr[t] = v3;
+    this.tr[t + 1] = v4;
+    this.tr[t + 2] = v2;
+    this.tr[t2] = v4;
+    this.tr[t2 + 1] = v3;
+    this.tr[t2 + 2] = v1;
   }
 
   public float Distance(Vector3 v) => this.sizeMax + Mathf.Max(0.0f, v.magnitude - 2200f) / 4f;
 
   public bool CanBreakEdge(int t, float limit)
   {
-    if ((double) this.vr[this.tr[t]].y < 15.0 || (double) this.vr[this.tr[t + 1]].y < 15.0 || (double) this.vr[this.tr[t + 2]].y < 15.0)
+    if (this.vr[this.tr[t]].y < 15f || this.vr[this.tr[t + 1]].y < 15f || this.vr[this.tr[t + 2]].y < 15f)
     {
-      if ((double) Mathf.Abs(this.vr[this.tr[t]].y - this.vr[this.tr[t + 1]].y) > 10.0)
+      if (Mathf.Abs(this.vr[this.tr[t]].y - this.vr[this.tr[t + 1]].y) > 10f)
         return true;
-      if ((double) Mathf.Abs(this.vr[this.tr[t + 2]].y - this.vr[this.tr[t + 1]].y) > 10.0)
+      if (Mathf.Abs(this.vr[this.tr[t + 2]].y - this.vr[this.tr[t + 1]].y) > 10f)
         return true;
-      if ((double) Mathf.Abs(this.vr[this.tr[t + 2]].y - this.vr[this.tr[t]].y) > 10.0)
+      if (Mathf.Abs(this.vr[this.tr[t + 2]].y - this.vr[this.tr[t]].y) > 10f)
         return true;
     }
-    else if ((double) Mathf.Abs(this.vr[this.tr[t]].y - this.vr[this.tr[t + 1]].y) > 40.0)
+    else if (Mathf.Abs(this.vr[this.tr[t]].y - this.vr[this.tr[t + 1]].y) > 40f)
       return true;
-    float magnitude = (this.vr[this.tr[t]] - this.vr[this.tr[t + 1]]).magnitude;
-    return (double) magnitude >= (double) this.sizeMin && (double) magnitude > (double) limit - (double) Mathf.Abs(this.error) * (double) this.errorMul;
+    float length = (this.vr[this.tr[t]] - this.vr[this.tr[t + 1]]).magnitude;
+    return length >= this.sizeMin && length > limit - Mathf.Abs(this.error) * this.errorMul;
   }
 
   public int FindConnectedTriangle(int t)
@@ -396,50 +394,49 @@ public class TerrainGen2 : MonoBehaviour
 
   public bool FillTheHole(int t1, int n)
   {
-    Vector3 vector3 = this.vr[this.tr[t1]] + this.vr[this.tr[t1 + 1]];
-    int[] numArray = this.tr;
-    int num1 = -1;
-    int index;
-    for (index = 0; index < this.tIndex; index += 3)
+    Vector3 edgeSum = this.vr[this.tr[t1]] + this.vr[this.tr[t1 + 1]];
+    int side = -1;
+    int t2;
+    for (t2 = 0; t2 < this.tIndex; t2 += 3)
     {
-      if (index != t1 && this.tr[index] >= 0)
+      if (t2 != t1 && this.tr[t2] >= 0)
       {
-        if (this.vr[numArray[index + 1]] + this.vr[numArray[index + 2]] == vector3)
+        if (this.vr[this.tr[t2 + 1]] + this.vr[this.tr[t2 + 2]] == edgeSum)
         {
-          num1 = 1;
+          side = 1;
           break;
         }
-        if (this.vr[numArray[index]] + this.vr[numArray[index + 2]] == vector3)
+        if (this.vr[this.tr[t2]] + this.vr[this.tr[t2 + 2]] == edgeSum)
         {
-          num1 = 2;
+          side = 2;
           break;
         }
       }
     }
-    if (num1 < 0)
+    if (side < 0)
       return false;
     this.vr[n] += (this.vr[this.tr[t1 + 2]] - this.vr[n]) / 2.3f;
-    this.vr[n].y = (float) (((double) vector3.y / 2.0 + (double) this.vr[this.tr[t1 + 2]].y) / 2.0);
+    this.vr[n].y = (edgeSum.y / 2f + this.vr[this.tr[t1 + 2]].y) / 2f;
     ++this.foundBad;
-    if (num1 == 2)
+    if (side == 2)
     {
       this.trh[this.tIndexH] = n;
-      this.trh[this.tIndexH + 1] = numArray[index];
-      this.trh[this.tIndexH + 2] = numArray[index + 2];
+      this.trh[this.tIndexH + 1] = this.tr[t2];
+      this.trh[this.tIndexH + 2] = this.tr[t2 + 2];
       this.tIndexH += 3;
     }
-    else if (num1 == 1)
+    else if (side == 1)
     {
       this.trh[this.tIndexH] = n;
-      this.trh[this.tIndexH + 1] = numArray[index + 2];
-      this.trh[this.tIndexH + 2] = numArray[index + 1];
+      this.trh[this.tIndexH + 1] = this.tr[t2 + 2];
+      this.trh[this.tIndexH + 2] = this.tr[t2 + 1];
       this.tIndexH += 3;
     }
-    else if (num1 == 0)
+    else if (side == 0)
     {
       this.trh[this.tIndexH] = n;
-      this.trh[this.tIndexH + 1] = numArray[index + 1];
-      this.trh[this.tIndexH + 2] = numArray[index];
+      this.trh[this.tIndexH + 1] = this.tr[t2 + 1];
+      this.trh[this.tIndexH + 2] = this.tr[t2];
       this.tIndexH += 3;
     }
     return true;
