@@ -165,11 +165,11 @@ public class Trl : MonoBehaviour
 			string systemLanguageID = GetSystemLanguageID();
 			if (PlayerPrefs.HasKey("LastSystemLanguageID"))
 			{
-				string @string = PlayerPrefs.GetString("LastSystemLanguageID");
-				if (@string != systemLanguageID)
+				string lastLanguageID = PlayerPrefs.GetString("LastSystemLanguageID");
+				if (lastLanguageID != systemLanguageID)
 				{
 					PlayerPrefs.DeleteKey(GameConfig.languagePlayerProfileKey);
-					PlayerPrefs.DeleteKey(GameConfig.languageFilePrefix + @string + "_syschecked");
+					PlayerPrefs.DeleteKey(GameConfig.languageFilePrefix + lastLanguageID + "_syschecked");
 					PlayerPrefs.DeleteKey(GameConfig.languageFilePrefix + systemLanguageID + "_syschecked");
 				}
 			}
@@ -180,40 +180,40 @@ public class Trl : MonoBehaviour
 	public static void Test(string lan)
 	{
 		SetLanguage(defaultLang, true);
-		Dictionary<string, string> dictionary = data;
+		Dictionary<string, string> defaultData = data;
 		data = null;
 		initialized = false;
 		current = string.Empty;
 		SetLanguage(lan, true);
-		int num = 0;
-		string text = string.Empty;
-		foreach (KeyValuePair<string, string> datum in data)
+		int count = 0;
+		string keys = string.Empty;
+		foreach (KeyValuePair<string, string> entry in data)
 		{
-			if (!dictionary.ContainsKey(datum.Key))
+			if (!defaultData.ContainsKey(entry.Key))
 			{
-				text = text + datum.Key + "\n";
-				num++;
+				keys = keys + entry.Key + "\n";
+				count++;
 			}
 		}
-		if (num > 0)
+		if (count > 0)
 		{
-			Debug.Log((object)("----------- loc" + lan + " - " + num + " extra keys:\n" + text));
+			Debug.Log("----------- loc" + lan + " - " + count + " extra keys:\n" + keys);
 		}
-		text = string.Empty;
-		num = 0;
-		string text2 = string.Empty;
-		foreach (KeyValuePair<string, string> item in dictionary)
+		keys = string.Empty;
+		count = 0;
+		string entries = string.Empty;
+		foreach (KeyValuePair<string, string> item in defaultData)
 		{
 			if (!data.ContainsKey(item.Key))
 			{
-				text = text + item.Key + "\n";
-				text2 = text2 + item.Key + "=" + item.Value.Replace("\n", "\n ") + "\n";
-				num++;
+				keys = keys + item.Key + "\n";
+				entries = entries + item.Key + "=" + item.Value.Replace("\n", "\n ") + "\n";
+				count++;
 			}
 		}
-		if (num > 0)
+		if (count > 0)
 		{
-			Debug.Log((object)("----------- loc " + lan + " - " + num + " missing keys:\n" + text + "\n\n----------- Full\n" + text2));
+			Debug.Log("----------- loc " + lan + " - " + count + " missing keys:\n" + keys + "\n\n----------- Full\n" + entries);
 		}
 		data = null;
 		initialized = false;
@@ -251,25 +251,25 @@ public class Trl : MonoBehaviour
 		{
 			return current;
 		}
-		string text = null;
+		string lan = null;
 		if (PlayerPrefs.HasKey(GameConfig.languagePlayerProfileKey))
 		{
-			text = PlayerPrefs.GetString(GameConfig.languagePlayerProfileKey);
+			lan = PlayerPrefs.GetString(GameConfig.languagePlayerProfileKey);
 		}
 		else
 		{
-			text = GetSystemLanguageID();
+			lan = GetSystemLanguageID();
 		}
-		if (!GameConfig.HaveLanguageData(text))
+		if (!GameConfig.HaveLanguageData(lan))
 		{
-			text = defaultLang;
+			lan = defaultLang;
 		}
-		return text;
+		return lan;
 	}
 
 	public static void Reload()
 	{
-		Debug.Log((object)"Trl.Reload()");
+		Debug.Log("Trl.Reload()");
 		initialized = false;
 		data = null;
 		translatedTexts = null;
@@ -313,14 +313,14 @@ public class Trl : MonoBehaviour
 
 	private static void SetLanguage(string lan, bool reportDuplicates, bool setIfIsCurrent = false)
 	{
-		if (!initialized || !(lan == current) || setIfIsCurrent)
+		if (!initialized || lan != current || setIfIsCurrent)
 		{
 			changed = true;
 			initialized = true;
 			string languageData = GameConfig.GetLanguageData(lan);
 			if (languageData.Length == 0)
 			{
-				Debug.Log((object)("Trl.SetLanguage " + lan + " no langauge data -> not changing"));
+				Debug.Log("Trl.SetLanguage " + lan + " no langauge data -> not changing");
 				return;
 			}
 			if (current.Length > 0 && !string.Equals(current, defaultLang, StringComparison.OrdinalIgnoreCase) && !string.Equals(lan, defaultLang, StringComparison.OrdinalIgnoreCase))
@@ -353,7 +353,7 @@ public class Trl : MonoBehaviour
 		{
 			text = text.Replace(Platform.str0xA0, " ");
 		}
-		string[] array = text.Split('\n');
+		string[] lines = text.Split('\n');
 		if (data == null)
 		{
 			data = new Dictionary<string, string>();
@@ -368,69 +368,69 @@ public class Trl : MonoBehaviour
 			' ',
 			'\r'
 		};
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		for (int i = 0; i < array.Length; i++)
+		string key = string.Empty;
+		string value = string.Empty;
+		for (int i = 0; i < lines.Length; i++)
 		{
-			if (array[i].Length == 0 || (array[i].Length >= 2 && array[i][0] == '/' && array[i][1] == '/') || (array[i].Length == 1 && (array[i][0] == '\r' || array[i][0] == '\n')) || (array[i].Length == 2 && array[i][0] == '\r' && array[i][1] == '\n'))
+			if (lines[i].Length == 0 || (lines[i].Length >= 2 && lines[i][0] == '/' && lines[i][1] == '/') || (lines[i].Length == 1 && (lines[i][0] == '\r' || lines[i][0] == '\n')) || (lines[i].Length == 2 && lines[i][0] == '\r' && lines[i][1] == '\n'))
 			{
 				continue;
 			}
-			if (array[i][0] == 't')
+			if (lines[i][0] == 't')
 			{
-				int num = array[i].IndexOf('=');
-				if (num >= 0)
+				int separator = lines[i].IndexOf('=');
+				if (separator >= 0)
 				{
-					text2 = array[i].Substring(0, num);
-					text3 = array[i].Substring(num + 1);
-					if (text2.StartsWith("\n"))
+					key = lines[i].Substring(0, separator);
+					value = lines[i].Substring(separator + 1);
+					if (key.StartsWith("\n"))
 					{
-						text2 = text2.Substring(1);
+						key = key.Substring(1);
 					}
-					while (text2[text2.Length - 1] == ' ')
+					while (key[key.Length - 1] == ' ')
 					{
-						text2 = text2.TrimEnd(trimChars);
+						key = key.TrimEnd(trimChars);
 					}
-					if (text3.StartsWith(" "))
+					if (value.StartsWith(" "))
 					{
-						text3 = text3.Substring(1);
+						value = value.Substring(1);
 					}
-					if (text3.Length > 0 && text3[text3.Length - 1] == '\r')
+					if (value.Length > 0 && value[value.Length - 1] == '\r')
 					{
-						text3 = text3.TrimEnd(trimChars);
+						value = value.TrimEnd(trimChars);
 					}
-					text3 = text3.Replace('^', '\n');
-					if (text3.Length < 1 || text3[0] == '\n')
+					value = value.Replace('^', '\n');
+					if (value.Length < 1 || value[0] == '\n')
 					{
-						Debug.LogError((object)("######################## Error in  entry: " + text2 + " empty string"));
+						Debug.LogError("######################## Error in  entry: " + key + " empty string");
 					}
-					if (data.ContainsKey(text2))
+					if (data.ContainsKey(key))
 					{
-						data.Remove(text2);
+						data.Remove(key);
 						if (reportDuplicates)
 						{
-							Debug.LogError((object)("Trl ERROR: Duplicate Entry: " + text2));
+							Debug.LogError("Trl ERROR: Duplicate Entry: " + key);
 						}
 					}
-					data.Add(text2, text3);
+					data.Add(key, value);
 					if (translatedTexts != null)
 					{
-						translatedTexts[text2] = true;
+						translatedTexts[key] = true;
 					}
 				}
 			}
 			else
 			{
-				text3 += "\n";
-				if (array[i].Length > 1)
+				value += "\n";
+				if (lines[i].Length > 1)
 				{
-					if (array[i][0] != ' ')
+					if (lines[i][0] != ' ')
 					{
-						Debug.LogError((object)("######################## Error in  entry: " + text2 + " line: " + i));
+						Debug.LogError("######################## Error in  entry: " + key + " line: " + i);
 					}
-					text3 += array[i].Substring(1);
+					value += lines[i].Substring(1);
 				}
-				data[text2] = text3;
+				data[key] = value;
 			}
 		}
 	}
@@ -452,8 +452,7 @@ public class Trl : MonoBehaviour
 		}
 		if (data.ContainsKey(key))
 		{
-			string result = data[key];
-			return result;
+			return data[key];
 		}
 		return key;
 	}
