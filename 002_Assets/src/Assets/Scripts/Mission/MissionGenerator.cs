@@ -152,7 +152,7 @@ static bool missingEquipment = false;
 			return;
 		}
 
-		weather = (eWeather)Random.Range(0, 6);
+		weather = (eWeather)Random.Range(0, (int)eWeather.num);
 		areaType = country.condition;
 
 		if (IsOurBaseMission()) // МИССИЯ НА НАШЕЙ ТЕРРИТОРИИ
@@ -227,7 +227,7 @@ static bool missingEquipment = false;
 
 	void LoadRandomLocationPrefab()
 	{
-		hType = (eTerrainH)(Random.Range(0, 11));
+		hType = (eTerrainH)Random.Range(0, (int)eTerrainH.num);
 		int[] availableLocations = FillCurrentMissionLocationsIDs();
 
 		if (availableLocations.Length==0)
@@ -284,13 +284,13 @@ static bool missingEquipment = false;
 
 		switch(Player.GetNation())
 		{
-			case 1:
+			case (int)eNation.en:
 				nation = eNation.ger;
 				break;
-			case 2:
+			case (int)eNation.rus:
 				nation = eNation.ger;
 				break;
-			case 3:
+			case (int)eNation.ger:
 				nation = (Random.Range(0, 2)<1?eNation.ita:eNation.ger);
 
 				if (c!=null && !c.HasNation(nation))
@@ -301,10 +301,10 @@ static bool missingEquipment = false;
 						nation = eNation.en;
 				}
 				break;
-			case 4:						
+			case (int)eNation.jap:
 				nation = eNation.us;
 				break;
-			case 0:				
+			case (int)eNation.us:
 				nation = eNation.jap;
 				break;
 		
@@ -516,9 +516,9 @@ static bool missingEquipment = false;
 
 		if (MUI_data.Get(eCheck.citizensMutePCDead)) reward[3] += 10;
 
-		reward[1] += Player.skills[5]*30;
-		reward[2] += Player.skills[7]*50;
-		reward[3] += Player.skills[6]*2;
+		reward[1] += Player.skills[(int)eSkills.missionSilver]*30;
+		reward[2] += Player.skills[(int)eSkills.missionFuel]*50;
+		reward[3] += Player.skills[(int)eSkills.missionExp]*2;
 	}
 
 	static public int GetPremiumMissionOrModeGoldReward()
@@ -543,10 +543,8 @@ static bool missingEquipment = false;
 
 	static public Material[] GetMissionMaterials()
 	{
-		eCondition eCondition = areaType;
-
 		GameObject go = Instantiate(Resources.Load("MISSIONS/" 
-										+ missionMat[(int)eCondition]) 
+										+ missionMat[(int)areaType]) 
 										as GameObject) 
 										as GameObject;
 		Material[] materials = go.GetComponent<Renderer>().materials;
