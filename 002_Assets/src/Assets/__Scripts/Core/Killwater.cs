@@ -73,7 +73,7 @@ public class Killwater : MonoBehaviour
 			}
 			else speed *= 1;
 
-			float angle = 0.0174532924f * transform.eulerAngles.y;
+			float angle = Mathf.Deg2Rad * transform.eulerAngles.y;
 			ParticleSystem.MainModule mm;
 			ParticleSystem.EmissionModule em;
 			if(right != null)
@@ -81,7 +81,7 @@ public class Killwater : MonoBehaviour
 				mm = right.main;
 				mm.startRotation = angle;
 				mm = left.main;
-				mm.startRotation = angle + 3.1415927f;
+				mm.startRotation = angle + Mathf.PI;
 				em = right.emission;
 				em.rateOverTime = speed * rate;
 				em = left.emission;
@@ -92,7 +92,7 @@ public class Killwater : MonoBehaviour
 				mm = rightEnd.main;
 				mm.startRotation = angle;
 				mm = leftEnd.main;
-				mm.startRotation = angle + 3.1415927f;
+				mm.startRotation = angle + Mathf.PI;
 				em = rightEnd.emission;
 				em.rateOverTime = speed * rate;
 				em = leftEnd.emission;
