@@ -20,7 +20,7 @@ public class ColorTypePick : MonoBehaviour {
 	
 	public void SetColor()
 	{
-		if((int)type>=6)return;
+		if(type>=eColorSetup.shapeA)return;
 		
 		if(PlayerPlanes.playerPlane.colorSetup!=null)
 		{
@@ -44,7 +44,6 @@ public class ColorTypePick : MonoBehaviour {
 	
 	public static void SetColor(Color c)
 	{
-		Color cc = c;
-		instance.color.material.color = cc;
+		instance.color.material.color = c;
 	}
 }

@@ -97,7 +97,7 @@ public class TrainButton : MonoBehaviour
 		else
 			value = 20 +  pilot.skills[(int)skill] * 20 ;
 		
-		value = (int)(value * ( (100 - ( Player.skills[3] * 5 ) ) /100f ));
+		value = (int)(value * ( (100 - ( Player.skills[(int)eSkills.trainingCosts] * 5 ) ) /100f ));
 		
 		if(Premium.HasBooster(4))
 		{

@@ -4,8 +4,7 @@ public class UI_Transparency : MonoBehaviour {
 
 private void OnEnable()
 	{
-		const float param = 0.8f;
-		UnityEngine.Shader.SetGlobalFloat("_buttonAlpha", param);
+		Shader.SetGlobalFloat("_buttonAlpha", 0.8f);
 	}
 
 
