@@ -9,7 +9,7 @@ public class StructuresMenu : MonoBehaviour {
 		Debug.Log("+++ StructuresMenu.OnEnable : ");
 		AdVedioCallBack.Instance.ShowDelayFullScreen("13");
 
-		AdVedioCallBack.Instance.ShowDelayIcon((AdVedioCallBack.IconType)4);
+		AdVedioCallBack.Instance.ShowDelayIcon(AdVedioCallBack.IconType.silverCoins);
 		AdVedioCallBack.Instance.SetCallback(() =>
 		{
 			string msg = "Get 500 silver coins!";

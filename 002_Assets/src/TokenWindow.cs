@@ -26,8 +26,8 @@ public class TokenWindow : MonoBehaviour {
 		icon.material = Premium.GetTokenMaterial((int)Tokens.token);
 
 		buttons[0].SetActive(!videoRewardInfo && (
-			(Tokens.mission && (int)Tokens.token > 40) || 
-			(!Tokens.mission && (int)Tokens.token < 20)	));
+			(Tokens.mission && Tokens.token > eToken._missionTokens) || 
+			(!Tokens.mission && Tokens.token < eToken._currencyTokens)	));
 
 		// MISSION
 		buttons[1].SetActive(!videoRewardInfo && Tokens.mission);

@@ -33,13 +33,13 @@ public class Tokens : MonoBehaviour {
 				if(go!=null) Destroy(go);
 			}
 		}
-		tokens = new GameObject[47];
+		tokens = new GameObject[(int)eToken.num];
 
 		tokenGO.SetActive(true);
 		int new_i = 0; 
-		for (int i=(int)(eToken)1;i<(int)(eToken)47;i++)
+		for (int i=(int)eToken.healAll;i<(int)eToken.num;i++)
 		{
-			if(mission && i>(int)(eToken)40 || !mission && i<(int)(eToken)40) {
+			if(mission && i>(int)eToken._missionTokens || !mission && i<(int)eToken._missionTokens) {
 
 				if (Premium.GetTokenCount((eToken)i) > 0) 
 				{
