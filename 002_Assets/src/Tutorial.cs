@@ -328,8 +328,8 @@ public class Tutorial : MonoBehaviour
                 case (int)eTutorial.missionIsWon_02:
                     MessageBox.Show(Trl.Get("t_Tutorial_BA"));
                     SetNextStep();
-                    Player.GetPlayerPlane(0).state = 0;
-                    Player.GetPlayerPlane(1).state = 1;
+                    Player.GetPlayerPlane(0).state = (int)ePlaneState.stayInBase;
+                    Player.GetPlayerPlane(1).state = (int)ePlaneState.fly;
                     if (Player.GetFuel() < 600)
                     {
                         Player.AddFuel(600 - Player.GetFuel());
@@ -349,8 +349,8 @@ public class Tutorial : MonoBehaviour
                 case (int)eTutorial.missionIsWon_03:
                     MessageBox.Show(Trl.Get("t_Tutorial_CA"));
                     SetNextStep();
-                    Player.GetPlayerPlane(0).state = 0;
-                    Player.GetPlayerPlane(1).state = 1;
+                    Player.GetPlayerPlane(0).state = (int)ePlaneState.stayInBase;
+                    Player.GetPlayerPlane(1).state = (int)ePlaneState.fly;
                     if (Player.GetFuel() < 900)
                     {
                         Player.AddFuel(900 - Player.GetFuel());
@@ -369,7 +369,7 @@ public class Tutorial : MonoBehaviour
                     }                        
                     break;
                 case (int)eTutorial.messageBox2Done:
-                    if (Player.GetPlayerPlane(0).state != 1 || Player.GetPlayerPlane(1).state != 1)
+                    if (Player.GetPlayerPlane(0).state != (int)ePlaneState.fly || Player.GetPlayerPlane(1).state != (int)ePlaneState.fly)
                         break;
 
                     if (MessageBox.IsOpen()) {
@@ -381,7 +381,7 @@ public class Tutorial : MonoBehaviour
                     SetNextStep();
                     break;
                 case (int)eTutorial.messageBox2DoneDone:
-                    if (Player.GetPlayerPlane(0).state != 1 || Player.GetPlayerPlane(1).state != 1)
+                    if (Player.GetPlayerPlane(0).state != (int)ePlaneState.fly || Player.GetPlayerPlane(1).state != (int)ePlaneState.fly)
                         SetPrevStep();
                     break;
                 case (int)eTutorial.askFunds:

@@ -147,7 +147,7 @@ public class PlayerPlanes : MonoBehaviour {
 		    if( pIndex < 0 ) {
 		        pIndex = Player.GetPlanesCount()-1;
 		    }
-		    if( Player.GetPlayerPlane(pIndex).state != 1 ) continue;
+		    if( Player.GetPlayerPlane(pIndex).state != (int)ePlaneState.fly ) continue;
 		    if( Player.GetPlayerPlane(pIndex).HasPilots() == false ) continue;
 		    LoadPlayerPlane();
 		    break;
@@ -156,9 +156,9 @@ public class PlayerPlanes : MonoBehaviour {
 
     public void ChangePlaneState() {
 		switch( playerPlane.state ) {
-            case 0: TrySetFly();        break;
-            case 1: playerPlane.state=0;     break;
-            case 2: TryStartRepair();   break;
+            case (int)ePlaneState.stayInBase: TrySetFly();        break;
+            case (int)ePlaneState.fly: playerPlane.state=(int)ePlaneState.stayInBase;     break;
+            case (int)ePlaneState.damaged: TryStartRepair();   break;
         }
         PrintName();
     }
@@ -185,13 +185,13 @@ public class PlayerPlanes : MonoBehaviour {
 			return;
         }
 
-		playerPlane.state = 1;
+		playerPlane.state = (int)ePlaneState.fly;
 
 		int f = Player.GetFuelAmountForPlanes() - Player.GetFuel();
         if( f > 0 ) {
             Radio.MessageBase("MechanicNoFuelForPlane");
             MessageBox.ShowMechanic(Trl.GetFormat("t_MechanicNoFuelForPlane",""+f));
-            playerPlane.state=0;
+            playerPlane.state=(int)ePlaneState.stayInBase;
         }
 	}
 
@@ -235,7 +235,7 @@ public class PlayerPlanes : MonoBehaviour {
         if( buttonInfo != null ) buttonInfo.SetActive( Trl.HasTranslated(planeBody.myName+"_D") );
         if( tm.gameObject.activeInHierarchy ) tm.gameObject.SendMessage("TextChanged");
 
-		if( playerPlane.state < 2 && playerPlane.HasPilots() == false ) {
+		if( playerPlane.state < (int)ePlaneState.damaged && playerPlane.HasPilots() == false ) {
             tmState.text = Trl.Get("tPlaneState_noPilots");
         }
 		else
@@ -244,17 +244,17 @@ public class PlayerPlanes : MonoBehaviour {
         }
         if( tmState.gameObject.activeInHierarchy ) tmState.gameObject.SendMessage("TextChanged");
 
-        if( playerPlane.HasPilots() == false && playerPlane.state != 2 ) {
+        if( playerPlane.HasPilots() == false && playerPlane.state != (int)ePlaneState.damaged ) {
             tmState.color = new Color( 1f, 0.9f, 0.5f, 1f );
         }
         else
         switch( playerPlane.state ) {
-            case 0: tmState.color = new Color( 1.0f, 1.0f, 1.0f, 1f ); break;
-            case 1: tmState.color = new Color( 0.7f, 1.0f, 0.7f, 1f ); break;
-            case 2: tmState.color = new Color( 1.0f, 0.7f, 0.7f, 1f ); break;
+            case (int)ePlaneState.stayInBase: tmState.color = new Color( 1.0f, 1.0f, 1.0f, 1f ); break;
+            case (int)ePlaneState.fly: tmState.color = new Color( 0.7f, 1.0f, 0.7f, 1f ); break;
+            case (int)ePlaneState.damaged: tmState.color = new Color( 1.0f, 0.7f, 0.7f, 1f ); break;
         }
 
-        checkboxDefaultPlane.gameObject.SetActive( playerPlane.state==1 && playerPlane.HasPilots() );
+        checkboxDefaultPlane.gameObject.SetActive( playerPlane.state==(int)ePlaneState.fly && playerPlane.HasPilots() );
         checkboxDefaultPlane.isChecked = playerPlane.isDefaultPlane;
     }	
 	

@@ -167,7 +167,7 @@ public class Mission : MonoBehaviour
 	
 		foreach(PlayerPlane pp in ppArray)
 		{
-			if(pp.state == eState.equipped && pp.HasPilots())
+			if(pp.state == (int)ePlaneState.fly && pp.HasPilots())
 			{
 				SpawnPlayerPlane(pp, start + new Vector3(pIndex*space, pIndex*20, 0) );
 				pIndex++;
