@@ -368,7 +368,7 @@ public class PlayerPlanes : MonoBehaviour {
             return;
         }
 
-		if( Player.GetPlanesCount() >= Player.structures[0] * Player.planesInHangar ) {
+		if( Player.GetPlanesCount() >= Player.structures[(int)eBuilding.hangar] * Player.planesInHangar ) {
             Radio.MessageBase("NotEnoughHangars");
             MessageBox.Show( Trl.Get("t_NotEnoughHangars") );
             BaseMenu.instance.menuButtonPlanes.SendMessage("Click");
@@ -495,13 +495,13 @@ public class PlayerPlanes : MonoBehaviour {
         int n = pb.maxSpeed;
 		string climb = ""+pb.climbAngle+"°";
         if( pp != null && pp.GetUpgrade( Upgrades.Climb ) != 0 ) {
-            int bonus = (int)( (pp.GetUpgrade( Upgrades.Climb )*3) );
+            int bonus = pp.GetUpgrade( Upgrades.Climb )*3;
             climb = climb+"+"+(bonus)+"°";
         }
 
 		string stall = "" + pb.overdrive;
         if( pp != null && pp.GetUpgrade( Upgrades.Stall ) != 0 ) {
-            int bonus = (int)( pp.GetUpgrade( Upgrades.Stall ) );
+            int bonus = pp.GetUpgrade( Upgrades.Stall );
             stall = stall+"+"+(bonus);
         }
 
@@ -593,11 +593,7 @@ public class PlayerPlanes : MonoBehaviour {
 
 
 
-string paramsTM_text=pb.pilotType.Length+"\n"+sFuel+"\n\n"+n+"km/h\n"+climb+"\n"+stall+"s\n"+hp+"\n"+armor+"\n\n"+sGun+"\n"+sAmmo+"\n"+sRockets+"\n"+sBombs+"\n"+sTorpedos;
-
-
-
-        return paramsTM_text;
+        return pb.pilotType.Length+"\n"+sFuel+"\n\n"+n+"km/h\n"+climb+"\n"+stall+"s\n"+hp+"\n"+armor+"\n\n"+sGun+"\n"+sAmmo+"\n"+sRockets+"\n"+sBombs+"\n"+sTorpedos;
     }
 
     public void Update() {
