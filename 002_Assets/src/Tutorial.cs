@@ -575,7 +575,7 @@ public class Tutorial : MonoBehaviour
         int max = 0;
         for ( int i=0; i < Player.pilots.Length; i++ ) {
             int sum = 0;
-            for ( int j=0; j < 4; j++ )
+            for ( int j=0; j < (int)ePilotSkill.num; j++ )
                 sum += Player.pilots[i].skills[j];
 
             if ( sum > max )

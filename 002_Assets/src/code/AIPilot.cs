@@ -105,12 +105,12 @@ public class AIPilot : MonoBehaviour {
 			if (p == null) continue;
 
 			if (type == eAI.fighter) {
-				pilotLevel = Mathf.Max(pilotLevel, p.skills[0]);
+				pilotLevel = Mathf.Max(pilotLevel, p.skills[(int)ePilotSkill.fighterPilot]);
 			} else {
-				pilotLevel = Mathf.Max(pilotLevel, p.skills[1]);
+				pilotLevel = Mathf.Max(pilotLevel, p.skills[(int)ePilotSkill.bomberPilot]);
 			}
-			bombardierLevel = Mathf.Max(bombardierLevel, p.skills[3]);
-			gunnerLevel = Mathf.Max(gunnerLevel, p.skills[2]);
+			bombardierLevel = Mathf.Max(bombardierLevel, p.skills[(int)ePilotSkill.bombardier]);
+			gunnerLevel = Mathf.Max(gunnerLevel, p.skills[(int)ePilotSkill.gunner]);
 		}
 
 		if (type != eAI.fighter) {
