@@ -77,7 +77,7 @@ public class Squadron : MonoBehaviour {
 		if(planes == null) {
 			planes = new GameObject[numInWave];
 		}else{
-			if(radioMsg != default(eRadio)) {
+			if(radioMsg != eRadio.none) {
 				Radio.Message(radioMsg);
 			}
 		}

@@ -20,9 +20,9 @@ public class Task {
 		result = eTaskResult.none;
 	}
 
-	public eTaskResult GetResult(bool b) {
+	public eTaskResult GetResult(bool evaluate) {
 		if(result == eTaskResult.none) {
-			if(b) {
+			if(evaluate) {
 				Evaluate();
 			}
 		}
