@@ -10,11 +10,11 @@ public class SplineCurve : MonoBehaviour {
 	}
 	
 	public int SectorsNum() {
-		int e = 0;
+		int sectors = 0;
 		for(int i = 0;i < par.Length - 1;i++) {
-			e = (int)(e + par[i].x);
+			sectors = (int)(sectors + par[i].x);
 		}
-		return e;
+		return sectors;
 	}
 	
 	public int Sectors(int i) {
