@@ -22,7 +22,7 @@ public class BuildingTag : MonoBehaviour {
 			price *
 			discMul *
 			((5.0f + (float)Player.structures[(int)type]) / 5.0f) *
-			((100.0f-Player.skills[(int)eSkillType.wealth]*5.0f) / 100.0f)
+			((100.0f-Player.skills[(int)eSkills.raiseStructureCosts]*5.0f) / 100.0f)
 		);
 	}
 	

@@ -29,7 +29,7 @@ public class ShowWhenCurrentPlaneDamaged : MonoBehaviour
             return;
         }
 
-        if (PlayerPlanes.playerPlane != null && PlayerPlanes.playerPlane.state == eAirplaneState.damagedPlaneCenter)
+        if (PlayerPlanes.playerPlane != null && PlayerPlanes.playerPlane.state == (int)ePlaneState.damaged)
             Show();
         else Hide();
     }

@@ -255,7 +255,7 @@ public class BaseScreenTests : ScreenTest
 		Assert.False(arrow.enabled || hint.GetComponent<Renderer>().enabled);
 		Assert.False(arrow.GetComponent<BoxCollider>().enabled);
 
-		PlayerPlanes.playerPlane.state = eAirplaneState.damagedPlaneCenter;
+		PlayerPlanes.playerPlane.state = (int)ePlaneState.damaged;
 		Frames(5);
 		Assert.True(arrow.enabled && arrow.GetComponent<BoxCollider>().enabled);
 		Assert.NotEqual(Vector3.one, hint.transform.localScale);

@@ -283,7 +283,7 @@ public class MissionTests : GameTest
 	{
 		Army(null, eNation.ger, eqType.tank);
 		Generate((eTask.destroyEnemy, eqType.tank, 1, 1));
-		Player.GetPlayerPlane(1).state = eState.equipped;
+		Player.GetPlayerPlane(1).state = (int)ePlaneState.fly;
 		MissionScene();
 		PlanesList list = Scene<PlanesList>("PlanesList");
 		PlaneTag tag = Scene<PlaneTag>("PlaneTag");

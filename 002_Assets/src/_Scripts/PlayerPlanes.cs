@@ -494,14 +494,14 @@ public class PlayerPlanes : MonoBehaviour {
 
         int n = pb.maxSpeed;
 		string climb = ""+pb.climbAngle+"°";
-        if( pp != null && pp.GetUpgrade( Upgrades.Climb ) != 0 ) {
-            int bonus = pp.GetUpgrade( Upgrades.Climb )*3;
+        if( pp != null && pp.GetUpgrade( (int)eUpgrade.enginePower ) != 0 ) {
+            int bonus = pp.GetUpgrade( (int)eUpgrade.enginePower )*3;
             climb = climb+"+"+(bonus)+"°";
         }
 
 		string stall = "" + pb.overdrive;
-        if( pp != null && pp.GetUpgrade( Upgrades.Stall ) != 0 ) {
-            int bonus = pp.GetUpgrade( Upgrades.Stall );
+        if( pp != null && pp.GetUpgrade( (int)eUpgrade.engineCooling ) != 0 ) {
+            int bonus = pp.GetUpgrade( (int)eUpgrade.engineCooling );
             stall = stall+"+"+(bonus);
         }
 
@@ -513,8 +513,8 @@ public class PlayerPlanes : MonoBehaviour {
             hp = ""+hull.maxHP;
         }
         string armor = ""+hull.armor;
-        if( pp != null && pp.GetUpgrade( Upgrades.Armor ) != 0 ) {
-            armor = armor+"+"+pp.GetUpgrade( Upgrades.Armor );
+        if( pp != null && pp.GetUpgrade( (int)eUpgrade.armor ) != 0 ) {
+            armor = armor+"+"+pp.GetUpgrade( (int)eUpgrade.armor );
         }
 
 
@@ -567,8 +567,8 @@ public class PlayerPlanes : MonoBehaviour {
         if( c20 != null ) {
             sCaliber = ""+c20.caliber;
             sAmmo = ""+c20.barrelsCount+"x "+c20.ammo;
-			if( pp != null && pp.GetUpgrade( Upgrades.Ammo ) != 0 ) {
-                int extra = (int)( pp.GetUpgrade( Upgrades.Ammo )*c20.ammo*0.3f );
+			if( pp != null && pp.GetUpgrade( (int)eUpgrade.cannonAmmp20mm ) != 0 ) {
+                int extra = (int)( pp.GetUpgrade( (int)eUpgrade.cannonAmmp20mm )*c20.ammo*0.3f );
                 sAmmo += "+" + extra;
 			}
         }
