@@ -51,7 +51,7 @@ public class SettingsTests : GameTest
 		Time.timeScale = 0f;
 		button.Click();
 		Assert.True(MUI_click_LoadScene_Fade.IsLoading());
-		Assert.False(MUI_click_LoadScene_Fade.LoadScane("base", 0.5f));
+		Assert.False(MUI_click_LoadScene_Fade.LoadScene("base", 0.5f));
 		Assert.Equal(1f, Time.timeScale);
 		Frames(8);
 		Assert.InRange(Fade.GetVal(), 0.3f, 0.7f);

@@ -35,7 +35,7 @@ public class MUI_click_LoadScene_Fade : MonoBehaviour {
 		return false;
 	}
 
-	public static bool LoadScane(string _sceneName, float _fadeTime) {
+	public static bool LoadScene(string _sceneName, float _fadeTime) {
 		if (IsLoading()) {
 			return false;
 		}
@@ -49,7 +49,7 @@ public class MUI_click_LoadScene_Fade : MonoBehaviour {
 	}
 
 	public void Click() {
-		LoadScane(sceneName, fadeTime);
+		LoadScene(sceneName, fadeTime);
 	}
 
 	void Start() {

@@ -9,6 +9,6 @@ public class MUI_click_LoadScene_Progress_Fade : MonoBehaviour {
 	public float fadeTime = 1f;
 	
 	public void Click() {
-		MUI_click_LoadScene_Fade.LoadScane(sceneName, fadeTime);
+		MUI_click_LoadScene_Fade.LoadScene(sceneName, fadeTime);
 	}
 }
